@@ -1,0 +1,59 @@
+using SQLite;
+
+namespace ZenbeNo.Services.DataBase.Tables
+{
+    public class pafaiprescriptiondetails
+    {
+        [PrimaryKey]
+        public int FAIRepPresMedId { get; set; }
+
+        public int FAIID { get; set; }
+
+        public bool IsReport { get; set; }
+
+        public bool IsPrescription { get; set; }
+
+        public bool IsMedicine { get; set; }
+
+        public int CreatedBy { get; set; }
+
+        public int UpdatedBy { get; set; }
+
+        public string LanguageType { get; set; }
+
+        public string RefreshDateTime { get; set; }
+
+        public int UserId { get; set; }
+        public int PostId { get; set; }
+        public int ThreadId { get; set; }
+
+        public int DoctorID { get; set; }
+
+        public string DateOfPrescription { get; set; }
+
+        public string HospitalName { get; set; }
+
+        public int MyMedicineId { get; set; }
+
+        public string DoctorFullName { get; set; }
+
+        public string PrescriptionEndDate { get; set; }
+
+        public string ProblemDetails { get; set; }
+
+        public int StatusID { get; set; }
+
+        public string PrescriptionStatusName { get; set; }
+
+        public string StatusDatetime { get; set; }
+
+        public bool IsPharmacyResponded { get; set; }
+
+        public string DateFormat { get; set; }
+
+        public string Details { get; set; }
+
+        public string DoctorName { get; set; }
+
+    }
+}

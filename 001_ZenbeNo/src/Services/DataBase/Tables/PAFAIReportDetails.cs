@@ -1,0 +1,58 @@
+using SQLite;
+
+namespace ZenbeNo.Services.DataBase.Tables
+{
+    public class pafaireportdetails
+    {
+        [PrimaryKey]
+        public int FAIRepPresMedId { get; set; }
+
+        public int FAIID { get; set; }
+
+        public int ReportId { get; set; }
+
+        public bool IsReport { get; set; }
+
+        public bool IsPrescription { get; set; }
+
+        public bool IsMedicine { get; set; }
+
+        public string LanguageType { get; set; }
+
+        public string RefreshDateTime { get; set; }
+
+        public int UserID { get; set; }
+
+        public int TestID { get; set; }
+
+        public string TestName { get; set; }
+
+        public int ReportTypeID { get; set; }
+
+        public string ReportTypeName { get; set; }
+
+        public int DoctorID { get; set; }
+
+        public string DoctorFullName { get; set; }
+
+        public string DateOfReport { get; set; }
+
+        public int DiagnosticCenterID { get; set; }
+
+        public string DiagnosticCenterName { get; set; }
+
+        public string DiagnosticMasterCenterName { get; set; }
+
+        public int TestOtherCode { get; set; }
+
+        public int DiagnosticOtherCode { get; set; }
+
+        public string DiagnosticUserDefinedName { get; set; }
+
+        public string UserDefinedReportName { get; set; }
+
+        public string DateFormat { get; set; }
+
+        public string ReportStatus { get; set; }
+    }
+}

@@ -1,0 +1,47 @@
+using ZenbeNo.Model;
+using Plugin.CrossPlacePicker;
+using System;
+using System.ComponentModel;
+using Newtonsoft.Json;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZenbeNo;
+using ZenbeNo.DataConnect;
+using ZenbeNo.Database;
+using ImageCircle.Forms.Plugin.Abstractions;
+
+namespace ZenbeNo.XAML
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DoctorProfile : ContentPage, INotifyPropertyChanged
+    {
+      private void OnAssitantMoreClick(object sender, EventArgs e)
+        {
+            try
+            {
+                int car = 0;
+                string v = "View";
+                Navigation.PushModalAsync(new NavigationPage(new AddDocAssitantDetails(car, v)), false);
+
+            }
+            catch (Exception x)
+            {
+                x.Message.ToString();
+
+            }
+        }
+
+
+        //Popup cam/gall test
+
+        public void AddPhotoscamgal () {
+
+            Navigation.PushModalAsync(new NavigationPage(new CameraGalleryPopup()), false);
+
+        }
+
+
+
+
+    }
+}

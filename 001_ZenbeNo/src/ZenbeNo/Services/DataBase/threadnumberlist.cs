@@ -1,0 +1,10 @@
+namespace ZenbeNo.Services.DataBase.Tables
+{
+    using SQLite;
+
+    public class threadnumberlist
+    {
+        [PrimaryKey]
+        public string LastThreadId { get; set; }
+    }
+}

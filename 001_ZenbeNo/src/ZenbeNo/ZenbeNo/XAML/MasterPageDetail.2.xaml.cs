@@ -1,0 +1,16 @@
+using System.ComponentModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace ZenbeNo.XAML
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MasterPageDetail : ContentPage, INotifyPropertyChanged
+	{
+		public MasterPageDetail ()
+		{
+			InitializeComponent ();
+		}
+    }
+}
