@@ -1,9 +1,7 @@
-using ZenbeNo.AddCustomGrid;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZenbeNo.Models.WebAPIModels;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Utils;
 using PCLStorage;
@@ -327,6 +325,7 @@ namespace ZenbeNo.XAML
                     imagedetail.Scale = true;
                     ApiConstants.ImageDetailList.Add(imagedetail);
                     DependencyService.Get<IAndroidToast>().StartCropActivity();
+                    ProfileBytes = ApiConstants.ImageDetailList[0].Bytes;
                 }
                 else {
                     ProfileBytes = await PCLImageFilePath.GetBytesFromImagePath(imagepath);
@@ -378,6 +377,7 @@ namespace ZenbeNo.XAML
                     imagedetail.Scale = true;
                     ApiConstants.ImageDetailList.Add(imagedetail);
                     DependencyService.Get<IAndroidToast>().StartCropActivity();
+                    ProfileBytes = ApiConstants.ImageDetailList[0].Bytes;
                 }
                 else {
                     ProfileBytes =await PCLImageFilePath.GetBytesFromImagePath(imagepath);

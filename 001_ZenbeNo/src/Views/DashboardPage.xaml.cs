@@ -1,11 +1,9 @@
 using Xamarin.Forms;
 using ZenbeNo.TranslateLanguage;
 using ZenbeNo.Models;
-using ZenbeNo.ViewModels;
 using Plugin.Media;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using ZenbeNo.Templates;
 
 namespace ZenbeNo.XAML
 {

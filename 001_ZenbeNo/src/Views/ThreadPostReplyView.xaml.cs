@@ -11,12 +11,9 @@ using ZenbeNo.Services.DataBase.Tables;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
-using ZenbeNo.GlobalVariables;
-using ZenbeNo.Interfaces;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI;
 using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Services.WebAPI.WebApiServicesAsync;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Utils;

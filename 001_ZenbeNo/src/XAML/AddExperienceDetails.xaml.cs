@@ -6,7 +6,6 @@ using ZenbeNo.CustomRenders;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenbeNo.Models;
-using Xamarin.Forms.PlatformConfiguration;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json.Linq;
 using ZenbeNo.Utils;

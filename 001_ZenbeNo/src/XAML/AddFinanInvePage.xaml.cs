@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenbeNo.Customrenders;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;

@@ -10,7 +10,6 @@ using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.Models.WebAPIModels;
 using Plugin.CrossPlacePicker;
 using Plugin.CrossPlacePicker.Abstractions;
 using ZenbeNo.Services.DataBase.Tables;

@@ -1,7 +1,6 @@
 using ZenbeNo.Resx;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.VelvaTorRestClient;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -13,6 +13,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using WebApiServices = ZenbeNo.Services.WebAPI.WebApiServices;
 
 namespace ZenbeNo.XAML
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.Common;
 
 namespace ZenbeNo.XAML
 {

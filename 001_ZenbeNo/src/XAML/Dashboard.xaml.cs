@@ -2,9 +2,6 @@ using ZenbeNo.PCLUtils;
 using ZenbeNo.Services;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.ExceptionLogger;
-using ZenbeNo.Services.RestAPI;
-using ZenbeNo.ViewModel.PatDashboard;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -12,16 +9,13 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using ZenbeNo.Services.NetworkConnection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenbeNo.Resx;
 using System.Collections.Generic;
 using Plugin.Messaging;
-using ZenbeNo.Model;
 using System.Globalization;
 using PCLStorage;
-using ZenbeNo.ViewModel.DoctorProfile;
 using Newtonsoft.Json;
 
 namespace ZenbeNo.XAML

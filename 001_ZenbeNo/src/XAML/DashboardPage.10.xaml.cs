@@ -5,7 +5,7 @@ namespace ZenbeNo.XAML
 {
 	[XamlCompilationAttribute(XamlCompilationOptions.Compile)]
 	[XamlFilePath("XAML\\DashboardPage.xaml")]
-	public class DashboardPage : ContentPage
+	public partial class DashboardPage : ContentPage
 	{
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using ZenbeNo.Models.WebAPIModels;
 using Xamarin.Forms;
 using Newtonsoft.Json.Linq;
 using ZenbeNo.PCLUtils;
@@ -8,7 +7,6 @@ using System.ComponentModel;
 using ZenbeNo.Models;
 using ZenbeNo.Services.DataBase.DBServices;
 using System.Linq;
-using ZenbeNo.CustomCells;
 using ZenbeNo.PCLUtils.AppEnums;
 using ZenbeNo.Utils;
 using System.Threading.Tasks;

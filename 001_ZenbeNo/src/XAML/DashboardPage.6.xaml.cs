@@ -1,12 +1,7 @@
-using ZenbeNo.Pages;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.PreferencesManager;
 using ZenbeNo.Resx;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.RefreshDetailsServices;
-using ZenbeNo.Services.RefreshDetailsServices.Models;
-using ZenbeNo.Services.Updatereachstatus;
 using ZenbeNo.Utils;
 using Newtonsoft.Json.Linq;
 using System;

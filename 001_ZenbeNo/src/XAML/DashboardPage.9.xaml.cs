@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using System.Dynamic;
-using ZenbeNo.Data;
-using ZenbeNo.XAML.Popups;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using ZenbeNo.Model;
 using Plugin.CrossPlacePicker;
 using System;
 using System.ComponentModel;
@@ -6,8 +5,6 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenbeNo;
-using ZenbeNo.DataConnect;
-using ZenbeNo.Database;
 using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace ZenbeNo.XAML

@@ -11,7 +11,6 @@ using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Services.HealthStream;
 using ZenbeNo.Utils;
 using ZenbeNo.XAML;
 

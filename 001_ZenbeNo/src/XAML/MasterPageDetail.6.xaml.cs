@@ -2,7 +2,6 @@ using System.ComponentModel;
 
 using ZenbeNo.TranslateLanguage;
 using ZenbeNo.Database;
-using ZenbeNo.AppConst;
 
 using Xamarin.Forms;
 

@@ -14,7 +14,6 @@ using System.ComponentModel;
 using ZenbeNo.Models;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using ZenbeNo.CustomCells;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Utils;

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using ZenbeNo.TranslateLanguage;
 using System.ComponentModel;
 using ZenbeNo;
-using ZenbeNo.Model;
-using ZenbeNo.Helpers;
 using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
 

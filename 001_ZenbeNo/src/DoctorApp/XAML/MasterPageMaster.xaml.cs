@@ -365,7 +365,7 @@ namespace ZenbeNo.XAML
             bool IsStatus;
             try
             {
-                ZenbeNo.Services.DataBase.DBConnection objDBcon = App.Database.DBConnection();
+                SQLite.SQLiteAsyncConnection objDBcon = App.Database.DBConnection();
                 objDBcon.ExecuteAsync("update doctorlogindetails set IsLogout = '1' where DoctorID = ?", ApiConstants.LoginDoctorID);
                 IsStatus = true;
             }

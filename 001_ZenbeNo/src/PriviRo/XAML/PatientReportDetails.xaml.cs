@@ -1,6 +1,3 @@
-using ZenbeNo.Helpers;
-using ZenbeNo.Model;
-using ZenbeNo.View.XAML;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

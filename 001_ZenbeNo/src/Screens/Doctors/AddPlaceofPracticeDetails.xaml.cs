@@ -7,8 +7,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 using static ZenbeNo.PCLUtils.ApiConstants;
 
@@ -16,8 +14,6 @@ namespace ZenbeNo.XAML
 {
     public partial class AddPlaceofPracticeDetails : ContentPage
     {
-        public static int PoPracticeID;
-        public static string IsNavigation;
         public async void GetPlcPracticetDetailsDb(int practiceid)
         {
             try

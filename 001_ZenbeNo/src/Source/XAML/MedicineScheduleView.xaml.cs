@@ -8,6 +8,8 @@ namespace ZenbeNo.XAML
     {
         private sealed partial class yb
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var viewCell = new ViewCell();

@@ -13,12 +13,8 @@ namespace ZenbeNo.XAML
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
-        public bool IsBusy_v { get; set; }
         public int ThreadID = 0;
         bool isBusy_v = false;
-        public List<patientthreadslist> ActiveThreadList;
-        public List<threadslist> DoctorThreadList;
-        public string NavigationName = null;
 
         //Discussion Page
         public async void GetActiveDiscusfromDb(int id)

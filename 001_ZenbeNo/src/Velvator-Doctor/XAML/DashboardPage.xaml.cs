@@ -5,10 +5,7 @@ namespace ZenbeNo.XAML
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    using ZenbeNo.Extensions;
-    using ZenbeNo.Helpers;
     using ZenbeNo.CustomRenders;
-    using ZenbeNo.Model;
 
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {

@@ -12,7 +12,7 @@ namespace ZenbeNo.PCLUtils
         public static string DevBlobURL = "https://dev-storage.example/image/";
         public static string AzureDevURL = "https://dev-api.example/api/";
         public static string AzureURL_Jay = "https://api.example/api/";
-        public static string BaseURL = AzureURL_Jay;
+        public static string BaseURL = System.Environment.GetEnvironmentVariable("ZENBENO_API_URL") ?? AzureURL_Jay;
         public static string BlobURL = DevBlobURL;
 
         public static string GetCountryCodeMaster = BaseURL + "Master/GetCountryCodeMaster";   

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using ZenbeNo.Services.DataBase.MasterTables;
 using ZenbeNo.Services.DataBase.Tables;
 
-namespace ZenbeNo.SQLite
+namespace ZenbeNo.Database
 {
    public class SQLiteSamplePage 
     {

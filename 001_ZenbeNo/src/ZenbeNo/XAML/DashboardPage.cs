@@ -2,21 +2,15 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.ViewModel;
 using System.ComponentModel;
 using Xamarin.Forms.Xaml;
-using ZenbeNo.HelperClasses;
 using System.Linq;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.DataBase.DBServices;
-using ZenbeNo.Renderers;
-using ZenbeNo.ModelPopUps;
-using ZenbeNo.UIHelpers;
 using System.Net.Http;
 using Newtonsoft.Json;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using DataObjects;
 
 namespace ZenbeNo.XAML
 {

@@ -1,4 +1,3 @@
-using ZenbeNo.Content;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
@@ -238,7 +237,7 @@ namespace ZenbeNo.XAML
                         lv_patientsList.ItemsSource = PatientsListArray;
                         lv_InActPatientList.ItemsSource = PatientsListArray;
                         var searchlist = new List<ObjSearchPatientsList>();
-                        searchlist = PatientDetailsApi.ObjSearchPatientsList;
+                        searchlist = PatientDetailsApi.ObjSearchPatientsList.ToList();
 
 
                         lv_searchpatiList.IsVisible = true;

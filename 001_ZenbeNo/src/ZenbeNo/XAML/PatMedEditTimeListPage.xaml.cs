@@ -16,7 +16,6 @@ using ZenbeNo.Resx;
 using Newtonsoft.Json.Linq;
 using ZenbeNo.Services.DataBase.MasterTables;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Enums.Action_Failure_Types;
 
 namespace ZenbeNo.XAML
 {

@@ -11,7 +11,6 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Android.Media;
 using ZenbeNo;
-using ZenbeNo.Core;
 using ZenbeNo.CustomRenders;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 
-using ZenbeNo.Model;
 using ZenbeNo.Services;
 using ZenbeNo.Utils;
 using ZenbeNo.Resx;

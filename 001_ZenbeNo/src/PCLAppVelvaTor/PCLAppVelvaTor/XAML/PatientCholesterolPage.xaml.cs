@@ -1,6 +1,4 @@
 using ZenbeNo.CustomRenders;
-using ZenbeNo.Effects;
-using ZenbeNo.Fonts;
 using ZenbeNo.Models;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;

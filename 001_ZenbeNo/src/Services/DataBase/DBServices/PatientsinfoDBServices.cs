@@ -8,7 +8,7 @@ using ZenbeNo.Services.DataBase.Tables;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
-    public class PatientsinfoDBServices
+    public partial class PatientsinfoDBServices
     {
         public static async Task<bool> InsertFAIMedicinesAsync(IList<ObjFaIMedicineList> MedicineListsaveDb, PCLStorage.IFolder Folder)
         {

@@ -18,19 +18,12 @@ using System.Threading.Tasks;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 
 using ZenbeNo.Resx;
-using static ZenbeNo.XAML.DoctorusersPage;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using static ZenbeNo.XAML.PDFViewer;
-using ZenbeNo.Services.APP;
-using static ZenbeNo.Services.DataBase.Tables.PushNotificationObjects;
-using ImageCircle.Forms.Plugin.Abstractions.Forms;
 using System.Net.Http;
-using ZenbeNo.Models.APIModels;
 #if __IOS__
 using Foundation;
 #else
-using Android.Media;
 #endif
 
 namespace ZenbeNo.XAML

@@ -13,16 +13,13 @@ using ZenbeNo.Utils;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using System.Threading.Tasks;
 using ZenbeNo.Resx;
-using ZenbeNo.ViewsModel;
 using ImageCircle.Forms.Plugin.Abstractions;
 using System.ComponentModel;
 using Plugin.Connectivity;
 using PCLStorage;
 using System.Runtime.CompilerServices;
-using ZenbeNo.Styles;
 using Plugin.Messaging;
 using Plugin.Media;
-using ZenbeNo.Services.Messaging;
 using Plugin.Media.Abstractions;
 
 namespace ZenbeNo.XAML

@@ -6,21 +6,16 @@ using Xamarin.Forms.Xaml;
 using System.Collections.ObjectModel;
 using ZenbeNo.Models;
 using System.Net.Http;
-using ZenbeNo.Interfaces;
 using PCLStorage;
-using ZenbeNo.DAO;
 using Plugin.Messaging;
 using ZenbeNo.Services.DataBase.Tables;
 using Newtonsoft.Json;
-using ZenbeNo.Models.WebAPIModels;
 using System.Globalization;
 using System.Windows.Input;
-using ZenbeNo.ViewModels;
 using System.Net.Http.Headers;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using Plugin.Connectivity;
 using ZenbeNo.Services.DataBase.MasterTables;
-using Plugin.Messaging.Abstractions;
 using ImageCircle.Forms.Plugin.Abstractions;
 namespace ZenbeNo.XAML
 {

@@ -1,10 +1,5 @@
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.NetworkServices;
-using ZenbeNo.Services.Webservices.Doctordetails.Post;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.Services.CommonServices;
-using ZenbeNo.Services.Webservices;
-using ZenbeNo.Services.Webservices.Doctordetails;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -7,13 +7,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenbeNo.Models;
 using ZenbeNo.Models.WebAPIModelsAsync;
-using ZenbeNo.PCLInterfaces;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.MasterTables;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.WebAPI.DBAPiAsync;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Utils;
 using Newtonsoft.Json;
@@ -490,7 +488,7 @@ namespace ZenbeNo.XAML
                                 st_layer.IsVisible = false;
                                 btn_save.IsEnabled = true;
 
-                                if (Response.NewID == 0)
+                                if (Response.NewID != 0)
                                 {
                                     await DisplayAlert(AppResources.success, AppResources.plsquafaddsucalert, AppResources.ok);
                                 }

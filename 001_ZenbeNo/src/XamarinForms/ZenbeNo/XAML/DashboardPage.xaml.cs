@@ -6,20 +6,16 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Models.WebAPIModels;
 using ZenbeNo.PCLUtils;
 using Newtonsoft.Json.Linq;
-using ZenbeNo.Models.ThreadAPI;
 using Plugin.Media;
 using ZenbeNo.Utils;
 using Plugin.Media.Abstractions;
 using MvvmHelpers;
-using ZenbeNo.TextResource;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 using PCLStorage;
 using ZenbeNo.Resx;
-using ZenbeNo.Services.WebAPI.WebApi;
 using ZenbeNo.Models.WebAPIModelsAsync;
 
 namespace ZenbeNo.XAML

@@ -8,10 +8,8 @@ using Xamarin.Forms.Xaml;
 using PCLStorage;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.DataBase;
-using ZenbeNo.DependencyInterfaces;
 using ZenbeNo.Resx;
 using Plugin.CrossPlacePicker.Abstractions;
-using ZenbeNo.Services.APIModal;
 using Plugin.Media;
 using System.ComponentModel;
 

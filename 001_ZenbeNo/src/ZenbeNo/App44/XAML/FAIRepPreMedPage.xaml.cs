@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -75,7 +74,7 @@ namespace ZenbeNo.XAML
         }
         public async void GetMedicineList(patientmedicineslist objitem)
         {
-                foreach (var item in CreateFinanInvePage.ActiveMedicines)
+                foreach (var item in AddFinanInvePage.ActiveMedicines)
                 {
                         if (item.MyRxSosId == objitem.MyRxSosId)
                         {
@@ -110,7 +109,7 @@ namespace ZenbeNo.XAML
         {
             await Task.Run(() =>
             {
-                foreach (var item in CreateFinanInvePage.ActiveMedicines)
+                foreach (var item in AddFinanInvePage.ActiveMedicines)
                 {
                     if (item.MyRxSosId == objitem.MyRxSosId)
                     {

@@ -103,6 +103,8 @@ namespace ZenbeNo.Services.DataBase.Tables
 
         public bool IsEnabled { get; set; }
 
+        public bool isasrx { get; set; }
+
         public string Statusname { get; set; }
 
         public bool MedStatus { get; set; }

@@ -3,8 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using System.ComponentModel;
 using PCLStorage;
 using System.Globalization;
@@ -23,6 +21,8 @@ using ImageCircle.Forms.Plugin.Abstractions;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Services.DataBase;
 using ZenbeNo.Services.WebAPI;
+using WebApiServices = ZenbeNo.Services.WebAPI.WebApiServices;
+using DBServices = ZenbeNo.Services.DataBase.DBServices;
 
 namespace ZenbeNo.XAML
 {

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using ZenbeNo.Utils;
 using PCLStorage;
 using System.Globalization;
+using WebApiServices = ZenbeNo.Services.WebAPI.WebApiServices;
 namespace ZenbeNo.XAML
 {
     public partial class AddDocAssitantDetails : ContentPage

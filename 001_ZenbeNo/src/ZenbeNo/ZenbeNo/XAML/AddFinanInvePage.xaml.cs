@@ -1,5 +1,4 @@
 using ZenbeNo.TranslateLanguage;
-using Rg.Plugins.Popup.Services;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using ImageCircle.Forms.Plugin.Abstractions;
-using ZenbeNo.Model.POCO;
 using ZenbeNo.PCLUtils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.XAML.Pages;
 using PCLStorage;
 using Plugin.Connectivity;
 using System;

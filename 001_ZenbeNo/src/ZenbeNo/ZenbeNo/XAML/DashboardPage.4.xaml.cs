@@ -1,4 +1,3 @@
-using Microsoft.AppCenter;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,16 +6,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Media;
 using Newtonsoft.Json;
-using ZenbeNo.Base;
-using ZenbeNo.Helpers;
 using ZenbeNo.Models;
-using ZenbeNo.CustomControl;
 using Plugin.Messaging;
-using ZenbeNo.Convertors;
 using Plugin.Connectivity;
 using ZenbeNo.Services.DataBase;
 using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.ViewModels;
 
 namespace ZenbeNo.XAML
 {

@@ -9,7 +9,6 @@ using ZenbeNo.Services;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Utils;
-using ZenbeNo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json.Linq;

@@ -5,16 +5,14 @@ using Xamarin.Forms.Xaml;
 
 using ZenbeNo.Resx;
 
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.PCLUtils.Interface;
-using Xamarin.Forms.PlatformConfiguration;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 
 using ZenbeNo.Services.DataBase.Tables;
 using Plugin.Connectivity;
 using ZenbeNo.Services;
+using DBServices = ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Models;
 

@@ -21,15 +21,6 @@ namespace ZenbeNo.XAML
 {
     public partial class PatientAllergiesPage : ContentPage
     {
-        public int UserID;
-        public int AllergySelectID = 0;
-        public int SeveritySelectID = 0;
-        public ObservableCollection<MasterDataModel> SeverityMasterList { get; set; }
-        List<severitymaster> SeverityListfrmDB;
-        List<userallergiesdetails> PatientAllergiesDetails;
-        PatientHealthDetailModel ObjAllergiesDetails;
-        WebAPICommonResponse Response = new WebAPICommonResponse();
-        public string ViewName,AllergySelectName="",SeveritySelectName="";
         private async void GetSeverityListFromDB()
         {
             try

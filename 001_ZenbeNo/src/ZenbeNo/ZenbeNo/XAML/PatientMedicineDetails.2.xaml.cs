@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using ZenbeNo.BaseClasses;
-using ZenbeNo.BaseEntities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -11,7 +11,6 @@ using ZenbeNo.Services.DataBase.DBInterfaces;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Services.WebAPI.WebServicesHelper;
 using ZenbeNo.Utils;
 using Newtonsoft.Json.Linq;
 using PCLStorage;

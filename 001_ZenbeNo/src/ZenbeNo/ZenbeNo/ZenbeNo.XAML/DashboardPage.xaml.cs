@@ -1,7 +1,5 @@
 using Xamarin.Forms;
-using ZenbeNo.Model;
 using System.ComponentModel;
-using ZenbeNo.Service;
 using ZenbeNo.CustomRenders;
 using Plugin.Connectivity;
 using PCLStorage;

@@ -3,22 +3,16 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZenbeNo.XAML.LockPage;
 
 using System.ComponentModel;
 using System.Net.Http;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
-using ZenbeNo.Models.LocalizationResourceManager;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using PCLStorage;
 using Plugin.Connectivity;
 using ZenbeNo.Utils;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.Services.WebAPI.APIResult;
 using Newtonsoft.Json.Linq;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Models.WebAPIModelsAsync;

@@ -1,9 +1,6 @@
 using Newtonsoft.Json.Linq;
-using ZenbeNo.Models.WebAPISync;
-using ZenbeNo.PclGlobalclass;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Models;
-using ZenbeNo.Services.Location;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Services.DataBase;
 using ZenbeNo.Services.DataBase.DBServices;
@@ -16,16 +13,12 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZenbeNo.Services.WebAPI.WebAPIServices;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Utils;
 using static Xamarin.Forms.DataTemplate;
 using ZenbeNo;
 using static ZenbeNo.PCLUtils.ApiConstants;
 using ZenbeNo.Resx;
-using ZenbeNo.Services.WebAPI.NewWebApiServices;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace ZenbeNo.XAML
 {

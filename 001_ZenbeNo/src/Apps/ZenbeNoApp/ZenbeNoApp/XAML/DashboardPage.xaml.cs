@@ -14,7 +14,6 @@ using ZenbeNo.Services.DataBase.Tables;
 using Plugin.Messaging;
 using System.Threading.Tasks;
 using ZenbeNo.Resx;
-using ZenbeNo.Models.WebAPIModels;
 using System.ComponentModel;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using Newtonsoft.Json.Linq;

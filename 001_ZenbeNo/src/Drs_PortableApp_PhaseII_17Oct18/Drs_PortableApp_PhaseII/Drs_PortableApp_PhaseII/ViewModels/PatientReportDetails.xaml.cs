@@ -15,7 +15,6 @@ using System.IO;
 using ZenbeNo.Utils;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.Services.DataBase.Models;
 using ZenbeNo.Services.DataBase.DBInterfaces;
 using ZenbeNo.Resx;
 

@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ZenbeNo.GalweatherAPI;
 using ZenbeNo.Models;
-using ZenbeNo.Models.WebAPIModels;
 using ZenbeNo.Models.WebAPIModelsAsync;
-using ZenbeNo.NetworkCheck;
-using ZenbeNo.PCL;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
 using ZenbeNo.Services;
 using ZenbeNo.Services.DataBase;
 using ZenbeNo.Services.DataBase.MasterTables;
 using ZenbeNo.Services.WebAPI;
-using ZenbeNo.Syncfusoion;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -123,7 +118,7 @@ namespace ZenbeNo.XAML
                     bool isInternetConnection = Utils.CheckInternet.IsConnecttoNET();
                     if (isInternetConnection)
                     {
-                        WebAPICommonResponse commonresponses = await WebApiServices.PatientsinfoApiServices.SaveMedicineNewSchedule(jsonArb, URL);
+                        WebAPICommonResponse commonresponses = await Services.WebAPI.WebApiServices.PatientsinfoApiServices.SaveMedicineNewSchedule(jsonArb, URL);
                         if (commonresponses.IsSuccessful)
                         {
                             imv_addmedimage.IsEnabled = true;

@@ -445,7 +445,7 @@ namespace ZenbeNo.XAML
                                 if (PhotoFullURL != null)
                                 {
                                     string s = "";
-                                    string createfolder = await PCLImageFilePath.CreateLargeImagesFolder("ThreReportsPhotos");
+                                    var createfolder = await PCLImageFilePath.CreateLargeImagesFolder("ThreReportsPhotos");
                                     s = await PCLImageFilePath.StoreURLImagesLocally(createfolder, PhotoFullURL);
                                     ThreadReportPhotoList[i].LargeImageFilePath = s;
                                     if (ThreadReportPhotoList[i].LargeImageFilePath != "")
@@ -584,7 +584,7 @@ namespace ZenbeNo.XAML
                                 if (PhotoFullURL != null)
                                 {
                                     string s = "";
-                                    string createfolder = await PCLImageFilePath.CreateLargeImagesFolder("ThrePrescPhotos");
+                                    var createfolder = await PCLImageFilePath.CreateLargeImagesFolder("ThrePrescPhotos");
                                     s = await PCLImageFilePath.StoreURLImagesLocally(createfolder, PhotoFullURL);
                                     ThreadPresPhotoList[i].LargeImageFilePath = s;
                                     if (ThreadPresPhotoList[i].LargeImageFilePath != "")
@@ -709,7 +709,7 @@ namespace ZenbeNo.XAML
                                 if (PhotoFullURL != null)
                                 {
                                     string s = "";
-                                    string createfolder = await PCLImageFilePath.CreateLargeImagesFolder("ReportsPhotos");
+                                    var createfolder = await PCLImageFilePath.CreateLargeImagesFolder("ReportsPhotos");
                                     s = await PCLImageFilePath.StoreURLImagesLocally(createfolder, PhotoFullURL);
                                     ThreadPhotoList[i].LargeImageFilePath = s;
                                     if (ThreadPhotoList[i].LargeImageFilePath != "")
@@ -835,7 +835,7 @@ namespace ZenbeNo.XAML
                                 if (PhotoFullURL != null)
                                 {
                                     string s = "";
-                                    string createfolder = await PCLImageFilePath.CreateLargeImagesFolder("PrescriptionPhotos");
+                                    var createfolder = await PCLImageFilePath.CreateLargeImagesFolder("PrescriptionPhotos");
                                     s = await PCLImageFilePath.StoreURLImagesLocally(createfolder, PhotoFullURL);
                                     PatientThreadPhotoList[i].LargeImageFilePath = s;
                                     if (PatientThreadPhotoList[i].LargeImageFilePath != "")

@@ -13,7 +13,6 @@ using ZenbeNo.PCLUtils;
 using Newtonsoft.Json.Linq;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Models.WebAPIModelsAsync;
-using ZenbeNo.Services.DataBase.MasterTables.MasterDBServices;
 using System.Linq;
 using ZenbeNo.Resx; 
 using System.Globalization;

@@ -6,8 +6,6 @@ using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Utils;
-using ZenbeNo.ViewModels;
-using ZenbeNo.ViewModels.Components.ThreadListViewModel;
 using Newtonsoft.Json.Linq;
 using PCLStorage;
 using System;

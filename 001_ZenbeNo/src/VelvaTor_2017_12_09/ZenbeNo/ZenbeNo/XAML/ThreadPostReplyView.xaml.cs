@@ -19,7 +19,6 @@ using System.IO;
 using Plugin.Messaging;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.DBInterfaces;
-using ZenbeNo.Abstract;
 using ZenbeNo.Resx;
 
 

@@ -1,4 +1,3 @@
-using ZenbeNo.Models.PCLModels;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
 using ZenbeNo.Services.DataBase.DBServices;

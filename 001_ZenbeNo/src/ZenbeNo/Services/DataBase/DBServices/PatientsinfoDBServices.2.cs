@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
-    public class PatientsinfoDBServices
+    public partial class PatientsinfoDBServices
     {
 
         public static async Task<bool> InsertThreadDetailsDB(ThreadDetailsModel ObjThreadDetails, IFolder Folder)

@@ -10,7 +10,6 @@ using ZenbeNo.Services.DataBase;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Services.WebAPI.WebService;
 using ZenbeNo.Utils;
 using Newtonsoft.Json.Linq;
 using PCLStorage;

@@ -18,7 +18,7 @@ namespace ZenbeNo.XAML
 					box_viewr.SetValue(VisualElement.HeightRequestProperty, 1.0);
 					box_viewr.SetValue(BoxView.ColorProperty, new Color(0.9098039269447327, 0.9098039269447327, 0.9098039269447327, 1));
 					var _stack_view = new StackLayout();
-					_stack_view.SetValue(Layout.PaddingProperty, new Thickness(0, 0, 0, 10));
+					_stack_view.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 0, 0, 10));
 					_stack_view.Children.Add(box_viewr);
 						var innerLayout = new StackLayout();
 						innerLayout.SetValue(StackLayout.OrientationProperty, StackOrientation.Vertical);

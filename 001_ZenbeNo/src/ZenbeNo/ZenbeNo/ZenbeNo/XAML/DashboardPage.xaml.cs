@@ -1,5 +1,4 @@
 using ZenbeNo.Models;
-using ZenbeNo.Models.WebAPIModels;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
 using ZenbeNo.Services.DataBase;
@@ -21,7 +20,6 @@ namespace ZenbeNo.XAML
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DashboardPage : ContentPage
 	{
-		List<patientfinindetails> InActiveFAIDetails;
 
 		public async Task<bool> GetInActiveFAIRefList(int id)
 		{

@@ -131,13 +131,4 @@ namespace ZenbeNo.XAML
             return null;
         }
     }
-
-    public class AddImages
-    {
-        public string ImagePath { get; set; }
-        public byte[] ImageBytes { get; set; }
-        public int Position { get; set; }
-
-
-    }
 }

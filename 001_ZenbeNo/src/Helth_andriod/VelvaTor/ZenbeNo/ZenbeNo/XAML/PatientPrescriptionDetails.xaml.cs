@@ -7,6 +7,7 @@ using ZenbeNo.Services.DataBase.DBInterfaces;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI;
+using WebApiServices = ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Utils;
 using Newtonsoft.Json.Linq;
 using Plugin.Media;

@@ -14,7 +14,6 @@ using ZenbeNo.Services.DataBase.MasterTables;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Resx;
 using Newtonsoft.Json.Linq;
-using ZenbeNo.Models.WebAPIModelsAsync.AddDocDetailsModels;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Services;
 using ZenbeNo.Utils;
@@ -23,8 +22,6 @@ namespace ZenbeNo.XAML
 {
     public partial class AddPlaceofPracticeDetails : ContentPage
     {
-        public static int PoPracticeID;
-        public static string IsNavigation;
         public ObservableCollection<MasterDataModel> PracticeTypeMasterList { get; set; }
         public ObservableCollection<MasterDataModel> HospitalNameMastersList { get; set; }
         public ObservableCollection<MasterDataModel> CountryCodeMastersList { get; set; }

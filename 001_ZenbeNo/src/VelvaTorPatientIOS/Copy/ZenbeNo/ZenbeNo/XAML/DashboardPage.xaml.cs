@@ -1,7 +1,5 @@
-using ZenbeNo.CustomCell;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;
-using ZenbeNo.PCLUtils.Models;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.WebAPI.WebApiServices;
@@ -20,13 +18,6 @@ namespace ZenbeNo.XAML
     {
         public int UserID = 0;
         public int FIAINID = 0;
-        bool isBusy_v;
-        List<patientfinindetails> ActiveFAIDetails;
-        public bool IsBusy_v
-        {
-            get { return isBusy_v; }
-            set { isBusy_v = value; }
-        }
 
         public async Task<bool> GetActiveFAIList(int id)      //Finding and Investigation List
         {

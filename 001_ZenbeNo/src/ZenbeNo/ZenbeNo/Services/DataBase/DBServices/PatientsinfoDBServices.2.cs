@@ -1,4 +1,3 @@
-using ZenbeNo.CustomControl;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Utils;
@@ -11,7 +10,7 @@ using Xamarin.Forms;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
-    public class PatientsinfoDBServices
+    public partial class PatientsinfoDBServices
     {
         // for the dashboard details InsertPrescriptionPhotos inserted
         public static async Task<bool> InsertPrescriptionPhotos(IList<ObjMyPrescAttachmentsList> PhotoslistsaveDb, IFolder Folder)

@@ -8,7 +8,7 @@ using Xamarin.Forms;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
-    public class PatientsinfoDBServices
+    public partial class PatientsinfoDBServices
     {
 
         public static Task<List<patientthreadvideopostlist>> GetThreadVideoDetailsByPostID(int postid)

@@ -7,7 +7,7 @@ using ZenbeNo.Services.DataBase.Tables;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
-    public class PatientsinfoDBServices
+    public partial class PatientsinfoDBServices
     {
         #region inserting patient reports info 
 

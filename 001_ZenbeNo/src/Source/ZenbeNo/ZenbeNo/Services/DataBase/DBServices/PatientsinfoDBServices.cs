@@ -2,7 +2,6 @@ using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Utils;
 using PCLStorage;
-using SQLite.Net;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
-    public class PatientsinfoDBServices
+    public partial class PatientsinfoDBServices
     {
         public static async Task<Boolean> InsertPatientDetailstoDB(IList<ObjUsersProfileList> ObjPatientProfile,IFolder Folder)
         {

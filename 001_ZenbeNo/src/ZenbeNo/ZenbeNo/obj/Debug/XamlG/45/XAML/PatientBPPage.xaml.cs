@@ -7,8 +7,11 @@ namespace ZenbeNo.XAML
 {
 	public partial class PatientBPPage : global::Xamarin.Forms.ContentPage
 	{
-		sealed partial class aaf
+		sealed partial class BPItemTemplateLoader
 		{
+			internal PatientBPPage root;
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var nameScope = new NameScope();

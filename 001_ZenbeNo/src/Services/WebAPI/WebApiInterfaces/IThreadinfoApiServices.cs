@@ -1,0 +1,7 @@
+namespace ZenbeNo.Services.WebAPI.WebApiInterfaces
+{
+    //Thread web API services (the calls are static members of ThreadinfoApiServices)
+    public interface IThreadinfoApiServices
+    {
+    }
+}

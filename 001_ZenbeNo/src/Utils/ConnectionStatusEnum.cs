@@ -1,0 +1,8 @@
+namespace ZenbeNo.Utils
+{
+    //ConnectionStatusID of a patient link (patientslist)
+    public enum ConnectionStatusEnum
+    {
+        Rejectedbydoctor = 7
+    }
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using ZenbeNo.Models.WebAPIModelsAsync;
+using ZenbeNo.Services.DataBase.Tables;
+
+namespace ZenbeNo.XAML
+{
+    //Members that the MasterPageDetail parts use and no part holds
+    public partial class MasterPageDetail : ContentPage
+    {
+        public static List<doctorprofiledetails> ProfileDetails = new List<doctorprofiledetails>();
+        public static DoctorDetailsModel ObjDoctorDetails = new DoctorDetailsModel();
+        public static string Count = "";                //Notifications count on the bell
+
+        public Task<bool> GetPatientList()
+        {
+            return GetPatientListAPI();
+        }
+
+        public void InitializeLabels()
+        {
+            var tapsearch = new TapGestureRecognizer();
+            tapsearch.Tapped += async (s, e) =>
+            {
+                imv_search.IsVisible = false;
+                imv_clear.IsVisible = true;
+                await GetSearchPatientByPhNo();
+            };
+            imv_search.GestureRecognizers.Add(tapsearch);
+
+            var tapclear = new TapGestureRecognizer();
+            tapclear.Tapped += (s, e) =>
+            {
+                ent_search.Text = "";
+                imv_clear.IsVisible = false;
+                imv_search.IsVisible = true;
+                lv_searchpatiList.IsVisible = false;
+                GetPatientListfromDB();
+            };
+            imv_clear.GestureRecognizers.Add(tapclear);
+
+            var tappatients = new TapGestureRecognizer();
+            tappatients.Tapped += async (s, e) =>
+            {
+                await GetPatientList();
+            };
+            imv_patientsrefresh.GestureRecognizers.Add(tappatients);
+
+            var tapthreads = new TapGestureRecognizer();
+            tapthreads.Tapped += (s, e) =>
+            {
+                RefreshThreadList();
+            };
+            imv_refresh.GestureRecognizers.Add(tapthreads);
+        }
+
+        //The toolbar's logout and home icons do what the side menu (MasterPageMaster) does
+        public void OnLogout()
+        {
+            ((MasterPageMaster)((MasterDetailPage)Parent.Parent).Master).OnLogout();
+        }
+
+        public void GotoPatientDashboard()
+        {
+            ((MasterPageMaster)((MasterDetailPage)Parent.Parent).Master).GoToDashboard();
+        }
+
+        private sealed partial class ws
+        {
+            internal MasterPageDetail root;
+        }
+
+        private sealed partial class PatientItemTemplate
+        {
+            internal MasterPageDetail root;
+        }
+    }
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Xunit;
+
+namespace ZenbeNo.Tests
+{
+    //Prescriptions, reports, their photos and findings & investigations (jobs J30-J34)
+    public class RecordsTests
+    {
+        //From the start: log in and open the dashboard of the connected patient (Ravi Kumar), then the given commands
+        static string[] FromDashboard(params string[] commands)
+        {
+            var start = new[] {
+                "type cent_loginid 9876543210", "type cent_pinone 1", "type cent_pintwo 2", "type cent_pinthree 3", "type cent_pinfour 4",
+                "tap btn_signin", "tap lv_patientsList 0",
+            };
+            return start.Concat(commands).ToArray();
+        }
+
+        //What the last "show" printed
+        static string LastScreen(string output)
+        {
+            var at = output.LastIndexOf("== ", StringComparison.Ordinal);
+            return at < 0 ? "" : output.Substring(at);
+        }
+
+        static readonly string[] NewPrescription = {
+            "tap imv_mainaddprescri",
+            "pick dp_addprescrdate 2026-11-20",
+            "pick cpic_adddhsptlname 0",
+            "type cedt_adddprblmname Persistent dry cough",
+            "tap imv_addprescrphoto", "tap imv_gallery",
+            "tap imv_addprescrphoto", "tap imv_camera",
+        };
+
+        [Fact]
+        public void J30_AddPrescriptionWithTwoPhotos_ShowsOnDashboard()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(NewPrescription.Concat(new[] { "show", "tap btn_addnew", "show" }).ToArray()));
+            Assert.Contains("lv_add_presimage [ListView] (2 rows)", output);
+            Assert.Contains("ALERT: Alert | Prescription added successfully", output);
+            var dashboard = LastScreen(output);
+            Assert.StartsWith("== DashboardPage", dashboard);
+            Assert.Contains("Persistent dry cough", dashboard);
+        }
+
+        [Fact]
+        public void J30_SaveWithoutAHospital_PrintsThePagesAlert()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap imv_mainaddprescri", "pick dp_addprescrdate 2026-11-20", "tap btn_addnew", "show"));
+            Assert.Contains("ALERT: Alert | Please select the hospital name", output);
+            Assert.StartsWith("== PatientPrescriptionDetails", LastScreen(output));
+        }
+
+        [Fact]
+        public void J30_SaveWithoutAPhoto_IsRefused()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap imv_mainaddprescri", "pick dp_addprescrdate 2026-11-20", "pick cpic_adddhsptlname 0",
+                "type cedt_adddprblmname Fever", "tap btn_addnew", "show"));
+            Assert.Contains("ALERT: Alert | Please upload at least one prescription image", output);
+        }
+
+        [Fact]
+        public void J31_AddReportWithPhotos_ShowsUnderLatestReports()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(
+                "tap imv_mainaddrert",
+                "pick cpic_addreptypename 0",
+                "pick dp_addrepdate 2026-11-21",
+                "tap imv_addrepphoto", "tap imv_gallery",
+                "tap imv_addrepphoto", "tap imv_camera",
+                "show",
+                "tap btn_add",
+                "show"));
+            Assert.Contains("lv_addreports [ListView] (2 rows)", output);
+            var dashboard = LastScreen(output);
+            Assert.StartsWith("== DashboardPage", dashboard);
+            Assert.Contains("Complete Blood Count", dashboard);
+        }
+
+        [Fact]
+        public void J31_SaveWithoutAReportType_PrintsThePagesAlert()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap imv_mainaddrert", "tap btn_add"));
+            Assert.Contains("ALERT: Alert | Please select the report type", output);
+        }
+
+        [Fact]
+        public void J32_ViewPhotosFullScreen_StepToTheNext_DeleteOne()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(NewPrescription.Concat(new[] {
+                "tap lv_add_presimage 0 img", "show",
+                "tap lbl_next", "show",
+                "tap Delete", "show" }).ToArray()));
+            Assert.Contains("== LargeImageSliderPreview", output);
+            Assert.Contains("ALERT: Alert | Do you want to delete this photo?", output);
+            var back = LastScreen(output);
+            Assert.StartsWith("== PatientPrescriptionDetails", back);
+            Assert.Contains("lv_add_presimage [ListView] (1 rows)", back);
+            Assert.Contains("Persistent dry cough", back);
+        }
+
+        [Fact]
+        public void J33_CreateFAIFromNewAndExistingItems_ShowsInTheFAIList()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(
+                "tap imv_mainaddfininv",
+                "type cent_addproname Breathless on stairs",
+                "type cent_addfaidesc Wheeze on both sides",
+                "answer New", "tap imv_mainaddrert",
+                "pick cpic_addreptypename 0", "pick dp_addrepdate 2026-11-22",
+                "tap imv_addrepphoto", "tap imv_gallery", "tap btn_add",
+                "answer Existing", "tap imv_mainaddprescri",
+                "tap lv_prescrList 0 swt_select", "tap btn_presave",
+                "show",
+                "tap btn_add",
+                "show"));
+            Assert.Contains("== AddFinanInvePage", output);
+            Assert.Contains("ALERT: Success | Findings and investigations saved successfully", output);
+            var dashboard = LastScreen(output);
+            Assert.StartsWith("== DashboardPage", dashboard);
+            Assert.Contains("Breathless on stairs", dashboard);
+        }
+
+        [Fact]
+        public void J33_SaveWithoutProblemDetails_PrintsThePagesAlert()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap imv_mainaddfininv", "tap btn_add", "show"));
+            Assert.Contains("ALERT: Alert | Please give the problem details", output);
+            Assert.StartsWith("== AddFinanInvePage", LastScreen(output));
+        }
+
+        [Fact]
+        public void J33_CancelWithTextEntered_AsksBeforeClosing()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap imv_mainaddfininv", "type cent_addproname Headache", "answer false", "tap lbl_cancel", "show",
+                "tap lbl_cancel", "show"));
+            Assert.Contains("ALERT: Alert | Do you want to close without saving? | Yes / No", output);
+            var firstCancel = output.IndexOf("> tap lbl_cancel", StringComparison.Ordinal);
+            Assert.StartsWith("== AddFinanInvePage", output.Substring(output.IndexOf("== ", firstCancel, StringComparison.Ordinal)));
+            Assert.StartsWith("== DashboardPage", LastScreen(output));
+        }
+
+        [Fact]
+        public void J34_AddWithNothingPicked_IsRefused()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap imv_mainaddfininv", "answer Existing", "tap imv_mainaddprescri", "tap btn_presave", "show"));
+            Assert.Contains("ALERT: Alert | Please select at least one prescription", output);
+            Assert.StartsWith("== FAIRepPreMedPage", LastScreen(output));
+        }
+
+        [Fact]
+        public void J34_PickExistingPrescriptions_ASixthPickIsRefused()
+        {
+            //six active prescriptions for the patient: the seeded one and five more saved on the server
+            Phone.StartApi();
+            using (var client = new HttpClient())
+                for (var i = 1; i <= 5; i++)
+                {
+                    var body = "{\"UserId\":201,\"DoctorID\":103,\"MyMedicineId\":0,\"DateOfPrescription\":\"2026-10-0" + i + "\",\"HospitalName\":\"Sunrise Heart Centre\",\"ProblemDetails\":\"Review " + i + "\",\"StatusID\":\"1\",\"objMyPrescriptionAttachmentsList\":[]}";
+                    var answer = client.PostAsync(Phone.ApiUrl + "MyMedicinePrescription/SaveMyPrescriptionInMedicinePrescription", new StringContent(body, Encoding.UTF8, "application/json")).Result;
+                    Assert.True(answer.IsSuccessStatusCode);
+                }
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(
+                "tap imv_mainaddfininv",
+                "answer Existing", "tap imv_mainaddprescri",
+                "tap lv_prescrList 0 swt_select", "tap lv_prescrList 1 swt_select", "tap lv_prescrList 2 swt_select",
+                "tap lv_prescrList 3 swt_select", "tap lv_prescrList 4 swt_select",
+                "show",
+                "tap lv_prescrList 5 swt_select",
+                "tap btn_presave",
+                "show",
+                "answer Existing", "tap imv_mainaddprescri"));
+            Assert.Contains("== FAIRepPreMedPage", output);
+            Assert.Contains("swt_select is disabled", output);
+            Assert.Contains("lv_prescrList [ListView] (5 rows)", output);
+            Assert.Contains("ALERT: Alert | You can add a maximum of five prescriptions", output);
+        }
+    }
+}
