@@ -356,7 +356,12 @@ namespace Xamarin.Forms
 		public Task PushAsync(Page page) => PushAsync(page, true);
 		public Task PushAsync(Page page, bool animated) => RequireNavPage().PushAsync(page, animated);
 		public Task<Page> PopModalAsync() => PopModalAsync(true);
-		public Task<Page> PopModalAsync(bool animated) => Task.FromResult(App.PopModal(animated));
+		public Task<Page> PopModalAsync(bool animated)
+		{
+			var ended = new TaskCompletionSource<Page>();
+			App.PopModal(animated, ended);
+			return ended.Task;
+		}
 		public Task PushModalAsync(Page page) => PushModalAsync(page, true);
 		public Task PushModalAsync(Page page, bool animated) { App.PushModal(page); return Task.CompletedTask; }
 	}
@@ -425,7 +430,7 @@ namespace Xamarin.Forms
 			ModalPushed?.Invoke(this, new ModalPushedEventArgs(page));
 		}
 
-		internal Page PopModal(bool animated = false)
+		internal Page PopModal(bool animated = false, TaskCompletionSource<Page> ended = null)
 		{
 			if (modal.Count == 0)
 				throw new InvalidOperationException("PopModalAsync failed because modal stack is currently empty.");
@@ -433,14 +438,19 @@ namespace Xamarin.Forms
 			modal.RemoveAt(modal.Count - 1);
 			if (Started) {
 				page.SendDisappearing();
-				// an animated pop sends Appearing when its animation ends, to the page on top by then (as Xamarin.Forms' Android platform does)
-				if (animated)
-					Device.BeginInvokeOnMainThread(() => (modal.Count > 0 ? modal[modal.Count - 1] : mainPage)?.SendAppearing());
-				else
+				// an animated pop ends (its task and Appearing, sent to the page on top by then) when its animation ends, as Xamarin.Forms' Android platform does
+				if (animated) {
+					Device.BeginInvokeOnMainThread(() => {
+						(modal.Count > 0 ? modal[modal.Count - 1] : mainPage)?.SendAppearing();
+						ended?.TrySetResult(page);
+					});
+				} else
 					(modal.Count > 0 ? modal[modal.Count - 1] : mainPage)?.SendAppearing();
 			}
 			RemoveLogicalChild(page);
 			ModalPopped?.Invoke(this, new ModalPoppedEventArgs(page));
+			if (!Started || !animated)
+				ended?.TrySetResult(page);
 			return page;
 		}
 

@@ -7,6 +7,12 @@ namespace ZenbeNo.Tests
     //Issues 5 and 6: a patient's health records (BMI, BP, cholesterol, blood sugar, allergies, habits) and medicines, schedules and timings
     public class HealthMedicineTests
     {
+        //Each test starts from the API's seed
+        public HealthMedicineTests()
+        {
+            Phone.StartApi();
+        }
+
         //Logs in on a new phone and answers the commands that open the seeded patient's (Ravi Kumar) dashboard on that phone
         static string[] OpenPatient(string phone)
         {

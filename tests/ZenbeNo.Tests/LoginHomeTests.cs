@@ -281,13 +281,21 @@ namespace ZenbeNo.Tests
         public void J55_ChangePinLogsOutAndOnlyTheNewPinWorks()
         {
             Phone.StartApi();
-            var phone = Phone.NewPhone();
-            var output = Phone.Run(phone, With(Login, new[] { "menu", "tap lbl_changepwd", "type cent_oldpassw 1234", "type cent_newpassw 4321", "type cent_Cfmewpassw 4321", "tap btn_save" }));
-            Assert.Contains("ALERT: " + T("success") + " | " + T("pinchsucalert"), output);
-            Assert.Contains("== LoginPage", Last(output));
-            Assert.Contains("ALERT: " + T("invaliduser"), Phone.Run(phone, Login));
-            var again = Phone.Run(phone, "type cent_loginid 9876543210", "type cent_pinone 4", "type cent_pintwo 3", "type cent_pinthree 2", "type cent_pinfour 1", "tap btn_signin");
-            Assert.Contains("== MasterPageDetail", Last(again));
+            try
+            {
+                var phone = Phone.NewPhone();
+                var output = Phone.Run(phone, With(Login, new[] { "menu", "tap lbl_changepwd", "type cent_oldpassw 1234", "type cent_newpassw 4321", "type cent_Cfmewpassw 4321", "tap btn_save" }));
+                Assert.Contains("ALERT: " + T("success") + " | " + T("pinchsucalert"), output);
+                Assert.Contains("== LoginPage", Last(output));
+                Assert.Contains("ALERT: " + T("invaliduser"), Phone.Run(phone, Login));
+                var again = Phone.Run(phone, "type cent_loginid 9876543210", "type cent_pinone 4", "type cent_pintwo 3", "type cent_pinthree 2", "type cent_pinfour 1", "tap btn_signin");
+                Assert.Contains("== MasterPageDetail", Last(again));
+            }
+            finally
+            {
+                //the other tests log in with the seeded credentials
+                Phone.StartApi();
+            }
         }
 
         [Fact]
@@ -309,12 +317,20 @@ namespace ZenbeNo.Tests
         public void J56_ChangePhoneNumberLogsOutAndTheNewNumberLogsIn()
         {
             Phone.StartApi();
-            var phone = Phone.NewPhone();
-            var output = Phone.Run(phone, With(Login, new[] { "menu", "tap lbl_changephone", "type cent_oldphno 9876543210", "pick cpic_countrycode 0", "type cent_newphno 9000000001", "pick cpic_countrycodecnfm 0", "type cent_cnfmphno 9000000001", "tap btn_save" }));
-            Assert.Contains("ALERT: " + T("success") + " | " + T("sucphnoalert"), output);
-            Assert.Contains("== LoginPage", Last(output));
-            var again = Phone.Run(phone, "type cent_loginid 9000000001", "type cent_pinone 1", "type cent_pintwo 2", "type cent_pinthree 3", "type cent_pinfour 4", "tap btn_signin");
-            Assert.Contains("== MasterPageDetail", Last(again));
+            try
+            {
+                var phone = Phone.NewPhone();
+                var output = Phone.Run(phone, With(Login, new[] { "menu", "tap lbl_changephone", "type cent_oldphno 9876543210", "pick cpic_countrycode 0", "type cent_newphno 9000000001", "pick cpic_countrycodecnfm 0", "type cent_cnfmphno 9000000001", "tap btn_save" }));
+                Assert.Contains("ALERT: " + T("success") + " | " + T("sucphnoalert"), output);
+                Assert.Contains("== LoginPage", Last(output));
+                var again = Phone.Run(phone, "type cent_loginid 9000000001", "type cent_pinone 1", "type cent_pintwo 2", "type cent_pinthree 3", "type cent_pinfour 4", "tap btn_signin");
+                Assert.Contains("== MasterPageDetail", Last(again));
+            }
+            finally
+            {
+                //the other tests log in with the seeded credentials
+                Phone.StartApi();
+            }
         }
 
         [Fact]

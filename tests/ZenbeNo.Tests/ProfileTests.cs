@@ -4,10 +4,14 @@ using Xunit;
 namespace ZenbeNo.Tests
 {
     //Jobs J41-J50: the doctor's own profile and its detail pages, run from the start on the device stand-in
-    //(log in 9876543210/1234, open the profile from the side menu). The API replacement is shared by all tests,
-    //so each test checks what it did itself.
+    //(log in 9876543210/1234, open the profile from the side menu). Each test starts from the API's seed.
     public class ProfileTests
     {
+        public ProfileTests()
+        {
+            Phone.StartApi();
+        }
+
         static readonly string[] OpenProfile =
         {
             "type cent_loginid 9876543210", "type cent_pinone 1", "type cent_pintwo 2", "type cent_pinthree 3", "type cent_pinfour 4",

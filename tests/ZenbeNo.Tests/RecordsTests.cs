@@ -9,6 +9,12 @@ namespace ZenbeNo.Tests
     //Prescriptions, reports, their photos and findings & investigations (jobs J30-J34)
     public class RecordsTests
     {
+        //Each test starts from the API's seed
+        public RecordsTests()
+        {
+            Phone.StartApi();
+        }
+
         //From the start: log in and open the dashboard of the connected patient (Ravi Kumar), then the given commands
         static string[] FromDashboard(params string[] commands)
         {
@@ -165,7 +171,6 @@ namespace ZenbeNo.Tests
         public void J34_PickExistingPrescriptions_ASixthPickIsRefused()
         {
             //six active prescriptions for the patient: the seeded one and five more saved on the server
-            Phone.StartApi();
             using (var client = new HttpClient())
                 for (var i = 1; i <= 5; i++)
                 {
