@@ -53,6 +53,24 @@ namespace ZenbeNo.Tests
             Assert.Contains("Persistent dry cough", dashboard);
         }
 
+        //The seeded prescription (dated today-10, "dd-MM-yyyy"): its saved photo deleted, a new one added
+        [Fact]
+        public void J30_EditAPrescription_ShowsTheChangeOnTheDashboard()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard("tap lv_prescrList 0", "tap btn_presedit", "show",
+                "tap lv_editaddprescrimage 0 img", "tap Delete", "show",
+                "pick cpic_adddhsptlname 0", "type cedt_adddprblmname Hypertension, reviewed",
+                "tap imv_addprescrphoto", "tap imv_gallery", "tap btn_addnew", "show"));
+            Assert.Contains("cedt_adddprblmname [Editor] Hypertension and raised LDL cholesterol", output);
+            Assert.Contains("lv_editaddprescrimage [ListView] (1 rows)", output);
+            Assert.Contains("lv_editaddprescrimage [ListView] (0 rows)", output);
+            Assert.Contains("ALERT: Alert | Prescription added successfully", output);
+            var dashboard = LastScreen(output);
+            Assert.Contains("lv_activepres [ListView] (1 rows)", dashboard);
+            Assert.Contains("lbl_presproblem [Label] Hypertension, reviewed", dashboard);
+        }
+
         [Fact]
         public void J30_SaveWithoutAHospital_PrintsThePagesAlert()
         {

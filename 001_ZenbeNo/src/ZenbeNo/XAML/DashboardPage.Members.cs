@@ -219,6 +219,19 @@ namespace ZenbeNo.XAML
             ai_presviewloader.IsRunning = false;
         }
 
+        //Edit the shown prescription: opens PatientPrescriptionDetails in its "EditPrescription" mode, which no part opens
+        private void OnpresEditClicked(object sender, EventArgs e)
+        {
+            ApiConstants.DateofPrescription = string.Empty;
+            ApiConstants.HospitalNameID = 0;
+            ApiConstants.HospitalName = string.Empty;
+            ApiConstants.ProblemDetails = string.Empty;
+            ApiConstants.AddPrescrptPhotos.Clear();
+            ApiConstants.PatiDBRefName = string.Empty;
+            ApiConstants.PatientDBRefresh = 4;
+            Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(PrescriptionID, UserID, "EditPrescription")), false);
+        }
+
         //Pharmacy/GetPrescriptionAttachments → patientprescriptionimages
         public async Task<bool> GetPrescriptionPhotos(int id)
         {

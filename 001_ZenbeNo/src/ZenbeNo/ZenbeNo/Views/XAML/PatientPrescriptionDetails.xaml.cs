@@ -104,7 +104,7 @@ namespace ZenbeNo.XAML
                         cent_addprescrdate.Text = PrescriptionsListByID[0].DateOfPrescription;
                         cpic_adddhsptlname.Title = PrescriptionsListByID[0].HospitalName;
                         SelectedHospitalName = PrescriptionsListByID[0].HospitalName;
-                        dp_addprescrdate.Date = Convert.ToDateTime(PrescriptionsListByID[0].DateOfPrescription);
+                        dp_addprescrdate.Date = DateTime.ParseExact(PrescriptionsListByID[0].DateOfPrescription, "dd-MM-yyyy", null);
                         cedt_adddprblmname.Text = PrescriptionsListByID[0].ProblemDetails;
                     }
                 }
@@ -114,7 +114,7 @@ namespace ZenbeNo.XAML
                     cent_addprescrdate.Text = ApiConstants.DateofPrescription;
                     cpic_adddhsptlname.Title = ApiConstants.HospitalName;
                     SelectedHospitalName = ApiConstants.HospitalName;
-                    dp_addprescrdate.Date = Convert.ToDateTime(ApiConstants.DateofPrescription);
+                    dp_addprescrdate.Date = DateTime.ParseExact(ApiConstants.DateofPrescription, "dd-MM-yyyy", null);
                     cedt_adddprblmname.Text = ApiConstants.ProblemDetails;
                 }
                 if (PrescriptionsPhotos.Count > 0)

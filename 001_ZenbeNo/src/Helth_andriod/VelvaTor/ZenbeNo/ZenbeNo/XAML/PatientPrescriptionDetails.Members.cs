@@ -59,7 +59,7 @@ namespace ZenbeNo.XAML
             cent_addprescrdate.GestureRecognizers.Add(tapDate);
             dp_addprescrdate.DateSelected += (s, e) =>
             {
-                cent_addprescrdate.Text = dp_addprescrdate.Date.ToString("dd/MM/yyyy");
+                cent_addprescrdate.Text = dp_addprescrdate.Date.ToString("dd-MM-yyyy");
             };
 
             var tapCancel = new TapGestureRecognizer();
