@@ -175,8 +175,6 @@ namespace Xamarin.Forms
 		public static readonly BindableProperty BorderColorProperty = BindableProperty.Create("BorderColor", typeof(Color), typeof(Button), Color.Default);
 		public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create("BorderWidth", typeof(double), typeof(Button), -1d);
 		public static readonly BindableProperty PaddingProperty = BindableProperty.Create("Padding", typeof(Thickness), typeof(Button), default(Thickness));
-		public static readonly BindableProperty CommandProperty = BindableProperty.Create("Command", typeof(ICommand), typeof(Button));
-		public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create("CommandParameter", typeof(object), typeof(Button));
 
 		public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
 		public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
@@ -188,23 +186,14 @@ namespace Xamarin.Forms
 		public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
 		public double BorderWidth { get => (double)GetValue(BorderWidthProperty); set => SetValue(BorderWidthProperty, value); }
 		public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-		public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-		public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
 		public event EventHandler Clicked;
-		public event EventHandler Pressed;
-		public event EventHandler Released;
 
-		/// <summary>What a tap on the button does: Pressed, Released, Command, Clicked.</summary>
+		/// <summary>What a tap on the button does.</summary>
 		public void SendClicked()
 		{
-			if (!IsEnabled)
-				return;
-			Pressed?.Invoke(this, EventArgs.Empty);
-			Released?.Invoke(this, EventArgs.Empty);
-			if (Command != null && Command.CanExecute(CommandParameter))
-				Command.Execute(CommandParameter);
-			Clicked?.Invoke(this, EventArgs.Empty);
+			if (IsEnabled)
+				Clicked?.Invoke(this, EventArgs.Empty);
 		}
 	}
 
@@ -217,8 +206,6 @@ namespace Xamarin.Forms
 		public static readonly BindableProperty BorderColorProperty = BindableProperty.Create("BorderColor", typeof(Color), typeof(ImageButton), Color.Default);
 		public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create("BorderWidth", typeof(double), typeof(ImageButton), -1d);
 		public static readonly BindableProperty PaddingProperty = BindableProperty.Create("Padding", typeof(Thickness), typeof(ImageButton), default(Thickness));
-		public static readonly BindableProperty CommandProperty = BindableProperty.Create("Command", typeof(ICommand), typeof(ImageButton));
-		public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create("CommandParameter", typeof(object), typeof(ImageButton));
 
 		public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
 		public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
@@ -226,22 +213,13 @@ namespace Xamarin.Forms
 		public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
 		public double BorderWidth { get => (double)GetValue(BorderWidthProperty); set => SetValue(BorderWidthProperty, value); }
 		public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-		public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-		public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
 		public event EventHandler Clicked;
-		public event EventHandler Pressed;
-		public event EventHandler Released;
 
 		public void SendClicked()
 		{
-			if (!IsEnabled)
-				return;
-			Pressed?.Invoke(this, EventArgs.Empty);
-			Released?.Invoke(this, EventArgs.Empty);
-			if (Command != null && Command.CanExecute(CommandParameter))
-				Command.Execute(CommandParameter);
-			Clicked?.Invoke(this, EventArgs.Empty);
+			if (IsEnabled)
+				Clicked?.Invoke(this, EventArgs.Empty);
 		}
 	}
 
