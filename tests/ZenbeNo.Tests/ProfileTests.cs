@@ -71,6 +71,12 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J42_Close_ReturnsHome()
+        {
+            Assert.StartsWith("== MasterPageDetail", LastScreen(Run(Phone.NewPhone(), "tap btn_close", "show")));
+        }
+
+        [Fact]
         public void J43_ChangePhoto()
         {
             var output = Run(Phone.NewPhone(), "tap imv_profile", "tap Edit", "tap imv_gallery", "tap Save");

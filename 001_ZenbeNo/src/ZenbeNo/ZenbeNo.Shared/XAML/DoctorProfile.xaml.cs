@@ -577,6 +577,11 @@ namespace ZenbeNo.XAML
             GotoCancel();
         }
 
+        void OnCloseClicked(object sender, EventArgs e)
+        {
+            GoToClose();
+        }
+
         #endregion
 
         #region GO TO DETAILS
