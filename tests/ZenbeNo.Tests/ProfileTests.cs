@@ -194,15 +194,24 @@ namespace ZenbeNo.Tests
         public void J50_ContactAddressAndSocialLink()
         {
             var phone = Phone.NewPhone();
-            var output = Run(phone, "tap imv_addcontact", "pick cpic_ContTypeList 0", "pick cpic_countrycode 0", "type cent_mobile 9000011111", "tap btn_addnew");
+            var output = Run(phone, "tap imv_addcontact", "pick cpic_ContTypeList 2", "pick cpic_countrycode 0", "type cent_mobile 4023456789", "tap btn_addnew");
             Assert.Contains("ALERT: Success | Contact Added Successfully...", output);
 
             output = Phone.Run(phone, "menu", "tap lbl_profile", "tap imv_addaddress", "pick pic_AddrTypeList 0", "tap clab_location", "tap btn_addnew");
             Assert.Contains("ALERT: Success | Address Added Successfully...", output);
 
+            //the reopened profile lists both; the contact's row opens its view, where it is deleted
+            output = Phone.Run(phone, "menu", "tap lbl_profile", "tap lv_contactList 0", "tap btn_delte");
+            var profile = LastScreen(output.Substring(0, output.IndexOf("> tap lv_contactList")));
+            Assert.Contains("Home | +914023456789", profile);
+            Assert.Contains("Home | Test Clinic, 1 Main Road, Hyderabad", profile);
+            Assert.Contains("view_conphno [Label] +914023456789", output);
+            Assert.Contains("ALERT: Success | Contact Deleted Successfully...", output);
+
             output = Phone.Run(phone, "menu", "tap lbl_profile", "tap imv_editsocial", "type cent_twiurl https://twitter.com/anita-example", "tap btn_addnew");
             Assert.Contains("ALERT: Success | Social network details updated successfully", output);
             Assert.Contains("view_twiurlna [Label] https://twitter.com/anita-example", LastScreen(output));
+            Assert.DoesNotContain("4023456789", LastScreen(output));
         }
 
         [Fact]

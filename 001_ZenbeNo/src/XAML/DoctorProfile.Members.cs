@@ -14,7 +14,7 @@ using ZenbeNo.Services.DataBase.Tables;
 namespace ZenbeNo.XAML
 {
     //The members of DoctorProfile that its parts use and no part holds: the constructor that callers use, the page's fields,
-    //the assistant list loader, the view-mode rebind, and the add links of the profile's sections
+    //the assistant, contact and address list loaders, the view-mode rebind, and the add links of the profile's sections
     //(the parts hold only the "more" links, which open the detail pages to view), and the links to the pages that no part opens.
     public partial class DoctorProfile : ContentPage, INotifyPropertyChanged
     {
@@ -40,6 +40,8 @@ namespace ZenbeNo.XAML
         List<doctorhospassocdetails> HospitalDetails = new List<doctorhospassocdetails>();
         List<doctorsocialnetworks> SocialNetDetails = new List<doctorsocialnetworks>();
         List<doctorassitantdetails> AssitantDetails = new List<doctorassitantdetails>();
+        List<doctorcontactdetails> ContactDetails = new List<doctorcontactdetails>();
+        List<doctoraddressdetails> AddressDetails = new List<doctoraddressdetails>();
 
         public DoctorProfile()
         {
@@ -48,6 +50,8 @@ namespace ZenbeNo.XAML
             GetProfileDetails();
             GetExperienceDetailsfromDB();
             GetHospitalDetailsfromDB();
+            GetContactDetailsfromDB();
+            GetAddressDetailsfromDB();
         }
 
         public void DoctorsView()
@@ -87,6 +91,86 @@ namespace ZenbeNo.XAML
                 var itemid = item.AssistantID;
                 var type = "View";
                 Navigation.PushModalAsync(new NavigationPage(new AddDocAssitantDetails(itemid, type)), false);
+
+                try
+                {
+                    ((ListView)sender).SelectedItem = null;
+                }
+                catch (Exception ex)
+                {
+                    ex.Message.ToString();
+                }
+            }
+        }
+
+        public async void GetContactDetailsfromDB()
+        {
+            try
+            {
+                if (ApiConstants.LoginDoctorID > 0)
+                {
+                    ContactDetails = await DoctorinfoDBServices.GetDoctorContactDetails(ApiConstants.LoginDoctorID);
+                    ContactDetails = ContactDetails.OrderByDescending(x => x.DoctorContactDetailsID).ToList();
+                    lv_contactList.HeightRequest = (ContactDetails.Count * 60) + (ContactDetails.Count * 10);
+                    lv_contactList.ItemsSource = ContactDetails;
+                    lv_contactList.ItemSelected -= ContactList_ItemSelected;
+                    lv_contactList.ItemSelected += ContactList_ItemSelected;
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
+        void ContactList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            var item = e.SelectedItem as ZenbeNo.Services.DataBase.Tables.doctorcontactdetails;
+            if (e.SelectedItem != null)
+            {
+                var itemid = item.DoctorContactDetailsID;
+                var type = "View";
+                Navigation.PushModalAsync(new NavigationPage(new AddContactDetails(itemid, type)), false);
+
+                try
+                {
+                    ((ListView)sender).SelectedItem = null;
+                }
+                catch (Exception ex)
+                {
+                    ex.Message.ToString();
+                }
+            }
+        }
+
+        public async void GetAddressDetailsfromDB()
+        {
+            try
+            {
+                if (ApiConstants.LoginDoctorID > 0)
+                {
+                    AddressDetails = await DoctorinfoDBServices.GetDoctorAddressDetails(ApiConstants.LoginDoctorID);
+                    AddressDetails = AddressDetails.OrderByDescending(x => x.DoctorAddressID).ToList();
+                    lv_addressList.HeightRequest = (AddressDetails.Count * 60) + (AddressDetails.Count * 10);
+                    lv_addressList.ItemsSource = AddressDetails;
+                    lv_addressList.ItemSelected -= AddressList_ItemSelected;
+                    lv_addressList.ItemSelected += AddressList_ItemSelected;
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
+        void AddressList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            var item = e.SelectedItem as ZenbeNo.Services.DataBase.Tables.doctoraddressdetails;
+            if (e.SelectedItem != null)
+            {
+                var itemid = item.DoctorAddressID;
+                var type = "View";
+                Navigation.PushModalAsync(new NavigationPage(new AddAddressDetails(itemid, type)), false);
 
                 try
                 {
