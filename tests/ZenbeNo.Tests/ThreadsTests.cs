@@ -211,11 +211,10 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
-        public void J61_PlayThreadVideo_StepToNext_DeleteInAddMode()
+        public void J61_PlayThreadVideo_StepToNext()
         {
             var output = Run(OpenReply, AddVideo, AddVideo, new[] { "type cent_entertext Two videos", "tap imv_send",
-                "tap lv_thread 1 imv_video", "show", "tap lblnext", "show", "tap ll_back",
-                "tap imv_attach", "tap imv_cameraicon", "tap imv_vidgallery", "tap imv_cameraicon", "tap imv_vidgallery", "tap imv_threadvideo", "show", "tap ll_delete", "tap Yes", "show" });
+                "tap lv_thread 1 imv_video", "show", "tap lblnext", "show" });
             var first = ScreenAfter(output, "show", 1);
             Assert.Contains("== VideoPage (activity) ==", first);
             Assert.Matches(@"VideoView_ \[VideoView\] \S+\.mp4 \(playing\)", first);
@@ -227,14 +226,26 @@ namespace ZenbeNo.Tests
             Assert.Contains("lblnext [Button] Next (hidden)", next);
             var video = System.Text.RegularExpressions.Regex.Match(first, @"VideoView_ \[VideoView\] (\S+)").Groups[1].Value;
             Assert.DoesNotContain(video, next);
+        }
 
-            var addMode = ScreenAfter(output, "show", 3);
+        [Fact]
+        public void J61_VideoDeletedInAddMode_LeavesOneToPlayAndSend()
+        {
+            var output = Run(OpenReply, AddVideo, AddVideo, new[] { "type cent_entertext One video", "tap imv_threadvideo", "show", "tap ll_delete", "tap Yes",
+                "show", "tap imv_threadvideo", "show", "tap ll_back", "tap imv_send" });
+            var addMode = ScreenAfter(output, "show", 1);
             Assert.Contains("== VideoPage (activity) ==", addMode);
             Assert.DoesNotContain("ll_delete [ImageView] (hidden)", addMode);
             Assert.Contains("ALERT: Do you want to delete this video? |  | Yes, No", output);
-            var screen = LastScreen(output);
-            Assert.Contains("== ThreadPostReplyView", screen);
-            Assert.Equal(1, Count(screen, "imv_threadvideo [Image] "));
+            var reply = ScreenAfter(output, "show", 2);
+            Assert.Contains("== ThreadPostReplyView", reply);
+            Assert.Equal(1, Count(reply, "imv_threadvideo [Image] "));
+            var deleted = System.Text.RegularExpressions.Regex.Match(addMode, @"VideoView_ \[VideoView\] (\S+)").Groups[1].Value;
+            var other = ScreenAfter(output, "show", 3);
+            Assert.Matches(@"VideoView_ \[VideoView\] \S+\.mp4 \(playing\)", other);
+            Assert.DoesNotContain(deleted, other);
+            Assert.Contains("ALERT: Success | Message sent successfully | OK", output);
+            Assert.Single(Posts()["objVideoPostedList"].AsArray());
         }
     }
 }

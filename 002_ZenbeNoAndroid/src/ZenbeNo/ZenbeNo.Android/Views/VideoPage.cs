@@ -661,6 +661,8 @@ namespace ZenbeNo.Droid.Views
             int threadID = ThreadID;
             int userID = UserID;
             ImageURI = "";
+            Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
+            Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(new ZenbeNo.XAML.ThreadPostReplyView(threadID, userID, "", ViewName)), false);
             Finish();
         }
 
