@@ -165,7 +165,12 @@ namespace ZenbeNoApi
         /// <summary>ConnectionStatusID values the app's pages use.</summary>
         const int Connected = 1, RequestToAccept = 2, Rejected = 7, WaitingForOtp = 8;
 
-        static JsonObject LinkView(JsonObject link) => Merge(Patient(I(link, "UserID")), link);
+        /// <summary>The patient with the link's fields; UserName is the patient's name (the stored row keeps the login, the phone).</summary>
+        static JsonObject LinkView(JsonObject link)
+        {
+            var p = Patient(I(link, "UserID"));
+            return With(Merge(p, link), ("UserName", FullName(p)));
+        }
 
         static JsonObject PatientsAnswer(int doctorId, long since, Func<JsonObject, bool> which)
         {
@@ -200,7 +205,7 @@ namespace ZenbeNoApi
                 var link = LinkOf(doctorId, I(p, "UserID"));
                 var v = Merge(p, link);
                 if (link == null) foreach (var f in new[] { "MyDoctorsID", "ConnectionStatusID", "OTP", "CommunicationOfferingTypeID", "CommunicationTypeID" }) v[f] = 0;
-                Set(v, "DoctorID", doctorId); Set(v, "CreatedBy", doctorId); Set(v, "MobileNumber", S(p, "ContactNumber"));
+                Set(v, "DoctorID", doctorId); Set(v, "CreatedBy", doctorId); Set(v, "MobileNumber", S(p, "ContactNumber")); Set(v, "UserName", FullName(p));
                 Set(v, "PatientStatus", link != null && B(link, "PatientStatus"));
                 return v;
             }));

@@ -23,7 +23,7 @@ namespace ZenbeNo.Tests
         //From the start: log in, open the connected patient (Ravi Kumar) from the home list, then the given commands
         static string[] FromDashboard(params string[] commands)
         {
-            return Login.Concat(new[] { "tap lv_patientsList 0" }).Concat(commands).ToArray();
+            return Login.Concat(new[] { "tap lv_patientsList 2" }).Concat(commands).ToArray();
         }
 
         //What the last screen printed
@@ -224,7 +224,7 @@ namespace ZenbeNo.Tests
             Post("MyReports/DeleteMyReportBasedOnReportID", "{\"ReportID\":608}");
             Post("MyReports/SaveMyReports", "{\"ReportId\":0,\"UserId\":201,\"TestId\":1,\"DoctorId\":103,\"UserDefinedReportName\":\"\",\"DateOfReport\":\"01-12-2026\",\"DiagnosticCenterId\":1,\"DiagnosticUserDefinedName\":\"\",\"ObjMyReportPhotosList\":[]}");
             //the phone is still logged in: it opens on the home list
-            var dashboard = LastScreen(Phone.Run(phone, "tap lv_patientsList 0", "wait 2000", "show"));
+            var dashboard = LastScreen(Phone.Run(phone, "tap lv_patientsList 2", "wait 2000", "show"));
             Assert.Contains("lv_reporList [ListView] (1 rows)", dashboard);
             Assert.Contains("[0] Complete Blood Count | 01/12/2026 |", dashboard);
         }

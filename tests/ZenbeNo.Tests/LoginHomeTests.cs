@@ -116,34 +116,35 @@ namespace ZenbeNo.Tests
         {
             var output = Last(LoggedIn("show"));
             Assert.Contains("My Patients  (1 Active Connections)", output);
-            Assert.Contains("[0] 9123456780 | +91 9123456780 | Archive", output);
-            Assert.Contains("[1] 9123456781 | +91 9123456781 | Reconnect | Remove", output);
-            Assert.Contains("[2] 9123456782 | +91 9123456782 | Connect | Reject", output);
+            //the patients' names above their numbers, sorted by name
+            Assert.Contains("[0] Arjun Mehta | +91 9123456782 | Connect | Reject", output);
+            Assert.Contains("[1] Priya Sharma | +91 9123456781 | Reconnect | Remove", output);
+            Assert.Contains("[2] Ravi Kumar | +91 9123456780 | Archive", output);
         }
 
         [Fact]
         public void J7_PendingPatientCannotBeOpened()
         {
-            var output = LoggedIn("tap lv_patientsList 2");
+            var output = LoggedIn("tap lv_patientsList 0");
             Assert.Contains("ALERT: " + T("alert") + " | " + T("patcondealert"), output);
         }
 
         [Fact]
         public void J8_AcceptAConnectionRequest()
         {
-            var output = LoggedIn("tap lv_patientsList 2 btn_add");
+            var output = LoggedIn("tap lv_patientsList 0 btn_add");
             Assert.Contains("ALERT: " + T("alert") + " | " + T("conpatalert"), output);
             Assert.Contains(" | " + T("pataddalert"), output);
-            Assert.Contains("[2] 9123456782 | +91 9123456782 | Archive", Last(output));
+            Assert.Contains("[0] Arjun Mehta | +91 9123456782 | Archive", Last(output));
         }
 
         [Fact]
         public void J9_RejectAConnectionRequest()
         {
-            var output = LoggedIn("tap lv_patientsList 2 btn_archive");
+            var output = LoggedIn("tap lv_patientsList 0 btn_archive");
             Assert.Contains("ALERT: " + T("alert") + " | " + T("rejpatalert"), output);
             Assert.Contains(" | " + T("rejpatsualert"), output);
-            Assert.DoesNotContain("9123456782 | +91 9123456782 | Connect", Last(output));
+            Assert.DoesNotContain("Arjun Mehta | +91 9123456782 | Connect", Last(output));
         }
 
         [Fact]
@@ -158,7 +159,7 @@ namespace ZenbeNo.Tests
         [Fact]
         public void J11_ArchiveAConnectedPatient()
         {
-            var output = LoggedIn("tap lv_patientsList 0 btn_archive");
+            var output = LoggedIn("tap lv_patientsList 2 btn_archive");
             Assert.Contains("ALERT: " + T("alert") + " | " + T("arcpatalert"), output);
             Assert.Contains(" | " + T("arcpatsucale"), output);
             Assert.DoesNotContain("9123456780", Last(output));
@@ -167,12 +168,12 @@ namespace ZenbeNo.Tests
         [Fact]
         public void J12_ArchivedListAndReactivate()
         {
-            var output = LoggedIn("tap lv_patientsList 0 btn_archive", "tap btn_inactive_arch", "tap lv_InActPatientList 0 btn_InAcconnect", "tap btn_active_arch");
+            var output = LoggedIn("tap lv_patientsList 2 btn_archive", "tap btn_inactive_arch", "tap lv_InActPatientList 0 btn_InAcconnect", "tap btn_active_arch");
             var archived = output.Substring(output.IndexOf("> tap btn_inactive_arch", StringComparison.Ordinal));
-            Assert.Contains("[0] 9123456780 | +91 9123456780 | " + T("reconnect"), archived);
+            Assert.Contains("[0] Ravi Kumar | +91 9123456780 | " + T("reconnect"), archived);
             Assert.Contains("ALERT: " + T("alert") + " | " + T("patrecoaler"), output);
             Assert.Contains(" | " + T("patrecosuale"), output);
-            Assert.Contains("[0] 9123456780 | +91 9123456780 | Archive", Last(output));
+            Assert.Contains("[2] Ravi Kumar | +91 9123456780 | Archive", Last(output));
         }
 
         [Fact]
@@ -180,13 +181,13 @@ namespace ZenbeNo.Tests
         {
             var output = LoggedIn("type ent_search 9123456783", "tap imv_search");
             Assert.Contains("lv_searchpatiList [ListView] (1 rows)", Last(output));
-            Assert.Contains("[0] 9123456783 | +919123456783 | Connect", Last(output));
+            Assert.Contains("[0] Meena Iyer | +919123456783 | Connect", Last(output));
         }
 
         [Fact]
         public void J13_SearchWithNineDigitsIsRefused()
         {
-            var output = LoggedIn("tap lv_patientsList 0", "tap imv_next", "type ent_search 912345678", "tap imv_search");
+            var output = LoggedIn("tap lv_patientsList 2", "tap imv_next", "type ent_search 912345678", "tap imv_search");
             Assert.Contains("== DashboardPage", output);
             Assert.Contains("ALERT: " + T("alert") + " | " + T("plstendignumalert"), output);
         }

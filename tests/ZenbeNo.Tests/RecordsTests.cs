@@ -20,7 +20,7 @@ namespace ZenbeNo.Tests
         {
             var start = new[] {
                 "type cent_loginid 9876543210", "type cent_pinone 1", "type cent_pintwo 2", "type cent_pinthree 3", "type cent_pinfour 4",
-                "tap btn_signin", "tap lv_patientsList 0",
+                "tap btn_signin", "tap lv_patientsList 2",
             };
             return start.Concat(commands).ToArray();
         }
