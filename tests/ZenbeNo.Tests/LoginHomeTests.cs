@@ -185,6 +185,16 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J13_SearchFromHomeChecksTheDigitsThenMyOwnPatients()
+        {
+            var output = LoggedIn("type ent_search 91234", "tap imv_search", "type ent_search 9123456780", "tap imv_search");
+            Assert.Contains("ALERT: " + T("alert") + " | " + T("plstendignumalert"), output);
+            Assert.Contains("lv_checkpatList [ListView] (1 rows)", Last(output));
+            Assert.Contains("[0] Ravi Kumar | +91 9123456780 | Archive", Last(output));
+            Assert.DoesNotContain("lv_searchpatiList [ListView] (1 rows)", Last(output));
+        }
+
+        [Fact]
         public void J13_SearchWithNineDigitsIsRefused()
         {
             var output = LoggedIn("tap lv_patientsList 2", "tap imv_next", "type ent_search 912345678", "tap imv_search");

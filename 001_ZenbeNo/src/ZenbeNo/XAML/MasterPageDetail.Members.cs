@@ -1,7 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using ZenbeNo.Models.WebAPIModelsAsync;
+using ZenbeNo.PCLUtils;
+using ZenbeNo.Resx;
+using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.DataBase.Tables;
 
 namespace ZenbeNo.XAML
@@ -23,9 +27,19 @@ namespace ZenbeNo.XAML
             var tapsearch = new TapGestureRecognizer();
             tapsearch.Tapped += async (s, e) =>
             {
+                //as DashboardPage.SearchPatientsMethod: 10 digits, then one's own patients with that number, else the server
+                if (ent_search.Text == null || ent_search.Text.Length != 10)
+                {
+                    await DisplayAlert(AppResources.alert, AppResources.plstendignumalert, AppResources.ok);
+                    return;
+                }
                 imv_search.IsVisible = false;
                 imv_clear.IsVisible = true;
-                await GetSearchPatientByPhNo();
+                PatientsListDB = (await PatientsinfoDBServices.GetPatientDetails(ApiConstants.LoginDoctorID)).Where(x => x.ContactNumber == ent_search.Text).ToList();
+                if (PatientsListDB.Count > 0)
+                    CheckPatientsfromDB(PatientsListDB);
+                else
+                    await GetSearchPatientByPhNo();
             };
             imv_search.GestureRecognizers.Add(tapsearch);
 
