@@ -120,7 +120,8 @@ namespace ZenbeNo.Device
 					Screen.TapNative(Activity.Current, Rest(1).Trim());
 					return;
 				}
-				var target = Screen.Find(parts[1]);
+				// a toolbar item's text may have spaces: tap takes the whole rest of the line too
+				var target = Screen.Find(parts[1]) ?? (cmd == "tap" ? Screen.Find(Rest(1).Trim()) : null);
 				if (target == null) { Console.WriteLine("no view named " + parts[1]); return; }
 				if (cmd == "type") Type(target, parts[1], Rest(2));
 				else if (cmd == "tap") Tap(target, parts[1], parts.Length > 2 ? parts[2] : null, parts.Length > 3 ? parts[3] : null);
@@ -333,8 +334,11 @@ namespace ZenbeNo.Device
 			if (page == null)
 				return null;
 			var hit = Names(page).Where(kv => kv.Value == name).Select(kv => kv.Key).FirstOrDefault();
-			return hit ?? page.ToolbarItems.FirstOrDefault(t => string.Equals(t.Text, name, StringComparison.OrdinalIgnoreCase));
+			return hit ?? page.ToolbarItems.FirstOrDefault(t => string.Equals(ToolbarText(t), name, StringComparison.OrdinalIgnoreCase));
 		}
+
+		/// <summary>A toolbar item's text, or its icon's file name when it has no text.</summary>
+		static string ToolbarText(ToolbarItem t) => string.IsNullOrEmpty(t.Text) ? (string)t.Icon : t.Text;
 
 		public static void Print()
 		{
@@ -358,7 +362,7 @@ namespace ZenbeNo.Device
 			Console.WriteLine("== " + page.GetType().Name + " \"" + page.Title + "\" ==");
 			var names = Names(page);
 			if (page.ToolbarItems.Count > 0)
-				Console.WriteLine("toolbar: " + string.Join(" | ", page.ToolbarItems.Select(t => (t.Text ?? (string)t.Icon) + (names.TryGetValue(t, out var n) ? " (" + n + ")" : ""))));
+				Console.WriteLine("toolbar: " + string.Join(" | ", page.ToolbarItems.Select(t => ToolbarText(t) + (names.TryGetValue(t, out var n) ? " (" + n + ")" : ""))));
 			Walk(page, names);
 		}
 

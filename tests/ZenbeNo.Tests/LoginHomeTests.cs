@@ -259,6 +259,17 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J23_PhoneToolbarByTextAndByIcon()
+        {
+            var output = LoggedIn("tap DR. ANITA RAO");
+            Assert.Contains("toolbar: DR. ANITA RAO | default_white.png | logout_white.png", output);
+            Assert.Contains("== DoctorProfile", Last(output));
+            var logout = Phone.Run(Phone.NewPhone(), With(Login, new[] { "tap logout_white.png" }));
+            Assert.Contains("ALERT: Alert | Do you want to logout? | Yes / No", logout);
+            Assert.Contains("== LoginPage", Last(logout));
+        }
+
+        [Fact]
         public void J57_LogoutShowsTheFormAgain()
         {
             Phone.StartApi();
