@@ -286,12 +286,18 @@ namespace ZenbeNo.Tests
             Environment.SetEnvironmentVariable("ZENBENO_IDIOM", "Tablet");
             try
             {
-                var output = LoggedIn("tap Bell", "tap imv_back");
+                Phone.StartApi();
+                var phone = Phone.NewPhone();
+                var output = Phone.Run(phone, With(Login, new[] { "tap Bell", "tap imv_back" }));
                 var list = output.Substring(output.IndexOf("> tap Bell", StringComparison.Ordinal));
                 Assert.Contains("== NotificationsListPage", list);
                 Assert.Contains("Ravi Kumar has connected with you.", list);
                 Assert.Contains("Ravi Kumar has posted a text in discussion with title Chest discomfort after walking", list);
                 Assert.Contains("== MasterPageDetail", Last(output));
+                //a later start lists what the phone keeps
+                var again = Last(Phone.Run(phone, "tap Bell"));
+                Assert.Contains("lv_notifyList [ListView] (2 rows)", again);
+                Assert.Contains("Ravi Kumar has connected with you.", again);
             }
             finally
             {

@@ -2002,7 +2002,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         {
                             try
                             {
-                                await App.Database.DBConnection().UpdateAsync(Objnotifylist);
+                                await App.Database.DBConnection().InsertOrReplaceAsync(Objnotifylist);
                                 InsertStatus = true;
 
                             }
