@@ -133,6 +133,17 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J15_ReportPhoto_ShowsInTheStripAndOpensLarge()
+        {
+            var output = Run("tap btn_rep", "show", "tap imv_repoimage", "show");
+            var report = output.Substring(0, output.LastIndexOf("> tap imv_repoimage", StringComparison.Ordinal));
+            Assert.Contains("imv_repoimage [Image] ", LastScreen(report));
+            Assert.StartsWith("== LargeImageSliderPreview", LastScreen(output));
+            Assert.Contains("imv_large [Image] ", LastScreen(output));
+            Assert.Contains("report608.png", LastScreen(output));
+        }
+
+        [Fact]
         public void J16_DeleteAReport_RemovesIt()
         {
             var output = Run("tap lv_reporList 0", "tap btn_repdelete", "show");

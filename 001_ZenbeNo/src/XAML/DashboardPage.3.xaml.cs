@@ -313,6 +313,7 @@ namespace ZenbeNo.XAML
                 OnPropertyChanged("IsBusy_v");
                 ReportPhotos = await ZenbeNo.Services.DataBase.DBServices.
                     PatientsinfoDBServices.GetPatientReportsPhotos(id);
+                lv_repoimages.ItemsSource = ReImages;
                 if (ReportPhotos.Count > 0)
                 {
                     
