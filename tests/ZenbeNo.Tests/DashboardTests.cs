@@ -164,6 +164,14 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J16_DeleteFromTheReportsTab_RemovesIt()
+        {
+            var output = Run("tap btn_rep", "tap lv_latestreports 0", "tap btn_repdelete");
+            Assert.Contains("ALERT: Success | Report deleted successfully", output);
+            Assert.Contains("lv_reporList [ListView] (0 rows)", LastScreen(Run("show")));
+        }
+
+        [Fact]
         public void J18_DeleteAPrescription_RemovesIt()
         {
             var output = Run("tap lv_prescrList 0", "tap btn_presdelete", "show");

@@ -175,6 +175,7 @@ namespace ZenbeNo.XAML
             {
                 lbl_reptitle.Text = ReportListByID[0].UserDefinedReportName;
                 lbl_repName.Text = ReportListByID[0].UserDefinedReportName;
+                ReportID = ReportListByID[0].ReportId;
                 ApiConstants.ReportID = ReportListByID[0].ReportId;
                 lbl_repdate.Text = ReportListByID[0].DateOfReport;
                 lbl_docname.Text = ReportListByID[0].DoctorFullName;
