@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace ZenbeNo.Tests
@@ -169,6 +171,33 @@ namespace ZenbeNo.Tests
             var output = Run("tap btn_rep", "tap lv_latestreports 0", "tap btn_repdelete");
             Assert.Contains("ALERT: Success | Report deleted successfully", output);
             Assert.Contains("lv_reporList [ListView] (0 rows)", LastScreen(Run("show")));
+        }
+
+        //Seven inactive prescriptions and seven discussions, the later ones (higher ids) older: the second page shows the last two
+        [Fact]
+        public void J17_J21_SecondPage_ShowsTheRestByDate()
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Phone.SeedFile));
+            for (var i = 1; i <= 7; i++)
+                seed["tables"]["prescriptions"].AsArray().Add(JsonNode.Parse("{\"MyMedicineId\":" + (620 + i) + ",\"UserId\":201,\"DoctorID\":103,\"DateOfPrescription\":\"@today-" + (20 + i)
+                    + "\",\"HospitalName\":\"Sunrise Heart Centre\",\"ProblemDetails\":\"Review " + i + "\",\"StatusID\":2}"));
+            for (var i = 1; i <= 6; i++)
+                seed["tables"]["threads"].AsArray().Add(JsonNode.Parse("{\"ThreadID\":" + (710 + i) + ",\"UserId\":201,\"DoctorID\":103,\"Title\":\"Question " + i
+                    + "\",\"ActiveStatus\":1,\"AssignToDoctor\":103,\"CreatedDate\":\"@now-" + (i + 1) + "\"}"));
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, seed.ToJsonString());
+            Phone.StartApi(file);
+            var output = Run("tap btn_pres", "tap btn_inactive", "tap imv_prearcright", "show", "tap btn_discussion", "tap imv_disright", "show");
+            var prescriptions = LastScreen(output.Substring(0, output.LastIndexOf("> tap btn_discussion", StringComparison.Ordinal)));
+            Assert.Contains("lbl_arcprenumber [Label] 6-7", prescriptions);
+            Assert.Contains("lv_inactivepres [ListView] (2 rows)", prescriptions);
+            Assert.Contains("| Review 6", prescriptions);
+            Assert.Contains("| Review 7", prescriptions);
+            var discussions = LastScreen(output);
+            Assert.Contains("lbl_disnumber [Label] 6-7", discussions);
+            Assert.Contains("lv_actdiscussionList [ListView] (2 rows)", discussions);
+            Assert.Contains("Ravi Kumar | " + DateTime.Now.AddDays(-6).ToString("dd/MM/yyyy") + " | Question 5", discussions);
+            Assert.Contains("Ravi Kumar | " + DateTime.Now.AddDays(-7).ToString("dd/MM/yyyy") + " | Question 6", discussions);
         }
 
         [Fact]

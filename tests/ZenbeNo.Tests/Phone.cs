@@ -15,6 +15,8 @@ namespace ZenbeNo.Tests
     {
         static readonly string Root = FindRoot();
         static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+        //The API replacement's seed file
+        public static readonly string SeedFile = Path.Combine(Root, "stubs", "ZenbeNoApi", "seed.json");
         static Process api;
         public static string ApiUrl { get; private set; }
 
@@ -40,13 +42,13 @@ namespace ZenbeNo.Tests
             return port;
         }
 
-        //A fresh API replacement (fresh data from its seed) for the tests that follow
-        public static void StartApi()
+        //A fresh API replacement (fresh data from its seed, or from the given seed file) for the tests that follow
+        public static void StartApi(string seed = null)
         {
             api?.Kill(true);
             var port = FreePort();
             var data = Directory.CreateTempSubdirectory("zenbeno-api").FullName;
-            var start = new ProcessStartInfo("dotnet", $"\"{Program("ZenbeNoApi", "ZenbeNoApi")}\" --urls http://127.0.0.1:{port}")
+            var start = new ProcessStartInfo("dotnet", $"\"{Program("ZenbeNoApi", "ZenbeNoApi")}\" --urls http://127.0.0.1:{port}" + (seed == null ? "" : $" --seed \"{seed}\""))
             {
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -290,7 +291,7 @@ namespace ZenbeNo.XAML
 
         void ShowInActivePrescPage()
         {
-            List<patientprescriptionlist> page = InActivePrescriptions.OrderByDescending(x => x.MyMedicineId).Skip(ApiConstants.PreCount).Take(5).ToList();
+            List<patientprescriptionlist> page = InActivePrescriptions.OrderByDescending(x => DateTime.ParseExact(x.DateOfPrescription, "dd-MM-yyyy", null)).ThenByDescending(x => x.MyMedicineId).Skip(ApiConstants.PreCount).Take(5).ToList();
             ApiConstants.AcInPreCount = ApiConstants.PreCount + page.Count;
             lbl_arcprenumber.Text = (ApiConstants.PreCount + 1) + "-" + ApiConstants.AcInPreCount;
             imv_preachleft.IsVisible = ApiConstants.PreCount > 0;
@@ -420,9 +421,11 @@ namespace ZenbeNo.XAML
 
         void ShowDiscussionPage(List<patientthreadslist> threads, ListView list, Label number, Image left, Image right)
         {
-            List<patientthreadslist> page = threads.OrderByDescending(x => x.ThreadID).Skip(ApiConstants.DisCount).Take(5).ToList();
+            List<patientthreadslist> page = threads.OrderByDescending(x => DateTime.ParseExact(x.LastUpdated, "dd-MM-yyyy HH:mm:ss", null)).ThenByDescending(x => x.ThreadID).Skip(ApiConstants.DisCount).Take(5).ToList();
             foreach (var obj in page)
             {
+                DateTime lastupdate = DateTime.ParseExact(obj.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                obj.LastUpdateDateTime = lastupdate.Date == DateTime.Today ? lastupdate.ToString("hh:mm tt", CultureInfo.InvariantCulture) : lastupdate.ToString("dd/MM/yyyy");
                 if (obj.Title != "" && obj.Title != null)
                 {
                     obj.TitleName = obj.Title;
