@@ -132,6 +132,22 @@ namespace ZenbeNo.Tests
             Assert.Contains("Persistent dry cough", back);
         }
 
+        //Back from the full-screen photo (one deleted there), the form keeps the picked date for the save
+        [Fact]
+        public void J32_SaveAfterDeletingAPhoto_KeepsThePickedDate()
+        {
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(NewPrescription.Concat(new[] {
+                "tap lv_add_presimage 0 img", "tap Delete", "tap btn_addnew",
+                "tap imv_mainaddrert", "pick cpic_addreptypename 0", "pick dp_addrepdate 2026-11-21",
+                "tap imv_addrepphoto", "tap imv_gallery", "tap imv_addrepphoto", "tap imv_camera",
+                "tap lv_addreports 0 img", "tap Delete", "tap btn_add", "show" }).ToArray()));
+            var dashboard = LastScreen(output);
+            Assert.StartsWith("== DashboardPage", dashboard);
+            Assert.Contains("| 20/11/2026 | Persistent dry cough", dashboard);
+            Assert.Contains("Complete Blood Count | 21/11/2026 |", dashboard);
+        }
+
         [Fact]
         public void J33_CreateFAIFromNewAndExistingItems_ShowsInTheFAIList()
         {

@@ -148,6 +148,7 @@ namespace ZenbeNo.XAML
                 cent_addrepdate.IsVisible = true;
                 cent_addrepdate.IsEnabled = true;
                 cent_addrepdate.Text = ApiConstants.DateofReport;
+                dp_addrepdate.Date = DateTime.ParseExact(ApiConstants.DateofReport, "dd/MM/yyyy", null);
             }
         }
         private void OnAddButtonClicked(object sender, EventArgs e)

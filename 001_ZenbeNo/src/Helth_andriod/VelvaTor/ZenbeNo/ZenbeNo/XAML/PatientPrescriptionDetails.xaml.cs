@@ -342,6 +342,7 @@ namespace ZenbeNo.XAML
                 cent_addprescrdate.IsVisible = true;
                 cent_addprescrdate.IsEnabled = true;
                 cent_addprescrdate.Text = ApiConstants.DateofPrescription;
+                dp_addprescrdate.Date = DateTime.ParseExact(ApiConstants.DateofPrescription, "dd-MM-yyyy", null);
             }
             ai_loader.IsEnabled = false;
             ai_loader.IsRunning = false;
