@@ -460,8 +460,9 @@ namespace Xamarin.Forms
 		protected virtual void OnAppLinkRequestReceived(Uri uri) { }
 
 		internal void DoStart() { Started = true; OnStart(); (modal.Count > 0 ? modal.Last() : mainPage)?.SendAppearing(); }
-		internal void DoSleep() { OnSleep(); }
-		internal void DoResume() { OnResume(); }
+		// the app's activity leaves the screen (another activity on top) and comes back: the page on top disappears, then appears again
+		internal void DoSleep() { OnSleep(); (modal.Count > 0 ? modal.Last() : mainPage)?.SendDisappearing(); }
+		internal void DoResume() { OnResume(); (modal.Count > 0 ? modal.Last() : mainPage)?.SendAppearing(); }
 	}
 
 	public class ModalPushedEventArgs : EventArgs { public ModalPushedEventArgs(Page modal) { Modal = modal; } public Page Modal { get; } }

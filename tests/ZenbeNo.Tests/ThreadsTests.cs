@@ -21,8 +21,8 @@ namespace ZenbeNo.Tests
         //log in and open the thread, then its reply page
         static readonly string[] OpenReply = Login.Concat(new[] { "tap lv_ActiveList 0", "tap imv_attach" }).ToArray();
 
-        //a photo from the gallery goes through the crop screen and shows when the reply page next appears
-        static readonly string[] AddPhoto = { "tap imv_cameraicon", "tap imv_gallery", "back", "tap imv_attach" };
+        //a photo from the gallery goes through the crop screen and shows when the reply page comes back from it
+        static readonly string[] AddPhoto = { "tap imv_cameraicon", "tap imv_gallery" };
         static readonly string[] AddVideo = { "tap imv_cameraicon", "tap imv_vidgallery" };
         static readonly string[] RecordAudio = { "tap imv_speakicon", "tap imv_micgreen", "tap imv_micgreen", "tap btn_save" };
 
@@ -122,19 +122,24 @@ namespace ZenbeNo.Tests
         [Fact]
         public void J53_ReplyWithPhotoVideoAndAudio()
         {
-            var output = Run(OpenReply, AddPhoto, AddVideo, RecordAudio, new[] { "type cent_entertext Here are my notes", "show", "tap imv_send", "show" });
-            var reply = LastScreen(output.Substring(0, output.IndexOf("> tap imv_send")));
+            var output = Run(OpenReply, AddPhoto, new[] { "show" }, AddVideo, RecordAudio, new[] { "type cent_entertext Here are my notes", "show", "tap imv_send", "show",
+                "tap imv_attach", "type cent_entertext No photo here", "show", "tap imv_send" });
+            Assert.Equal(1, Count(ScreenAfter(output, "show", 1), "imv_threadimg [Image] "));
+            var reply = ScreenAfter(output, "show", 2);
             Assert.Contains("== ThreadPostReplyView", reply);
             Assert.Equal(1, Count(reply, "imv_threadimg [Image] "));
             Assert.Equal(1, Count(reply, "imv_threadvideo [Image] "));
             Assert.Equal(1, Count(reply, "imv_threadaudio [Image] "));
             Assert.Contains("ALERT: Success | Message sent successfully | OK", output);
-            var screen = LastScreen(output);
+            var screen = ScreenAfter(output, "show", 3);
             Assert.Contains("== ThreadPostView", screen);
             Assert.Contains("[1] Dr. Anita Rao | Here are my notes", screen);
+            Assert.Equal(0, Count(ScreenAfter(output, "show", 4), "imv_threadimg [Image] "));
 
             var posts = Posts();
             Assert.Single(posts["objPhotoPostedList"].AsArray());
+            var notes = posts["objTextPostedList"].AsArray().First(t => (string)t["Text"] == "Here are my notes");
+            Assert.Equal((int)notes["PostId"], (int)posts["objPhotoPostedList"][0]["PostID"]);
             Assert.Single(posts["objVideoPostedList"].AsArray());
             Assert.Single(posts["objAudioPostedList"].AsArray());
             Assert.False(string.IsNullOrEmpty((string)posts["objVideoPostedList"][0]["VideoThumbnailBytes"]));
@@ -180,8 +185,7 @@ namespace ZenbeNo.Tests
         [Fact]
         public void J54_ViewThreadPhotosFullScreen_PrevNext()
         {
-            //a second photo: taken while the first shows, it joins when the reply page comes back from the first one's preview
-            var output = Run(OpenReply, AddPhoto, new[] { "tap imv_cameraicon", "tap imv_camera", "tap imv_threadimg", "tap Back", "show", "tap imv_send",
+            var output = Run(OpenReply, AddPhoto, new[] { "tap imv_cameraicon", "tap imv_camera", "show", "tap imv_send",
                 "tap lv_thread 1 imv_photo", "show", "tap lbl_next", "tap Back", "show" });
             Assert.Equal(2, Count(ScreenAfter(output, "show", 1), "imv_threadimg [Image] "));
             var first = ScreenAfter(output, "show", 2);

@@ -21,7 +21,8 @@ namespace ZenbeNo.Droid
             Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
         }
 
-        //The crop screen: the picture the page queued in ApiConstants.ImageDetailList, kept as the user accepts it uncropped
+        //The crop screen: the picture the page queued in ApiConstants.ImageDetailList, kept as the user accepts it uncropped;
+        //its activity closes at once, and the app's activity comes back with its page on top appearing again
         public void StartCropActivity()
         {
             foreach (var image in ZenbeNo.PCLUtils.ApiConstants.ImageDetailList)
@@ -29,6 +30,7 @@ namespace ZenbeNo.Droid
                 if (image.Bytes == null && System.IO.File.Exists(image.Cropimage_path))
                     image.Bytes = System.IO.File.ReadAllBytes(image.Cropimage_path);
             }
+            Forms.Context.StartActivity(typeof(CropActivity));
         }
 
         //The video screen: VideoPage, with the extras it reads
@@ -98,6 +100,16 @@ namespace ZenbeNo.Droid
             player.Stop();
             player.Release();
             player = null;
+        }
+    }
+
+    [Android.App.Activity(Label = "Crop")]
+    public class CropActivity : Android.App.Activity
+    {
+        protected override void OnCreate(Android.OS.Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            Finish();
         }
     }
 }
