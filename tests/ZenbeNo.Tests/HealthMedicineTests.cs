@@ -170,17 +170,21 @@ namespace ZenbeNo.Tests
 
         static readonly string[] Medicines = { "tap btn_medicine", "wait 2000" };
 
-        // J24
+        // J24; Refresh reloads the day shown
         [Fact]
         public void ScheduleShowsTheDaysMedicinesAndTheNextDays()
         {
-            var output = Patient(Medicines.Concat(new[] { "tap imv_calmedi", "wait 4000", "show", "tap imv_right", "wait 4000" }).ToArray());
+            var output = Patient(Medicines.Concat(new[] { "tap imv_calmedi", "wait 4000", "show", "tap imv_right", "wait 4000", "show", "tap imv_refresh", "wait 4000" }).ToArray());
             var today = Shown(output)[0];
             Assert.Contains("Date [Label] " + DateTime.Today.ToString("dd/MM/yyyy"), today);
             Assert.Contains("Metoprolol | 08:00 AM,08:00 PM", today);
-            var next = Screen(output);
-            Assert.Contains("Date [Label] " + DateTime.Today.AddDays(1).ToString("dd/MM/yyyy"), next);
-            Assert.Contains("Atorvastatin | 10:00 PM", next);
+            foreach (var next in new[] { Shown(output)[1], Screen(output) })
+            {
+                Assert.Contains("Date [Label] " + DateTime.Today.AddDays(1).ToString("dd/MM/yyyy"), next);
+                Assert.Contains("Atorvastatin | 10:00 PM", next);
+            }
+            Assert.Contains("cnt_actBackgnd [ContentView] (hidden)", Screen(output));
+            Assert.DoesNotContain("ERROR", output);
         }
 
         // J25
@@ -190,13 +194,17 @@ namespace ZenbeNo.Tests
             var phone = Phone.NewPhone();
             var open = OpenPatient(phone).Concat(Medicines).Concat(new[] { "tap imv_calmedi", "wait 4000", "show" }).ToArray();
             var row = Row(Phone.Run(phone, open), "lv_medicinelist", "Metoprolol");
-            var output = Phone.Run(phone, open.Concat(new[] { "tap lv_medicinelist " + row, "wait 3000", "show" }).ToArray());
-            var view = Screen(output);
+            var output = Phone.Run(phone, open.Concat(new[] { "tap lv_medicinelist " + row, "wait 3000", "show", "tap imv_faimedicineimage", "wait 3000", "show" }).ToArray());
+            var view = Shown(output)[1];
             Assert.Contains("== MedicineScheduleView \"VIEW MEDICINE\"", view);
             Assert.Contains("lbl_faimediName [Label] Metoprolol", view);
             Assert.Contains("lbl_faimedipower [Label] 25mg", view);
             Assert.Contains("Breakfast", view);
             Assert.Contains("Dinner", view);
+            //its image, large
+            Assert.Contains("== LargeImageView \"MEDICINE PREVIEW\"", Screen(output));
+            Assert.Contains("imv_largeview [Image] " + phone, Screen(output));
+            Assert.Contains("medicine603.png", Screen(output));
         }
 
         static readonly string[] NewMedicine = Medicines.Concat(new[] { "tap imv_addmedi", "wait 2000", "tap btn_addmedicine", "wait 4000" }).ToArray();

@@ -68,7 +68,7 @@ namespace ZenbeNo.XAML
             ai_loader.IsEnabled = true;
             ai_loader.IsRunning = true;
             Datetime = ApiConstants.MedSchDateTime;
-            DateTime dt2 = DateTime.ParseExact(ApiConstants.MedSchDateTime, "dd-MM-yyyy", null);
+            DateTime dt2 = DateTime.ParseExact(ApiConstants.MedSchDateTime, "dd/MM/yyyy", null);
             MedSchDateFormat = dt2.ToString("yyyy-MM-dd");
             var status = await GetScheduleMedicineList(UserID);
             if (!status)

@@ -178,10 +178,10 @@ namespace ZenbeNo.XAML
                     var tapimagegesture = new TapGestureRecognizer();
                     tapimagegesture.Tapped += (s, e) =>
                     {
-                        string pagename = "FAIMedView";
+                        string pagename = "ScheMedView";
                         string imagename = SchedulemedicineListbyID[0].MedicineImagename;
-                        int rxregularid = SchedulemedicineListbyID[0].MyRxRegularId;
-                        Navigation.PushModalAsync(new NavigationPage(new LargeImageView(imagename, rxregularid, pagename)), false);
+                        int medicineid = int.Parse("1" + SchedulemedicineListbyID[0].MyRxRegularId);
+                        Navigation.PushModalAsync(new NavigationPage(new LargeImageView(imagename, medicineid, pagename)), false);
                     };
                     imv_faimedicineimage.GestureRecognizers.Clear();
                     imv_faimedicineimage.GestureRecognizers.Add(tapimagegesture);
