@@ -226,9 +226,28 @@ namespace ZenbeNo.Tests
             Assert.Contains("ALERT: Alert | Please select the timings | OK", output);
             Assert.Contains("ALERT: Alert | Medicine image is not added. Do you want to continue? | Yes / No", output);
             Assert.Contains("ALERT: Success | Medicine added successfully", output);
+            var list = Shown(output)[0];
+            Assert.Contains("== PatMedicineListPage", list);
+            Assert.Contains("Losartan | 5 mg", list);
+            Assert.Contains("Metoprolol | 25 mg", list);
             var dashboard = Shown(output)[1];
             Assert.Contains("Losartan | 5 mg", dashboard);
             Assert.Contains("Losartan | 08:00 AM,01:00 PM", Screen(output));
+        }
+
+        // J27: a new medicine's photo, picked through the camera/gallery popup, is saved with it and shows large
+        [Fact]
+        public void NewMedicinePhotoIsSavedAndShownLarge()
+        {
+            var output = Patient(NewMedicine.Concat(new[] { "tap imv_addmedimage", "show", "tap imv_gallery", "show" }).Concat(FillMedicine("Losartan", 0)).Concat(new[] {
+                "tap lv_timingslist 1 swi_priva", "tap btn_add", "wait 4000", "tap btn_close", "wait 3000" }).Concat(Medicines).Concat(new[] { "show", "tap imv_medicineimage", "wait 3000" }).ToArray());
+            Assert.Contains("== CameraGalleryPopup", Shown(output)[0]);
+            Assert.Matches(@"imv_addmedimage \[Image\] \S+zenbeno-media/IMG_\S+", Shown(output)[1]);
+            Assert.DoesNotContain("Medicine image is not added", output);
+            Assert.Contains("ALERT: Success | Medicine added successfully", output);
+            Assert.Contains("lbl_mediName [Label] Tab ─ Losartan", Shown(output)[2]);
+            Assert.Contains("== LargeImageView \"MEDICINE PREVIEW\"", Screen(output));
+            Assert.Matches(@"imv_largeview \[Image\] \S+/MediciLargeImage/blob\S+", Screen(output));
         }
 
         // the first missing field of a new medicine is the one the page asks for

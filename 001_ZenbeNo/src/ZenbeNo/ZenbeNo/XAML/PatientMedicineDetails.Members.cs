@@ -106,7 +106,7 @@ namespace ZenbeNo.XAML
 				edittimingtap.Tapped += (s, e) => { GoToEditTiming(); };
 				lbl_edittiming.GestureRecognizers.Add(edittimingtap);
 				var phototap = new TapGestureRecognizer();
-				phototap.Tapped += (s, e) => { AddPhoto(); };
+				phototap.Tapped += (s, e) => { AddPhotoscamgal(); };
 				imv_addmedimage.GestureRecognizers.Add(phototap);
 				var canceltap = new TapGestureRecognizer();
 				canceltap.Tapped += (s, e) => { GotoBackPage(); };
