@@ -467,8 +467,8 @@ namespace ZenbeNoApi
             Map("Doctors/GetPatientMedicines", q =>
             {
                 int u = q.I("UserId", "UserID");
-                bool old = q.Has("ActiveStatus") && q.I("ActiveStatus") == 0; // the dashboard's old (not active) medicines
-                var meds = Db.Rows("medicines", m => I(m, "UserId") == u && (!old || I(m, "StatusID") != 1)).OrderByDescending(m => I(m, "MyRxRegularId")).ToList();
+                bool active = q.I("ActiveStatus") == 1; // the dashboard's active medicines (1) or old, not active, ones (0)
+                var meds = Db.Rows("medicines", m => I(m, "UserId") == u && (I(m, "StatusID") == 1) == active).OrderByDescending(m => I(m, "MyRxRegularId")).ToList();
                 var ids = meds.Select(m => I(m, "MyRxRegularId")).ToHashSet();
                 var r = Model("PatientHealthDetailModel").Fill("ObjPatientsRxRegularRxSosList", meds.Select(MedicineView))
                     .Fill("objPatientsRxTimingsList", Db.Rows("medTimings", t => ids.Contains(I(t, "MyRxRegularId"))));

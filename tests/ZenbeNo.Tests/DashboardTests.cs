@@ -164,11 +164,11 @@ namespace ZenbeNo.Tests
         [Fact]
         public void J19_Medicines_ActiveInactiveAndImage()
         {
-            var output = Run("tap btn_medicine", "show", "tap btn_medinactive", "show", "tap btn_medactive", "tap lv_mediList 2", "show", "tap imv_medicineimage", "show");
+            var output = Run("tap btn_medicine", "show", "tap btn_medinactive", "show", "tap btn_medactive", "tap lv_mediList 1", "show", "tap imv_medicineimage", "show");
             var screens = output.Split("\n> ");
-            var active = screens.First(x => x.StartsWith("show") && x.Contains("lv_mediList [ListView] (3 rows)"));
-            Assert.Contains("Amlodipine | 5 mg", active);
-            Assert.Contains("| Discontinued", active);
+            var active = screens.First(x => x.StartsWith("show") && x.Contains("lv_mediList [ListView] (2 rows)"));
+            Assert.Contains("Metoprolol | 25 mg", active);
+            Assert.DoesNotContain("Amlodipine", active);
             var inactive = screens.First(x => x.StartsWith("show") && x.Contains("lv_medinactList [ListView] (1 rows)"));
             Assert.Contains("Tab ─ Amlodipine", inactive);
             Assert.Contains("lbl_medireason [Label] Ankle swelling", inactive);
