@@ -170,17 +170,21 @@ namespace ZenbeNo.Tests
 
         static readonly string[] Medicines = { "tap btn_medicine", "wait 2000" };
 
-        // J24
+        // J24; Refresh reloads the day shown
         [Fact]
         public void ScheduleShowsTheDaysMedicinesAndTheNextDays()
         {
-            var output = Patient(Medicines.Concat(new[] { "tap imv_calmedi", "wait 4000", "show", "tap imv_right", "wait 4000" }).ToArray());
+            var output = Patient(Medicines.Concat(new[] { "tap imv_calmedi", "wait 4000", "show", "tap imv_right", "wait 4000", "show", "tap imv_refresh", "wait 4000" }).ToArray());
             var today = Shown(output)[0];
             Assert.Contains("Date [Label] " + DateTime.Today.ToString("dd/MM/yyyy"), today);
             Assert.Contains("Metoprolol | 08:00 AM,08:00 PM", today);
-            var next = Screen(output);
-            Assert.Contains("Date [Label] " + DateTime.Today.AddDays(1).ToString("dd/MM/yyyy"), next);
-            Assert.Contains("Atorvastatin | 10:00 PM", next);
+            foreach (var next in new[] { Shown(output)[1], Screen(output) })
+            {
+                Assert.Contains("Date [Label] " + DateTime.Today.AddDays(1).ToString("dd/MM/yyyy"), next);
+                Assert.Contains("Atorvastatin | 10:00 PM", next);
+            }
+            Assert.Contains("cnt_actBackgnd [ContentView] (hidden)", Screen(output));
+            Assert.DoesNotContain("ERROR", output);
         }
 
         // J25
@@ -190,13 +194,17 @@ namespace ZenbeNo.Tests
             var phone = Phone.NewPhone();
             var open = OpenPatient(phone).Concat(Medicines).Concat(new[] { "tap imv_calmedi", "wait 4000", "show" }).ToArray();
             var row = Row(Phone.Run(phone, open), "lv_medicinelist", "Metoprolol");
-            var output = Phone.Run(phone, open.Concat(new[] { "tap lv_medicinelist " + row, "wait 3000", "show" }).ToArray());
-            var view = Screen(output);
+            var output = Phone.Run(phone, open.Concat(new[] { "tap lv_medicinelist " + row, "wait 3000", "show", "tap imv_faimedicineimage", "wait 3000", "show" }).ToArray());
+            var view = Shown(output)[1];
             Assert.Contains("== MedicineScheduleView \"VIEW MEDICINE\"", view);
             Assert.Contains("lbl_faimediName [Label] Metoprolol", view);
             Assert.Contains("lbl_faimedipower [Label] 25mg", view);
             Assert.Contains("Breakfast", view);
             Assert.Contains("Dinner", view);
+            //its image, large
+            Assert.Contains("== LargeImageView \"MEDICINE PREVIEW\"", Screen(output));
+            Assert.Contains("imv_largeview [Image] " + phone, Screen(output));
+            Assert.Contains("medicine603.png", Screen(output));
         }
 
         static readonly string[] NewMedicine = Medicines.Concat(new[] { "tap imv_addmedi", "wait 2000", "tap btn_addmedicine", "wait 4000" }).ToArray();
@@ -218,9 +226,28 @@ namespace ZenbeNo.Tests
             Assert.Contains("ALERT: Alert | Please select the timings | OK", output);
             Assert.Contains("ALERT: Alert | Medicine image is not added. Do you want to continue? | Yes / No", output);
             Assert.Contains("ALERT: Success | Medicine added successfully", output);
+            var list = Shown(output)[0];
+            Assert.Contains("== PatMedicineListPage", list);
+            Assert.Contains("Losartan | 5 mg", list);
+            Assert.Contains("Metoprolol | 25 mg", list);
             var dashboard = Shown(output)[1];
             Assert.Contains("Losartan | 5 mg", dashboard);
             Assert.Contains("Losartan | 08:00 AM,01:00 PM", Screen(output));
+        }
+
+        // J27: a new medicine's photo, picked through the camera/gallery popup, is saved with it and shows large
+        [Fact]
+        public void NewMedicinePhotoIsSavedAndShownLarge()
+        {
+            var output = Patient(NewMedicine.Concat(new[] { "tap imv_addmedimage", "show", "tap imv_gallery", "show" }).Concat(FillMedicine("Losartan", 0)).Concat(new[] {
+                "tap lv_timingslist 1 swi_priva", "tap btn_add", "wait 4000", "tap btn_close", "wait 3000" }).Concat(Medicines).Concat(new[] { "show", "tap imv_medicineimage", "wait 3000" }).ToArray());
+            Assert.Contains("== CameraGalleryPopup", Shown(output)[0]);
+            Assert.Matches(@"imv_addmedimage \[Image\] \S+zenbeno-media/IMG_\S+", Shown(output)[1]);
+            Assert.DoesNotContain("Medicine image is not added", output);
+            Assert.Contains("ALERT: Success | Medicine added successfully", output);
+            Assert.Contains("lbl_mediName [Label] Tab ─ Losartan", Shown(output)[2]);
+            Assert.Contains("== LargeImageView \"MEDICINE PREVIEW\"", Screen(output));
+            Assert.Matches(@"imv_largeview \[Image\] \S+/MediciLargeImage/blob\S+", Screen(output));
         }
 
         // the first missing field of a new medicine is the one the page asks for
