@@ -459,10 +459,12 @@ namespace Xamarin.Forms
 		protected virtual void OnResume() { }
 		protected virtual void OnAppLinkRequestReceived(Uri uri) { }
 
-		internal void DoStart() { Started = true; OnStart(); (modal.Count > 0 ? modal.Last() : mainPage)?.SendAppearing(); }
+		// the page on top: the last modal page, else the main page
+		Page TopPage => modal.Count > 0 ? modal.Last() : mainPage;
+		internal void DoStart() { Started = true; OnStart(); TopPage?.SendAppearing(); }
 		// the app's activity leaves the screen (another activity on top) and comes back: the page on top disappears, then appears again
-		internal void DoSleep() { OnSleep(); (modal.Count > 0 ? modal.Last() : mainPage)?.SendDisappearing(); }
-		internal void DoResume() { OnResume(); (modal.Count > 0 ? modal.Last() : mainPage)?.SendAppearing(); }
+		internal void DoSleep() { OnSleep(); TopPage?.SendDisappearing(); }
+		internal void DoResume() { OnResume(); TopPage?.SendAppearing(); }
 	}
 
 	public class ModalPushedEventArgs : EventArgs { public ModalPushedEventArgs(Page modal) { Modal = modal; } public Page Modal { get; } }
