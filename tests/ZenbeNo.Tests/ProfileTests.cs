@@ -98,7 +98,7 @@ namespace ZenbeNo.Tests
             Assert.Contains("ALERT: Success | Place of practice updated successfully", output);
             Assert.Contains("Lakeview Clinic | Mon | +91\t9123400000", LastScreen(output));
 
-            output = Phone.Run(phone, "menu", "tap lbl_profile", "tap lv_practiceList 0", "tap btn_delte");
+            output = Phone.Run(phone, "menu", "tap lbl_profile", "tap lv_practiceList 0", "tap btn_delte", "wait 2000");
             Assert.Contains("ALERT: Success | Place of practice deleted successfully", output);
             Assert.DoesNotContain("9123400000", LastScreen(output));
         }
