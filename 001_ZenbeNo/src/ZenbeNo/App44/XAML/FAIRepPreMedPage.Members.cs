@@ -74,7 +74,8 @@ namespace ZenbeNo.XAML
         {
             foreach (var checkedpresc in ApiConstants.FAIPreCheckList)
             {
-                PreCheckedList.Add(checkedpresc);
+                if (!PreCheckedList.Exists(c => c.MyMedicineId == checkedpresc.MyMedicineId))
+                    PreCheckedList.Add(checkedpresc);
             }
             GetEnPrescriptionList(null);
         }
@@ -83,7 +84,8 @@ namespace ZenbeNo.XAML
         {
             foreach (var checkedmed in ApiConstants.FAIMedCheckList)
             {
-                MedCheckedList.Add(checkedmed);
+                if (!MedCheckedList.Exists(c => c.MyRxRegularId == checkedmed.MyRxRegularId && c.MyRxSosId == checkedmed.MyRxSosId))
+                    MedCheckedList.Add(checkedmed);
             }
             AddNewMedicine(this, EventArgs.Empty);
         }

@@ -80,7 +80,8 @@ namespace ZenbeNo.XAML
                         }
                         foreach (var checkedreport in ApiConstants.FAIRepCheckList)
                         {
-                            RepCheckedList.Add(checkedreport);
+                            if (!RepCheckedList.Any(c => c.ReportId == checkedreport.ReportId))
+                                RepCheckedList.Add(checkedreport);
                         }
                     }
                         lv_reporList.ItemsSource = LatestReportsDetails;
