@@ -84,6 +84,7 @@ namespace ZenbeNo.XAML
             this.cpic_ContTypeList.SelectedIndexChanged += async (object c, EventArgs e) =>
              {           
                      int Catselectedindex =this.cpic_ContTypeList.SelectedIndex;
+                     if (Catselectedindex < 0) return;
                      var Catselectedtitle = this.cpic_ContTypeList.Items[Catselectedindex];
                      DoctorContactListByID = await DoctorinfoDBServices.GetDoctorContactDetailsByID(AddContactDetails.ContId);
                      var result = ContactTypeMastersList.ToList().FirstOrDefault(x => x.Title == Catselectedtitle);
@@ -96,6 +97,7 @@ namespace ZenbeNo.XAML
             this.cpic_countrycode.SelectedIndexChanged += async (object c, EventArgs e) =>
             {
                 int Catselectedindex = this.cpic_countrycode.SelectedIndex;
+                if (Catselectedindex < 0) return;
                 var Catselectedtitle = this.cpic_countrycode.Items[Catselectedindex];
                 DoctorContactListByID = await DoctorinfoDBServices.GetDoctorContactDetailsByID(AddContactDetails.ContId);
                 var result = CountryCodeMastersList.ToList().FirstOrDefault(x => x.Title == Catselectedtitle);
@@ -166,6 +168,8 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                cpic_countrycode.Items.Clear();
+                CountryCodeMastersList.Clear();
                 foreach (var item in CountryCodeListDb)
                 {
                     cpic_countrycode.IsEnabled = true;
@@ -190,6 +194,8 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                cpic_ContTypeList.Items.Clear();
+                ContactTypeMastersList.Clear();
                 foreach (var item in ContactTypeListDb)
                 {
                     cpic_ContTypeList.IsEnabled = true;
