@@ -35,8 +35,18 @@ namespace ZenbeNo.XAML
         /// </summary>
         int sum;
 
+        /// <summary>
+        /// Whether the switches are being updated by the toggle handler.
+        /// </summary>
+        private bool isUpdatingToggles;
+
         private void OnPreToggleClicked(object sender, ToggledEventArgs e)
         {
+            if (this.isUpdatingToggles)
+            {
+                return;
+            }
+
             var _sender = sender as Switch;
             var _p = _sender.Parent.Parent.Parent as ViewCell;
             var _fr = _sender.BindingContext as VelvaTorMiscInfo.RepPremedFAIServiceLists;
@@ -63,6 +73,7 @@ namespace ZenbeNo.XAML
                 this.observableCollectionLP.InitializeWithLP(_fc);
             }
 
+            this.isUpdatingToggles = true;
             var _layout = _p.Parent as StackLayout;
             foreach (var _o in _layout.Children)
             {
@@ -70,6 +81,11 @@ namespace ZenbeNo.XAML
                 foreach (var _b in _zoo.Children)
                 {
                     var _cc = _b as Grid;
+                    if (_cc == null)
+                    {
+                        continue;
+                    }
+
                     foreach (var _d in _cc.Children)
                     {
                         if (_d is Switch)
@@ -84,6 +100,7 @@ namespace ZenbeNo.XAML
 
             _sender.IsEnabled = true;
             _sender.IsToggled = true;
+            this.isUpdatingToggles = false;
         }
 
         /// <summary>
