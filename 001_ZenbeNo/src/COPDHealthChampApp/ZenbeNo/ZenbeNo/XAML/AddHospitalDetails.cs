@@ -41,6 +41,7 @@ namespace ZenbeNo.XAML
             this.BindingContext = this;
             HospId = id;
             IsNavigation = name;
+            IsSelfClinic = false;
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += (s, e) =>
             {
@@ -163,6 +164,8 @@ namespace ZenbeNo.XAML
                     MasterDataModel objHospitialMaster = new MasterDataModel();
                     objHospitialMaster.ID = item.HospitalID;
                     objHospitialMaster.Title = item.HospitalName;
+                    if (cpic_hospname.Items.Contains(objHospitialMaster.Title))
+                        continue;
                     cpic_hospname.Items.Add(objHospitialMaster.Title);
                     HospitalMastersList.Add(objHospitialMaster);
                 }
