@@ -57,8 +57,6 @@ namespace ZenbeNo.XAML
             dp_adddate.IsVisible = false;
             cent_adddate.Text = "Select Date";
 
-            dp_adddate.Focused += (s, ex) =>
-            {
                 dp_adddate.DateSelected += (sender, e) =>
                 {
                     dp_adddate.IsVisible = false;
@@ -77,6 +75,8 @@ namespace ZenbeNo.XAML
                     cent_adddate.Text = e.NewDate.ToString("dd-MM-yyyy");
                 };
 
+            dp_adddate.Focused += (s, ex) =>
+            {
                 cent_adddate.Text = dp_adddate.Date.ToString("dd-MM-yyyy");
             };
 

@@ -120,8 +120,6 @@ namespace ZenbeNo.XAML
 
             cent_addobservedate.Text = "Select Date";
 
-            dp_addobservedate.Focused += (s, ex) =>
-            {
                 dp_addobservedate.DateSelected += (sender, e) =>
                 {
                     dp_addobservedate.IsVisible = false;
@@ -145,6 +143,8 @@ namespace ZenbeNo.XAML
                         cent_addobservedate.Text = e.NewDate.ToString("dd-MM-yyyy");
                     }
                 };
+            dp_addobservedate.Focused += (s, ex) =>
+            {
                 cent_addobservedate.Text = dp_addobservedate.Date.ToString("dd-MM-yyyy");
             };
         }

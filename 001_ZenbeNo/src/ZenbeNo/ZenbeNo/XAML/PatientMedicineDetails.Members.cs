@@ -44,8 +44,6 @@ namespace ZenbeNo.XAML
 				dp_addstdate.IsEnabled = false;
 				dp_addstdate.IsVisible = false;
 				cent_addstdate.Text = "Select Date";
-				dp_addstdate.Focused += (s, ex) =>
-				{
 					dp_addstdate.DateSelected += (sender, e) =>
 					{
 						dp_addstdate.IsVisible = false;
@@ -54,6 +52,8 @@ namespace ZenbeNo.XAML
 						cent_addstdate.IsEnabled = true;
 						cent_addstdate.Text = e.NewDate.ToString("dd/MM/yyyy");
 					};
+				dp_addstdate.Focused += (s, ex) =>
+				{
 					cent_addstdate.Text = dp_addstdate.Date.ToString("dd/MM/yyyy");
 				};
 				var datetap = new TapGestureRecognizer();

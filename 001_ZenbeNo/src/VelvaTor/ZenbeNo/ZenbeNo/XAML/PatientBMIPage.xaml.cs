@@ -64,8 +64,6 @@ namespace ZenbeNo.XAML
             this.dp_adddate.IsVisible = false;
             this.cent_adddate.Text = "Select Date";
 
-            this.dp_adddate.Focused += (s, ex) =>
-            {
                 dp_adddate.DateSelected += (sender, e) =>
                 {
                     this.dp_adddate.IsVisible = false;
@@ -82,6 +80,8 @@ namespace ZenbeNo.XAML
                         cent_adddate.Text = e.NewDate.ToString("dd-MM-yyyy");
                     }
                 };
+            this.dp_adddate.Focused += (s, ex) =>
+            {
                 this.cent_adddate.Text = this.dp_adddate.Date.ToString("dd-MM-yyyy");
             };
             var tapGestureRecognizer = new TapGestureRecognizer();
