@@ -208,6 +208,7 @@ namespace ZenbeNo.XAML
 					}
 				}
 				
+				imv_profile.GestureRecognizers.Clear();
 				if (ProfileDetails[0].PhotoPath != "" && ProfileDetails[0].PhotoPath != null && ProfileDetails[0].PhotoPath != "null" && ProfileDetails[0].PhotoPath != "NULL")
 				{
 					imv_profile.IsEnabled = true;

@@ -98,6 +98,7 @@ namespace ZenbeNo.XAML
                         this.img_profile.Source = ProfileDetails[0].LocalFilePath;
                     }
 
+                    img_profile.GestureRecognizers.Clear();
                     if (ProfileDetails[0].PhotoPath == "")
                     {
                         img_profile.IsEnabled = true;
@@ -431,13 +432,13 @@ namespace ZenbeNo.XAML
                     ApiConstants.Take = false;
                     await TakePictureAsync();
                 }
-                if (ApiConstants.Pick)
+                else if (ApiConstants.Pick)
                 {
                     ApiConstants.Pick = false;
                     await PickPictureAsync();
                 }
 
-                if ((Device.RuntimePlatform == "Android") && (ApiConstants.ImageDetailList.Count > 0))
+                else if ((Device.RuntimePlatform == "Android") && (ApiConstants.ImageDetailList.Count > 0))
                 {
                     img_profile.Source = ApiConstants.ImageDetailList[0].Cropimage_path;
                     ProfileBytes = ApiConstants.ImageDetailList[0].Bytes;
