@@ -208,7 +208,7 @@ namespace ZenbeNo.XAML
 										if (CheckInternet.IsConnecttoNET())
 										{
 											var response = await ThreadinfoApiServices.ProfileCountDetailsAPI(json, url);
-											if (response.IsSuccessful && (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0))
+											if (response.IsSuccessful && (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0 || response.ObjFAI.Count > 0))
 											{
 												if (response.ObjReport.Count > 0)
 												{
@@ -479,7 +479,7 @@ namespace ZenbeNo.XAML
 										if (CheckInternet.IsConnecttoNET())
 										{
 											var response = await ThreadinfoApiServices.ProfileCountDetailsAPI(json, url);
-											if (response.IsSuccessful && (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0))
+											if (response.IsSuccessful && (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0 || response.ObjFAI.Count > 0))
 											{
 												if (response.ObjReport.Count > 0)
 												{

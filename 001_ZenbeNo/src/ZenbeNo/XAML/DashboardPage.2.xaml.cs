@@ -252,7 +252,7 @@ namespace ZenbeNo.XAML
 
                                 if (response.IsSuccessful)
                                 {
-                                    if (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0)
+                                    if (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0 || response.ObjFAI.Count > 0)
                                     {
                                         if (response.ObjReport.Count > 0)
                                         {

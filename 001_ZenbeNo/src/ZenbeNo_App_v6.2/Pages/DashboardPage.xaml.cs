@@ -250,7 +250,7 @@ namespace ZenbeNo.XAML
                             if (CheckInternet.IsConnecttoNET() == true)
                             {
                                 PatientProfileRepsonse response = await ThreadinfoApiServices.ProfileCountDetailsAPI(BookingJsonObject, url);
-                                if (response.IsSuccessful && (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0))
+                                if (response.IsSuccessful && (response.ObjReport.Count > 0 || response.ObjPrescription.Count > 0 || response.ObjMedicine.Count > 0 || response.ObjThread.Count > 0 || response.ObjFAI.Count > 0))
                                 {
                                     if (response.ObjReport.Count > 0)
                                     {
