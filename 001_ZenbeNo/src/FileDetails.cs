@@ -225,7 +225,7 @@ namespace ZenbeNo.XAML {
             {
                 try
                 {
-                    if (ObjData.ObjNotifyMyDoctorsList.Count > 0)
+                    if (ObjData.ObjNotifyMyDoctorsList != null && ObjData.ObjNotifyMyDoctorsList.Count > 0)
                     {
                         foreach (var item in ObjData.ObjNotifyMyDoctorsList)
                         {
@@ -238,7 +238,7 @@ namespace ZenbeNo.XAML {
                         }
                     }
 
-                    if (ObjData.objNotifyThreadList.Count > 0)
+                    if (ObjData.objNotifyThreadList != null && ObjData.objNotifyThreadList.Count > 0)
                     {
                         string str = "";
 
@@ -259,7 +259,7 @@ namespace ZenbeNo.XAML {
                                 {
                                     if (item_T.ContentType == "Text")
                                     {
-                                        if (ObjData.objNotifyPostList.Count > 0)
+                                        if (ObjData.objNotifyPostList != null && ObjData.objNotifyPostList.Count > 0)
                                         {
                                             var result = ObjData.objNotifyPostList.Where(x => x.ThreadId == item_T.ThreadId).ToList();
 
@@ -336,7 +336,7 @@ namespace ZenbeNo.XAML {
                         }
                     }
 
-                    if (ObjData.objNotifyPostList.Count > 0)
+                    if (ObjData.objNotifyPostList != null && ObjData.objNotifyPostList.Count > 0)
                     {                        
                         string str = "";
 
@@ -421,6 +421,8 @@ namespace ZenbeNo.XAML {
                     if (NotifyDBList.Count > 0)
                     {
                         lv_notifyList.ItemsSource = NotifyDBList;
+                        lv_notifyList.IsVisible = true;
+                        lbl_notiftext.IsVisible = false;
                     }
                     else
                     {
