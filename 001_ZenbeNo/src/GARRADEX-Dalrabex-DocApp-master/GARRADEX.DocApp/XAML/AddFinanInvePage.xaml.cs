@@ -30,7 +30,7 @@ namespace ZenbeNo.XAML
 
 					ApiConstants.FAIMedCheckList.Remove(cat);
 				}
-				else if (cat.MyRxRegularId > 0)
+				else
 				{
 
 					ApiConstants.FAIMedCheckList.Remove(cat);
