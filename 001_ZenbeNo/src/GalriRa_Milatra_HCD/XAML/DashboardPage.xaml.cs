@@ -190,12 +190,12 @@ namespace ZenbeNo.XAML
                             objLastRefreshPatient.ID = ObjLastRefresh[0].ID;
                             objLastRefreshPatient.ApiName = ObjLastRefresh[0].ApiName;
                             objLastRefreshPatient.UserID = id;
-                            if (PatientReportDetailsApi.ObjFindingandInvestigationList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertPatientTopFAIAsync(PatientReportDetailsApi.ObjFindingandInvestigationList);
+                            if (insertresult && PatientReportDetailsApi.ObjFindingandInvestigationList.Count > 0)
                             {
                                 objLastRefreshPatient.RefreshDateTime = PatientReportDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objLastRefreshPatient);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertPatientTopFAIAsync(PatientReportDetailsApi.ObjFindingandInvestigationList);
                             //insert FI and IN Updates for patient to database
                             try
                             {
@@ -266,12 +266,12 @@ namespace ZenbeNo.XAML
                             objLastRefreshPatient.ID = ObjLastRefresh.ID;
                             objLastRefreshPatient.ApiName = ObjLastRefresh.ApiName;
                             objLastRefreshPatient.UserID = id;
-                            if (PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertPatientTopFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
+                            if (insertresult && PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
                             {
                                 objLastRefreshPatient.RefreshDateTime = PatientFAIDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objLastRefreshPatient);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertPatientTopFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
                             //insert FI and IN Updates for patient to database
                             try
                             {
@@ -353,12 +353,12 @@ namespace ZenbeNo.XAML
                             objLastRefreshPatient.ID = ObjLastRefresh[0].ID;
                             objLastRefreshPatient.ApiName = ObjLastRefresh[0].ApiName;
                             objLastRefreshPatient.UserID = id;
-                            if (PatientReportDetailsApi.ObjFindingandInvestigationList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertPatientTopFAIAsync(PatientReportDetailsApi.ObjFindingandInvestigationList);
+                            if (insertresult && PatientReportDetailsApi.ObjFindingandInvestigationList.Count > 0)
                             {
                                 objLastRefreshPatient.RefreshDateTime = PatientReportDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objLastRefreshPatient);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertPatientTopFAIAsync(PatientReportDetailsApi.ObjFindingandInvestigationList);
                             //insert FI and IN Updates for patient to database
                             try
                             {

@@ -271,12 +271,12 @@ namespace ZenbeNo.XAML
                             ObjPatientLastRefresh.ID =ObjLastRefresh[0].ID;
                             ObjPatientLastRefresh.ApiName = ObjLastRefresh[0].ApiName;
                             ObjPatientLastRefresh.UserID = id;
-                            if (PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
+                            insertresult = await Services.DataBase.DBServices.PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
+                            if (insertresult && PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
                             {
                                 ObjPatientLastRefresh.RefreshDateTime = PatientFAIDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
                                 await Services.DataBase.DBServices.LastRefreshDBServices.UpdatePatientLastRefreshApi(ObjPatientLastRefresh);
                             }
-                            insertresult = await Services.DataBase.DBServices.PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
                             try
                             {
                                 if (PatientFAIDetailsApi.ObjFaIUpdateList.Count > 0)

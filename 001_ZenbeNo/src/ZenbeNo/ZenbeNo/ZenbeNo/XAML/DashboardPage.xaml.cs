@@ -59,13 +59,12 @@ namespace ZenbeNo.XAML
 							ObjPatientLastRefreshApi.ID = ObjLastRefresh[0].ID;
 							ObjPatientLastRefreshApi.ApiName = ObjLastRefresh[0].ApiName;
 							ObjPatientLastRefreshApi.UserID = id;
-							if (PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
+							insertresult = await PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
+							if (insertresult && PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
 							{
 								ObjPatientLastRefreshApi.RefreshDateTime = PatientFAIDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
 								await LastRefreshDBServices.UpdatePatientLastRefreshApi(ObjPatientLastRefreshApi);
 							}
-
-							insertresult = await PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
 
 							try
 							{

@@ -55,12 +55,12 @@ namespace ZenbeNo.XAML
                             PatientLastRefresh.ID = ObjLastRefresh[0].ID;
                             PatientLastRefresh.ApiName = ObjLastRefresh[0].ApiName;
                             PatientLastRefresh.UserID = id;
-                            if (PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
+                            if (insertresult && PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
                             {
                                 PatientLastRefresh.RefreshDateTime = PatientFAIDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(PatientLastRefresh);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
                             try
                             {
                                 if (PatientFAIDetailsApi.ObjFaIUpdateList.Count > 0)
@@ -159,12 +159,12 @@ namespace ZenbeNo.XAML
                             PatientLastRefresh.ID = ObjLastRefresh[0].ID;
                             PatientLastRefresh.ApiName = ObjLastRefresh[0].ApiName;
                             PatientLastRefresh.UserID = id;
-                            if (PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
+                            if (insertresult && PatientFAIDetailsApi.ObjFindingandInvestigationList.Count > 0)
                             {
                                 PatientLastRefresh.RefreshDateTime = PatientFAIDetailsApi.ObjFindingandInvestigationList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(PatientLastRefresh);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertFAIAsync(PatientFAIDetailsApi.ObjFindingandInvestigationList);
                             try
                             {
                                 if (PatientFAIDetailsApi.ObjFaIUpdateList.Count > 0)
