@@ -330,7 +330,7 @@ namespace ZenbeNo.XAML
             {
                 SelectedHospitalNameID = ApiConstants.HospitalNameID;
                 SelectedHospitalName = ApiConstants.HospitalName;
-                cpic_adddhsptlname.SelectedIndex = ApiConstants.HospitalNameID;
+                cpic_adddhsptlname.SelectedIndex = cpic_adddhsptlname.Items.IndexOf(ApiConstants.HospitalName);
                 cpic_adddhsptlname.Title = ApiConstants.HospitalName;
             }
             if (ApiConstants.ProblemDetails != null && ApiConstants.ProblemDetails != "")
