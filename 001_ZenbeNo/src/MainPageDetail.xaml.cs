@@ -91,9 +91,9 @@ namespace ZenbeNo.XAML
                 else
                 {
 
-                    if (SelectQuelist != null)
+                    if (listitem != null)
                     {
-                        if (SelectQuelist.PatientVM != null)
+                        if (listitem.UserID != null)
                         {
                             string toValue = common.GetUserId();
                             string fromValue = listitem.UserID.Trim();
@@ -132,7 +132,8 @@ namespace ZenbeNo.XAML
                     if (objselect != null)
                     {
                         SelectQuelist = objselect;
-                        SelectQuelist.PatientVM.roomId = common.GetUserId();
+                        if (SelectQuelist.PatientVM != null)
+                            SelectQuelist.PatientVM.roomId = common.GetUserId();
                     }
                     else
                     {
