@@ -502,7 +502,7 @@ namespace ZenbeNo.XAML
                     result = false;
                 }
             }
-            else
+            else if (currentposition < ThreadReportPhotoList.Count)
             {
                 if (ThreadReportPhotoList[currentposition].LargeImageFilePath == "")
                 {
@@ -642,7 +642,7 @@ namespace ZenbeNo.XAML
                     result = false;
                 }
             }
-            else
+            else if (currentposition < ThreadPresPhotoList.Count)
             {
                 if (ThreadPresPhotoList[currentposition].LargeImageFilePath == "")
                 {
@@ -767,7 +767,7 @@ namespace ZenbeNo.XAML
                     result = false;
                 }
             }
-            else
+            else if (currentposition < ThreadPhotoList.Count)
             {
                 if (ThreadPhotoList[currentposition].LargeImageFilePath == "")
                 {
@@ -893,7 +893,7 @@ namespace ZenbeNo.XAML
                     result = false;
                 }
             }
-            else
+            else if (currentposition < PatientThreadPhotoList.Count)
             {
                 if (PatientThreadPhotoList[currentposition].LargeImageFilePath == "")
                 {
