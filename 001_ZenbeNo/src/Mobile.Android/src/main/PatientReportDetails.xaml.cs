@@ -132,6 +132,8 @@ namespace ZenbeNo.XAML
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
+                                try
+                                {
                                 TimeOutStop = false;
                                 CommonData.LoadingShow(this, isrepcts);
                                 bool IsSendEmail = await GetPatientReports(selval);
@@ -155,6 +157,12 @@ namespace ZenbeNo.XAML
                                         NetworkErrorPage = "PatientReports";
                                         App.Current.MainPage.Navigation.PushModalAsync(new NetworkFailPage());
                                     }
+                                }
+                                }
+                                catch
+                                {
+                                    IsReportLoading = false;
+                                    CommonData.LoadingHide(this);
                                 }
                             });
                         });
