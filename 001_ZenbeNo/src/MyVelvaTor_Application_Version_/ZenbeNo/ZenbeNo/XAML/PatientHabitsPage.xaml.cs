@@ -76,7 +76,7 @@ namespace ZenbeNo.XAML
                 if (PatientHabitDetails[0].Alcohol == "Yes")
                 {
                     AlcoholSelectID = 1; AlcoholSelectName = PatientHabitDetails[0].Alcohol;
-                    if (PatientHabitDetails[0].ConsumptionId != 0) { gd_cnsptn.IsVisible = true; cpic_cnsptn.Title = PatientHabitDetails[0].ConsumptionName; }
+                    if (PatientHabitDetails[0].ConsumptionId != 0) { gd_cnsptn.IsVisible = true; cpic_cnsptn.Title = PatientHabitDetails[0].ConsumptionName; AlcoholconsumptionSelectID = PatientHabitDetails[0].ConsumptionId; AlcoholconsumptionSelectName = PatientHabitDetails[0].ConsumptionName; }
                 }
                 else { AlcoholSelectID = 2; AlcoholSelectName = PatientHabitDetails[0].Alcohol; }
             }
