@@ -781,7 +781,7 @@ namespace ZenbeNo.XAML
         {
             var genderCode = "";
             string allergyremarks = cent_remarks.Text.ToStringOrEmpty();
-            string[] strings = new string[] { RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(allergyremarks, "-"), "+"), "_"), ";"), "Â"), "Ã"), "ï¿½")};
+            string[] strings = new string[] { RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(RemoveChars(allergyremarks, "-"), "+"), "_"), ";"), "Â"), "Ã"), "ï¿½"), "'\\")};
             if (allergyremarks.Length > 0) {
                 genderCode = strings[0];
             }
@@ -789,7 +789,7 @@ namespace ZenbeNo.XAML
             {
                 {"username",username },
                 {"password",password},
-                {"fields", System.Net.WebUtility.UrlEncode("{'patientId':'"+ dbId +"','allergyto':'" + cpic_allergic_to.SelectedItem +"','observedate':'" + cent_addobservedate.Text + "','severity':'"  + cpic_severity.SelectedItem +"','remarks':'" + genderCode +"','dblanguage':'"+ Utils.GetLanguage().ToUpper() +"'}")}
+                {"fields", System.Net.WebUtility.UrlEncode("{'patientId':'"+ dbId +"','allergyto':'" + cpic_allergic_to.SelectedItem +"','observedate':'" + dp_addobservedate.Date.ToString("dd/MM/yyyy") + "','severity':'"  + cpic_severity.SelectedItem +"','remarks':'" + genderCode +"','dblanguage':'"+ Utils.GetLanguage().ToUpper() +"'}")}
 
             };
             DependencyService.Get<IRestService>().RsServiceRequest(Config.pcicApiUrl + "/api/allergy/insertallergy", content, "Post", AppResources.allergies_messages, AppResources.VelvaTor_ok, async (success, response) =>
