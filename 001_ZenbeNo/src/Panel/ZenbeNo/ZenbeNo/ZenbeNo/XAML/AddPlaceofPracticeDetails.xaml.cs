@@ -236,7 +236,7 @@ namespace ZenbeNo.XAML
 
                 foreach (var itemdt in HospitalNameMastersList)
                 {
-                    if (itemdt.Title== "Others")
+                    if (itemdt.Title == val && itemdt.Title == "Others")
                     {
                         cent_hsptlname.IsVisible = true;
                         cent_hsptlname.IsEnabled = true;
@@ -374,6 +374,8 @@ namespace ZenbeNo.XAML
                 {
                     if (PracticeListDB.Count > 0)
                     {
+                        cpic_docprctype.Items.Clear();
+                        PracticeTypeMasterList.Clear();
                         foreach (var itemdt in PracticeListDB)
                         {
                             cpic_docprctype.IsEnabled = true;
@@ -487,6 +489,7 @@ namespace ZenbeNo.XAML
                         if (HospitalNamesFromDB.Count > 0)
                         {
                          cpic_hsptlmst.Items.Clear();
+                         HospitalNameMastersList.Clear();
                             foreach (var itemdt in HospitalNamesFromDB)
                             {
                                 cpic_hsptlmst.IsEnabled = true;
@@ -630,6 +633,8 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                cpic_countrycode.Items.Clear();
+                CountryCodeMastersList.Clear();
                 for (int i = 0; i < CountryCodeListDb.Count; i++)
                 {
                     cpic_countrycode.IsEnabled = true;
