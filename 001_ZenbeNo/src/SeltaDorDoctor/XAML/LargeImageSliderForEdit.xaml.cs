@@ -570,13 +570,6 @@ namespace ZenbeNo.XAML
                     ApiConstants.EditPrescrptPhotos.RemoveAt(currentposition);
                     System.GC.Collect();
                     DeleteImageApiPresc();
-
-                    int patientid = ID;
-                    int userid = UserID;
-                    string vname = "EditPrescription";
-
-                    Navigation.PopModalAsync();
-                    Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(patientid, userid, vname)), false);
                 }
                 else if (ViewName.StartsWith("EditReport"))
                 {
@@ -584,12 +577,6 @@ namespace ZenbeNo.XAML
                     ApiConstants.EditReportPhotos.RemoveAt(currentposition);
                     System.GC.Collect();
                     DeleteImageApiReport();
-
-                    int DoctorId = ID;
-                    int userid = UserID;
-                    string vname = "EditReport";
-                    Navigation.PopModalAsync();
-                    Navigation.PushModalAsync(new NavigationPage(new PatientReportDetails(DoctorId, userid, vname)), false);
                 }
                 else if (ViewName.StartsWith("AddReport"))
                 {
@@ -639,7 +626,6 @@ namespace ZenbeNo.XAML
                         {
                             await DeletePrescrImageInDB(PrescriptionAttachmentID);
                             await GetPrescriptionPhotos(ID);
-                            GoToBack();
                         }
                         else
                         {
@@ -656,6 +642,7 @@ namespace ZenbeNo.XAML
                     ex.Message.ToString();
                 }
             }
+            GoToBack();
         }
 
         public async void DeleteImageApiReport()
@@ -676,7 +663,6 @@ namespace ZenbeNo.XAML
                         {
                             await DeleteReportImageInDB(ReportPhotoId);
                             await GetReportPhotos(ID);
-                            GoToBack();
                         }
                         else
                         {
@@ -693,6 +679,7 @@ namespace ZenbeNo.XAML
                     ex.Message.ToString();
                 }
             }
+            GoToBack();
         }
 
         protected override async void OnAppearing()
@@ -817,6 +804,10 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                if (currentposition >= PrescriptionPhotos.Count)
+                {
+                    return result;
+                }
                 if (PrescriptionPhotos[currentposition].LargeImageFilePath == "")
                 {
                     ImageURI = PrescriptionPhotos[currentposition].LocalFilePath;
@@ -936,6 +927,10 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                if (currentposition >= ReportPhotos.Count)
+                {
+                    return result;
+                }
                 if (ReportPhotos[currentposition].LargeImageFilePath == "")
                 {
                     ImageURI = ReportPhotos[currentposition].LocalFilePath;

@@ -710,6 +710,10 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                if (currentposition >= ReportPhotos.Count)
+                {
+                    return IsSucess;
+                }
                 if (ReportPhotos[currentposition].LargeImageFilePath == "")
                 {
                     ImageURI = ReportPhotos[currentposition].LocalFilePath;
@@ -825,6 +829,10 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                if (currentposition >= PrescriptionPhotos.Count)
+                {
+                    return IsSucess;
+                }
                 if (PrescriptionPhotos[currentposition].LargeImageFilePath == "")
                 {
                     ImageURI = PrescriptionPhotos[currentposition].LocalFilePath;
