@@ -183,7 +183,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         {
                             try
                             {
-                                await App.Database.DBConnection().UpdateAsync(ObjThread);
+                                await App.Database.DBConnection().UpdateAsync(await MergeWithStoredThread(ObjThread));
                                 InsertStatus = true;
                             }
                             catch (Exception eee)
@@ -203,6 +203,15 @@ namespace ZenbeNo.Services.DataBase.DBServices
             }
             return InsertStatus;
         }
+        private static async Task<threadslist> MergeWithStoredThread(threadslist ObjThread)
+        {
+            var stored = await GetThreadDetailsByID(ObjThread.ThreadID);
+            if (stored == null || stored.Count == 0)
+                return ObjThread;
+            stored[0].IsDeleted = ObjThread.IsDeleted;
+            stored[0].Title = ObjThread.Title;
+            return stored[0];
+        }
         public static async Task<Boolean> UpdateDeleteThreadstoDb(IList<ObjReportNowThreadDelete> ObjThreadDetails)
         {
             Boolean InsertStatus = false;
@@ -221,7 +230,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
 
                         try
                         {
-                            await App.Database.DBConnection().UpdateAsync(ObjThread);
+                            await App.Database.DBConnection().UpdateAsync(await MergeWithStoredThread(ObjThread));
                             InsertStatus = true;
                         }
                         catch (Exception exo)
@@ -420,7 +429,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                     threaddetails.PhotoPostId = photolist[j].PhotoPostID;
                                     if (j == 0)
                                     {
-                                        if (photolist[0].PhotoThumbnailBytes != "" && photolist[0].PhotoThumbnailBytes.Length > 0)
+                                        if (!string.IsNullOrEmpty(photolist[0].PhotoThumbnailBytes))
                                         {
                                             threaddetails.PhotoPosition = 0;
                                             var FilePath = await PCLImageFilePath.StoreThumbnailImagesWithPath(Folder,Convert.FromBase64String(photolist[0].PhotoThumbnailBytes));
@@ -456,7 +465,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                     threaddetails.VideoPostId = videolist[j].VideoPostID;
                                     if (j == 0)
                                     {
-                                        if (videolist[0].VideoThumbnailBytes != "" && videolist[0].VideoThumbnailBytes.Length > 0)
+                                        if (!string.IsNullOrEmpty(videolist[0].VideoThumbnailBytes))
                                         {
 
                                             threaddetails.VideoPosition = 0;

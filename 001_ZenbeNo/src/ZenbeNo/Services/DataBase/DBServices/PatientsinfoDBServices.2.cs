@@ -97,7 +97,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                 {
                                     objthread.PhotoCount = photolist.Count;
                                     objthread.PhotoPostId = photolist[k].PhotoPostID;
-                                    if (k == 0 && (photolist[0].PhotoThumbnailBytes != "" && photolist[0].PhotoThumbnailBytes.Length > 0))
+                                    if (k == 0 && !string.IsNullOrEmpty(photolist[0].PhotoThumbnailBytes))
                                     {
                                         objthread.PhotoPosition = 0;
                                         string Stringlocalpath = await PCLImageFilePath.StoreThumbnailImagesWithPath(Folder, Convert.FromBase64String(photolist[0].PhotoThumbnailBytes));
@@ -129,7 +129,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                 {
                                     objthread.VideoCount = videolist.Count;
                                     objthread.VideoPostId = videolist[k].VideoPostID;
-                                    if (k == 0 && (videolist[0].VideoThumbnailBytes != "" && videolist[0].VideoThumbnailBytes.Length > 0))
+                                    if (k == 0 && !string.IsNullOrEmpty(videolist[0].VideoThumbnailBytes))
                                     {
                                         objthread.VideoPosition = 0;
                                         string Stringlocalpath = await PCLImageFilePath.StoreThumbnailImagesWithPath(Folder, Convert.FromBase64String(videolist[0].VideoThumbnailBytes));
