@@ -127,19 +127,19 @@ namespace ZenbeNo.XAML
                     {
                         PatientDetailsApi = await PatientsinfoApiServices.GetPatientDetailsFromAPI(ReqObj, URL);
 
-                        if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null ||
+                        if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0 ||
                             (PatientDetailsApi.ObjDeleteDoctorList.Count > 0 && PatientDetailsApi.ObjDeleteDoctorList != null))
                         {
                             lastrefreshapi objApi = new lastrefreshapi();
                             objApi.ID = ObjLastRefresh[0].ID;
                             objApi.ApiName = ObjLastRefresh[0].ApiName;
-                            if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null)
+                            if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0)
                             {
                                 objApi.RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(objApi);
                             }
 
-                            if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null)
+                            if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0)
                             {
                                 IFolder rootFolder1 = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("PatientPhoto");
                                 InsertStatus = await PatientsinfoDBServices.InsertPatientDetailstoDB(PatientDetailsApi.ObjUsersProfileList, rootFolder1);

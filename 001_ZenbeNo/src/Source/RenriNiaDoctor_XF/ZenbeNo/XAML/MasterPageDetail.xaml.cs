@@ -46,20 +46,20 @@ namespace ZenbeNo.XAML
                     {
                         ThreadDetails = await ThreadinfoApiServices.GetActiveThreadDetailsAPI(input, api);
 
-                        if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null ||
-                            ThreadDetails.objReportNowThreadDelete.Count > 0 && ThreadDetails.objReportNowThreadDelete != null ||
-                            ThreadDetails.objThreadUpdateList.Count > 0 && ThreadDetails.objThreadUpdateList != null)
+                        if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0 ||
+                            ThreadDetails.objReportNowThreadDelete != null && ThreadDetails.objReportNowThreadDelete.Count > 0 ||
+                            ThreadDetails.objThreadUpdateList != null && ThreadDetails.objThreadUpdateList.Count > 0)
                         {
                             lastrefreshapi LastRefresh = new lastrefreshapi();
                             LastRefresh.ID = ObjLastRefresh[0].ID;
                             LastRefresh.ApiName = ObjLastRefresh[0].ApiName;
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 LastRefresh.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
                             }
 
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 IFolder folderBitMap = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadIAPhotos");
 
@@ -78,7 +78,7 @@ namespace ZenbeNo.XAML
                             #region Delete
                             try
                             {
-                                if (ThreadDetails.objReportNowThreadDelete.Count > 0 && ThreadDetails.objReportNowThreadDelete != null)
+                                if (ThreadDetails.objReportNowThreadDelete != null && ThreadDetails.objReportNowThreadDelete.Count > 0)
                                 {
                                     await DeleteDiscList(ThreadDetails.objReportNowThreadDelete);
                                 }
@@ -92,7 +92,7 @@ namespace ZenbeNo.XAML
                             #region Update
                             try
                             {
-                                if (ThreadDetails.objThreadUpdateList.Count > 0 && ThreadDetails.objThreadUpdateList != null)
+                                if (ThreadDetails.objThreadUpdateList != null && ThreadDetails.objThreadUpdateList.Count > 0)
                                 {
                                     await UpdateDiscList(ThreadDetails.objThreadUpdateList);
                                 }
@@ -202,20 +202,20 @@ namespace ZenbeNo.XAML
                     {
                         ThreadDetails = await ThreadinfoApiServices.GetActiveThreadDetailsAPI(input, api);
 
-                        if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null ||
-                            ThreadDetails.objReportNowThreadDelete.Count > 0 && ThreadDetails.objReportNowThreadDelete != null ||
-                            ThreadDetails.objThreadUpdateList.Count > 0 && ThreadDetails.objThreadUpdateList != null)
+                        if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0 ||
+                            ThreadDetails.objReportNowThreadDelete != null && ThreadDetails.objReportNowThreadDelete.Count > 0 ||
+                            ThreadDetails.objThreadUpdateList != null && ThreadDetails.objThreadUpdateList.Count > 0)
                         {
                             lastrefreshapi LastRefresh = new lastrefreshapi();
                             LastRefresh.ID = ObjLastRefresh[0].ID;
                             LastRefresh.ApiName = ObjLastRefresh[0].ApiName;
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 LastRefresh.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
                             }
 
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 IFolder folderBitMap = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadIAPhotos");
 
@@ -227,7 +227,7 @@ namespace ZenbeNo.XAML
                             #region Delete
                             try
                             {
-                                if (ThreadDetails.objReportNowThreadDelete.Count > 0 && ThreadDetails.objReportNowThreadDelete != null)
+                                if (ThreadDetails.objReportNowThreadDelete != null && ThreadDetails.objReportNowThreadDelete.Count > 0)
                                 {
                                     await DeleteDiscList(ThreadDetails.objReportNowThreadDelete);
                                 }
@@ -241,7 +241,7 @@ namespace ZenbeNo.XAML
                             #region Update
                             try
                             {
-                                if (ThreadDetails.objThreadUpdateList.Count > 0 && ThreadDetails.objThreadUpdateList != null)
+                                if (ThreadDetails.objThreadUpdateList != null && ThreadDetails.objThreadUpdateList.Count > 0)
                                 {
                                     await UpdateDiscList(ThreadDetails.objThreadUpdateList);
                                 }
