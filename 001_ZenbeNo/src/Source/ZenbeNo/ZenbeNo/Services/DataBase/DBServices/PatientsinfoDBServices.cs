@@ -330,7 +330,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         {
                             try
                             {
-                                await App.Database.DBConnection().UpdateAsync(ObjThread);
+                                await App.Database.DBConnection().UpdateAsync(await MergeWithStoredThread(ObjThread));
                                 InsertStatus = true;
                             }
                             catch (Exception elx)
@@ -354,6 +354,15 @@ namespace ZenbeNo.Services.DataBase.DBServices
             return InsertStatus;
         }
 
+        private static async Task<patientthreadslist> MergeWithStoredThread(patientthreadslist ObjThread)
+        {
+            var stored = await App.Database.DBConnection().Table<patientthreadslist>().Where(x => x.ThreadID == ObjThread.ThreadID).FirstOrDefaultAsync();
+            if (stored == null)
+                return ObjThread;
+            stored.IsDeleted = ObjThread.IsDeleted;
+            stored.Title = ObjThread.Title;
+            return stored;
+        }
         public static async Task<bool> UpdatePatientDeleteThreadstoDb(IList<ObjReportNowThreadDelete> ObjThreadDetails)
         {
             bool InsertStatus = false;
@@ -371,7 +380,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         ObjThread.ThreadID = ObjThreadDetails[i].ThreadID;
                         try
                         {
-                            await App.Database.DBConnection().UpdateAsync(ObjThread);
+                            await App.Database.DBConnection().UpdateAsync(await MergeWithStoredThread(ObjThread));
                             InsertStatus = true;
                         }
                         catch (Exception Ex)
@@ -581,7 +590,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         {
                             try
                             {
-                                await App.Database.DBConnection().UpdateAsync(ObjThread);
+                                await App.Database.DBConnection().UpdateAsync(await MergeWithStoredThread(ObjThread));
                                 InsertStatus = true;
                             }
                             catch (Exception ex)
@@ -623,7 +632,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         ObjThread.ThreadID = ObjThreadDetails[i].ThreadID;
                         try
                         {
-                            await App.Database.DBConnection().UpdateAsync(ObjThread);
+                            await App.Database.DBConnection().UpdateAsync(await MergeWithStoredThread(ObjThread));
                             InsertStatus = true;
                         }
                         catch (Exception Ex)
