@@ -50,21 +50,21 @@ namespace ZenbeNo.XAML
                     {
                         ThreadDetails = await ThreadinfoApiServices.GetActiveThreadDetailsAPI(valuesRqst, Url);
 
-                        if ((ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
-                            || (ThreadDetails.objReportNowThreadDelete.Count > 0 && ThreadDetails.objReportNowThreadDelete != null)
-                            || (ThreadDetails.objThreadUpdateList.Count > 0 && ThreadDetails.objThreadUpdateList != null))
+                        if ((ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                            || (ThreadDetails.objReportNowThreadDelete != null && ThreadDetails.objReportNowThreadDelete.Count > 0)
+                            || (ThreadDetails.objThreadUpdateList != null && ThreadDetails.objThreadUpdateList.Count > 0))
                         {
                             lastrefreshapi objref = new lastrefreshapi();
                             objref.ID = ObjLastRefresh[0].ID;
                             objref.ApiName = ObjLastRefresh[0].ApiName;
 
 
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 objref.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(objref);
                             }
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 IFolder RootFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                 InsertStatus = await ThreadinfoDBServices.InsertThreadDetailstoDB(ThreadDetails.objReportNowThreadDetailsList, RootFolder);
@@ -186,21 +186,21 @@ namespace ZenbeNo.XAML
                     {
                         ThreadDetails = await ThreadinfoApiServices.GetActiveThreadDetailsAPI(valuesRqst, Url);
 
-                        if ((ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
-                           || (ThreadDetails.objReportNowThreadDelete.Count > 0 && ThreadDetails.objReportNowThreadDelete != null)
-                            || (ThreadDetails.objThreadUpdateList.Count > 0 && ThreadDetails.objThreadUpdateList != null))
+                        if ((ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                           || (ThreadDetails.objReportNowThreadDelete != null && ThreadDetails.objReportNowThreadDelete.Count > 0)
+                            || (ThreadDetails.objThreadUpdateList != null && ThreadDetails.objThreadUpdateList.Count > 0))
                         {
                             lastrefreshapi objref = new lastrefreshapi();
                             objref.ID = ObjLastRefresh[0].ID;
                             objref.ApiName = ObjLastRefresh[0].ApiName;
 
 
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 objref.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(objref);
                             }
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
                                 IFolder RootFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                 if(Device.Idiom==TargetIdiom.Phone)
