@@ -369,7 +369,6 @@ namespace ZenbeNo.XAML
                     lbl_number.Text = "1-" + ApiConstants.LObmiCount;
                     lv_bmiList.ItemsSource = templist;
                     lv_bmiList.IsVisible = true;
-                    lv_bmiList.ItemsSource = UserBMIHistoryListDB;
                 }
                 else
                 {
