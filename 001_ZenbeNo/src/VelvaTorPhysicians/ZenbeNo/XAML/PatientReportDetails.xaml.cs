@@ -30,7 +30,15 @@ namespace ZenbeNo.XAML
                 var TodaysRepPresno = 0;
                 foreach (var item in ThreadReportsListDB)
                 {
-                    item.DateOfReportFormat = DateTime.ParseExact(item.DateOfReport, "dd/MM/yyyy HH:mm:ss", null).ToString("dd/MM/yyyy");
+                    try
+                    {
+                        item.DateOfReportFormat = DateTime.ParseExact(item.DateOfReport, new[] { "dd/MM/yyyy HH:mm:ss", "dd-MM-yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None).ToString("dd/MM/yyyy");
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.Message.ToString();
+                        item.DateOfReportFormat = item.DateOfReport;
+                    }
                 }
                 try
                 {
