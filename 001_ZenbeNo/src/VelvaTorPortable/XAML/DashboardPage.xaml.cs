@@ -376,7 +376,7 @@ namespace ZenbeNo.XAML
                             {
                                 if (PatientReportDetailsApi.objReportUpdateList.Count > 0)
                                 {
-                                    UpdateReportsList(PatientReportDetailsApi.objReportUpdateList);
+                                    await UpdateReportsList(PatientReportDetailsApi.objReportUpdateList);
                                 }
 
                             }
@@ -389,7 +389,7 @@ namespace ZenbeNo.XAML
                             {
                                 if (PatientReportDetailsApi.objReportDeleteList.Count > 0)
                                 {
-                                    DeleteReportsList(PatientReportDetailsApi.objReportDeleteList);
+                                    await DeleteReportsList(PatientReportDetailsApi.objReportDeleteList);
                                 }
 
                             }
@@ -538,7 +538,7 @@ namespace ZenbeNo.XAML
                             {
                                 if (PatientReportDetailsApi.objReportUpdateList.Count > 0)
                                 {
-                                    UpdateReportsList(PatientReportDetailsApi.objReportUpdateList);
+                                    await UpdateReportsList(PatientReportDetailsApi.objReportUpdateList);
                                 }
 
                             }
@@ -551,7 +551,7 @@ namespace ZenbeNo.XAML
                             {
                                 if (PatientReportDetailsApi.objReportDeleteList.Count > 0)
                                 {
-                                    DeleteReportsList(PatientReportDetailsApi.objReportDeleteList);
+                                    await DeleteReportsList(PatientReportDetailsApi.objReportDeleteList);
                                 }
 
                             }
