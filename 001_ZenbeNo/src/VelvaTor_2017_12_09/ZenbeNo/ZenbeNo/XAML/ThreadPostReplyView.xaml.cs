@@ -126,7 +126,7 @@ namespace ZenbeNo.XAML
 
         public async void GotoPostView(threadslist threaddetails)
         {
-            if (cent_entertext.Text == "Enter Text Message" || AddPhotos.Count > 0 || AddVideoPhoto.Count > 0 || AddAudioPhoto.Count > 0)
+            if (!string.IsNullOrEmpty(cent_entertext.Text) || AddPhotos.Count > 0 || AddVideoPhoto.Count > 0 || AddAudioPhoto.Count > 0)
             {
                 var result = await DisplayAlert(AppResources.alert, AppResources.donyouclosealert, AppResources.yes, AppResources.no);
                 if (result)
@@ -165,7 +165,7 @@ namespace ZenbeNo.XAML
         }
         public async void GotoPostView()
         {
-            if (cent_entertext.Text == "Enter Text Message" || AddPhotos.Count > 0 || AddVideoPhoto.Count > 0 || AddAudioPhoto.Count > 0)
+            if (!string.IsNullOrEmpty(cent_entertext.Text) || AddPhotos.Count > 0 || AddVideoPhoto.Count > 0 || AddAudioPhoto.Count > 0)
             {
                 var result = await DisplayAlert(AppResources.alert, AppResources.donyouclosealert, AppResources.yes, AppResources.no);
                 if (result)
