@@ -124,13 +124,13 @@ namespace ZenbeNo.XAML
                         {
                             Int32 firstId = sortOldMedicine[0].MyRxRegularId;
                             lv_medinactList.SelectedItem = sortOldMedicine?.FirstOrDefault();
-                            BindMedicineRegDetails(firstId);
+                            BindOldMedicineRegDetails(firstId);
                         }
                         else if (sortOldMedicine[0].MyRxSosId > 0)
                         {
                             Int32 firstId = sortOldMedicine[0].MyRxSosId;
                             lv_medinactList.SelectedItem = sortOldMedicine?.FirstOrDefault();
-                            BindMedicineSosDetails(firstId);
+                            BindOldMedicineSosDetails(firstId);
                         }
                     }
                     else
@@ -278,13 +278,13 @@ namespace ZenbeNo.XAML
                         {
                             Int32 firstId = sortOldMedicine[0].MyRxRegularId;
                             lv_medinactList.SelectedItem = sortOldMedicine?.FirstOrDefault();
-                            BindMedicineRegDetails(firstId);
+                            BindOldMedicineRegDetails(firstId);
                         }
                         else if (sortOldMedicine[0].MyRxSosId > 0)
                         {
                             Int32 firstId = sortOldMedicine[0].MyRxSosId;
                             lv_medinactList.SelectedItem = sortOldMedicine?.FirstOrDefault();
-                            BindMedicineSosDetails(firstId);
+                            BindOldMedicineSosDetails(firstId);
                         }
                     }
                     else
