@@ -48,6 +48,9 @@ namespace ZenbeNo.XAML
             this.BindingContext = this;
             AddrID = id;
             IsNavigation = name;
+            AddressTypeID = 0;
+            AddressTitle = "";
+            Result_GooglePlaceID = "";
             AddressTypeMastersList = new ObservableCollection<MasterDataModel>();
 
             if (CheckInternet.IsConnecttoNET())
@@ -494,6 +497,8 @@ namespace ZenbeNo.XAML
 
             if (DoctorAddressListByID.Count > 0)
             {
+                AddressTitle = DoctorAddressListByID[0].AddressTypeName;
+                AddressTypeID = DoctorAddressListByID[0].AddressTypeID;
                 GetAddresssTypeListfromDb();
             }
 
