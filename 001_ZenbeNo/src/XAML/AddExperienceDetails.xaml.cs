@@ -86,6 +86,7 @@ namespace ZenbeNo.XAML
             {
                 DoctorExperiListByID = await DoctorinfoDBServices.GetDocExperDetailsByID(ExperID);
                 var index_hostype = cpic_HospiTypeList.SelectedIndex; //current selected index
+                if (index_hostype < 0) return;
                 string selItem_hostype = cpic_HospiTypeList.Items[index_hostype]; //string value of item
                 foreach (var hos in HospitalNameMastersList)
                 {
@@ -274,6 +275,7 @@ namespace ZenbeNo.XAML
             int i = 0;
             if (startyear > 0)
             {
+                FromYearList.Clear();
                 for (int year = startyear; year >= 1930; year--)
                 {
                     cpic_fromyear.IsEnabled = true;
@@ -299,6 +301,7 @@ namespace ZenbeNo.XAML
             int i = 0;
             if (startyear > 0)
             {
+                ToYearList.Clear();
                 for (int year = startyear; year >= 1930; year--)
                 {
                     cpic_toyear.IsEnabled = true;
@@ -341,6 +344,8 @@ namespace ZenbeNo.XAML
             }
             else
             { 
+                cpic_HospiTypeList.Items.Clear();
+                HospitalNameMastersList.Clear();
                 foreach (var opts in HospitalNamesFromDb)
                 {
                     cpic_HospiTypeList.IsEnabled = true;
