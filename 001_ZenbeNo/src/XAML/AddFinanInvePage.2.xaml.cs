@@ -664,7 +664,7 @@ namespace ZenbeNo.XAML
 
                         string finaljson = JsonConvert.SerializeObject(allFinalretlist, Formatting.Indented);
 
-						var content = new StringContent("[" + finaljson + "]");
+						var content = new StringContent(finaljson, System.Text.Encoding.UTF8, "application/json");
 
 						HttpResponseMessage reqps = null;
 
