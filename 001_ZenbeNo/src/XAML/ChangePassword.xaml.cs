@@ -490,13 +490,13 @@ namespace ZenbeNo.XAML
                         ai_loader.IsEnabled = false;
                         st_layer.IsVisible = false;
                         actIndview.IsVisible = false;
-                        if (Obj.ErrorMessage != ""  && Obj.ErrorMessage != null)
+                        if (Response.ErrorMessage != ""  && Response.ErrorMessage != null)
                         {
-                            await DisplayAlert(Resx.AppResources.success, Obj.ErrorMessage.ToString(), Resx.AppResources.ok);
+                            await DisplayAlert(Resx.AppResources.failed, Response.ErrorMessage.ToString(), Resx.AppResources.ok);
 
                         }else
                         {
-                            await DisplayAlert(Resx.AppResources.success, Resx.AppResources.invpinplsagnalert, Resx.AppResources.ok);
+                            await DisplayAlert(Resx.AppResources.failed, Resx.AppResources.invpinplsagnalert, Resx.AppResources.ok);
                         }
                     }
                 }

@@ -322,7 +322,7 @@ namespace ZenbeNo.XAML
 							ai_patloader.IsEnabled = false;
 							ai_patloader.IsVisible = false;
 							ai_patloader.IsRunning = false;
-							await DisplayAlert(Resx.AppResources.success, Response.ErrorMessage.ToString(), Resx.AppResources.ok);
+							await DisplayAlert(Resx.AppResources.failed, Response.ErrorMessage.ToString(), Resx.AppResources.ok);
 
 						}
 					}
