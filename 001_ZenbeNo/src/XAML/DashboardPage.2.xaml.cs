@@ -42,14 +42,14 @@ namespace ZenbeNo.XAML
                     {
                         //Getting Patients List API
                         PatientDetailsApi = await PatientsinfoApiServices.GetPatientDetailsFromAPI(getparameters, geturi);
-                        if (((PatientDetailsApi.ObjUsersProfileList.Count > 0) && (PatientDetailsApi.ObjUsersProfileList != null))
-                            || ((PatientDetailsApi.ObjDeleteDoctorList.Count > 0) && (PatientDetailsApi.ObjDeleteDoctorList != null)))
+                        if (((PatientDetailsApi.ObjUsersProfileList != null) && (PatientDetailsApi.ObjUsersProfileList.Count > 0))
+                            || ((PatientDetailsApi.ObjDeleteDoctorList != null) && (PatientDetailsApi.ObjDeleteDoctorList.Count > 0)))
                         {
                             lastrefreshapi lsredt = new lastrefreshapi();
                             lsredt.ID = ObjLastRefresh[0].ID;
                             lsredt.ApiName = ObjLastRefresh[0].ApiName;
 
-                            if ((PatientDetailsApi.ObjUsersProfileList.Count > 0) && (PatientDetailsApi.ObjUsersProfileList != null))
+                            if ((PatientDetailsApi.ObjUsersProfileList != null) && (PatientDetailsApi.ObjUsersProfileList.Count > 0))
                             {
                                 lsredt.RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(lsredt);
