@@ -292,6 +292,7 @@ namespace ZenbeNo.XAML
                     catch (Exception e)
                     {
                         e.Message.ToString();
+                        GetReportPhotosFromDb(id);
                     }
                 }
                 else

@@ -248,7 +248,7 @@ namespace ZenbeNo.XAML
                 if (CheckInternet.IsConnecttoNET())
                 {
                     PrescriptionPhotosApi = await PatientsinfoApiServices.GetPrescriptionsPhotosListAPI(prescphotojsonobj, ApiConstants.GetPrescriptionAttachments);
-                    if (PrescriptionPhotosApi.ObjMyPrescAttachmentsList != null && PrescriptionPhotosApi.ObjMyPrescAttachmentsList.Count > 0)
+                    if (PrescriptionPhotosApi?.ObjMyPrescAttachmentsList != null && PrescriptionPhotosApi.ObjMyPrescAttachmentsList.Count > 0)
                     {
                         prescriptionrefreshapi objupdateref = new prescriptionrefreshapi();
                         objupdateref.ID = ObjLastRefresh[0].ID;
