@@ -48,7 +48,7 @@ namespace ZenbeNo.XAML
 
                     foreach (var obj in InActiveThreadList)
                     {
-                        var lastupdate = DateTime.ParseExact(obj.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                        var lastupdate = DateTime.ParseExact(obj.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                         string lastdate = lastupdate.ToString("dd/MM/yyyy");
                         string strTime = lastupdate.ToString("HH:mm");
                         var parts = TimeSpan.Parse(strTime);
