@@ -36,7 +36,7 @@ namespace ZenbeNo.XAML
                         lv_inactdiscussionList.IsEnabled = true;
                         foreach (patientthreadslist list in InActiveThreadList)
                         {
-                            DateTime lastUpdated = DateTime.ParseExact(list.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                            DateTime lastUpdated = DateTime.ParseExact(list.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                             string stringdate = lastUpdated.ToString("dd/MM/yyyy");
                             TimeSpan _24Hours = TimeSpan.Parse(lastUpdated.ToString("HH:mm"));
                             int Hours = _24Hours.Hours;
@@ -160,7 +160,7 @@ namespace ZenbeNo.XAML
                         lv_inactdiscussionList.IsEnabled = true;
                         foreach (patientthreadslist list in InActiveThreadList)
                         {
-                            DateTime lastUpdated = DateTime.ParseExact(list.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                            DateTime lastUpdated = DateTime.ParseExact(list.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                             string stringdate = lastUpdated.ToString("dd/MM/yyyy");
                             TimeSpan _24Hours = TimeSpan.Parse(lastUpdated.ToString("HH:mm"));
                             int Hours = _24Hours.Hours;

@@ -38,7 +38,7 @@ namespace ZenbeNo.XAML
                     lv_actdiscussionList.IsEnabled = true;
                     foreach (var item in ActiveThreadList)
                     {
-                        var date = DateTime.ParseExact(item.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                        var date = DateTime.ParseExact(item.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                         string Final_Date = date.ToString("dd/MM/yyyy");
                         var t = TimeSpan.Parse(date.ToString("HH:mm"));
                         int hour = t.Hours; // get hours property
@@ -187,7 +187,7 @@ namespace ZenbeNo.XAML
                     lv_actdiscussionList.IsEnabled = true;
                     foreach (var item in ActiveThreadList)
                     {
-                        var date = DateTime.ParseExact(item.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                        var date = DateTime.ParseExact(item.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                         string Final_Date = date.ToString("dd/MM/yyyy");
                         var t = TimeSpan.Parse(date.ToString("HH:mm"));
                         int hour = t.Hours; // get hours property

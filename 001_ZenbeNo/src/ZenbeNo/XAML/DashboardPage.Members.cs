@@ -421,10 +421,10 @@ namespace ZenbeNo.XAML
 
         void ShowDiscussionPage(List<patientthreadslist> threads, ListView list, Label number, Image left, Image right)
         {
-            List<patientthreadslist> page = threads.OrderByDescending(x => DateTime.ParseExact(x.LastUpdated, "dd-MM-yyyy HH:mm:ss", null)).ThenByDescending(x => x.ThreadID).Skip(ApiConstants.DisCount).Take(5).ToList();
+            List<patientthreadslist> page = threads.OrderByDescending(x => DateTime.ParseExact(x.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None)).ThenByDescending(x => x.ThreadID).Skip(ApiConstants.DisCount).Take(5).ToList();
             foreach (var obj in page)
             {
-                DateTime lastupdate = DateTime.ParseExact(obj.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                DateTime lastupdate = DateTime.ParseExact(obj.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                 obj.LastUpdateDateTime = lastupdate.Date == DateTime.Today ? lastupdate.ToString("hh:mm tt", CultureInfo.InvariantCulture) : lastupdate.ToString("dd/MM/yyyy");
                 if (obj.Title != "" && obj.Title != null)
                 {

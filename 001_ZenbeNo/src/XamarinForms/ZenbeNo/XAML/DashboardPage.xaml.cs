@@ -261,7 +261,7 @@ namespace ZenbeNo.XAML
                     lbl_nodiscu.IsVisible = false;
                     foreach (var item in ThreadList)
                     {
-                        DateTime datetime1 = DateTime.ParseExact(item.LastUpdated, "dd-MM-yyyy HH:mm:ss", null);
+                        DateTime datetime1 = DateTime.ParseExact(item.LastUpdated, new[] { "dd-MM-yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" }, null, System.Globalization.DateTimeStyles.None);
                         var odate1 = datetime1.ToString("dd/MM/yyyy");
                         var dd = TimeSpan.Parse(datetime1.ToString("HH:mm"));
                         int hour = dd.Hours;
