@@ -46,7 +46,7 @@ namespace ZenbeNo.XAML
             bool UpdateStatus = false;
             try
             {
-                App.Database.DBConnection().ExecuteAsync("update threadslist set ActiveStatus ='" + 4 + "', ActiveStatusName = 'Pending Closure' where ThreadID = ? ", threadid);
+                App.Database.DBConnection().ExecuteAsync("update threadslist set ActiveStatus ='" + 4 + "', ActiveStatusName = 'Pending Closure' where ThreadID = ? ", threadid).Wait();
                 UpdateStatus = true;
             }
             catch (Exception ex)
@@ -182,7 +182,7 @@ namespace ZenbeNo.XAML
             bool Status = false;
             try
             {
-                App.Database.DBConnection().ExecuteAsync("update patientslist set PatientStatus = '" + false.ToString() + "' where MyDoctorsID = ? ", mydoctorsid);
+                App.Database.DBConnection().ExecuteAsync("update patientslist set PatientStatus = '" + false.ToString() + "' where MyDoctorsID = ? ", mydoctorsid).Wait();
                 Status = true;
             }
             catch (Exception ex)
@@ -273,7 +273,7 @@ namespace ZenbeNo.XAML
             bool DeleteStatus = false;
             try
             {
-                App.Database.DBConnection().ExecuteAsync("Delete from patientslist where MyDoctorsID = ? ", mydoctorsid);
+                App.Database.DBConnection().ExecuteAsync("Delete from patientslist where MyDoctorsID = ? ", mydoctorsid).Wait();
                 DeleteStatus = true;
             }
             catch (Exception ex)
@@ -364,7 +364,7 @@ namespace ZenbeNo.XAML
             bool UpdateStatus = false;
             try
             {
-                App.Database.DBConnection().ExecuteAsync("update patientslist set PatientStatus = '" + false.ToString() + "' , ConnectionStatusID ='" + 7 + "' where MyDoctorsID = ? ", mydoctorsid);
+                App.Database.DBConnection().ExecuteAsync("update patientslist set PatientStatus = '" + false.ToString() + "' , ConnectionStatusID ='" + 7 + "' where MyDoctorsID = ? ", mydoctorsid).Wait();
                 UpdateStatus = true;
             }
             catch (Exception ex)
@@ -498,12 +498,12 @@ namespace ZenbeNo.XAML
                 if (CheckInternet.IsConnecttoNET())
                 {
                     PatientDetailsApi = await PatientsinfoApiServices.GetPatientDetailsFromAPI(payload, apiurl);
-                    if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null || PatientDetailsApi.ObjDeleteDoctorList.Count > 0 && PatientDetailsApi.ObjDeleteDoctorList != null)
+                    if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0 || PatientDetailsApi.ObjDeleteDoctorList != null && PatientDetailsApi.ObjDeleteDoctorList.Count > 0)
                     {
                         var objtime = new lastrefreshapi();
                         objtime.ID = ObjLastRefresh[0].ID;
                         objtime.ApiName = ObjLastRefresh[0].ApiName;
-                        if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null)
+                        if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0)
                         {
                             objtime.RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime;
                             await LastRefreshDBServices.UpdateLastRefreshapi(objtime);
@@ -521,7 +521,7 @@ namespace ZenbeNo.XAML
 
                         try
                         {
-                            if (PatientDetailsApi.ObjDeleteDoctorList.Count > 0 && PatientDetailsApi.ObjDeleteDoctorList != null)
+                            if (PatientDetailsApi.ObjDeleteDoctorList != null && PatientDetailsApi.ObjDeleteDoctorList.Count > 0)
                             {
                                 await DeleteDoctorList(PatientDetailsApi.ObjDeleteDoctorList);
                             }

@@ -362,7 +362,7 @@ namespace ZenbeNo.XAML
 			try
 			{
 				string updatequery = "update patientslist set PatientStatus = ? where MyDoctorsID = ? ";
-				App.Database.DBConnection().ExecuteAsync(updatequery, true.ToString(), objdetails.MyDoctorsID);
+				App.Database.DBConnection().ExecuteAsync(updatequery, true.ToString(), objdetails.MyDoctorsID).Wait();
 			}
 			catch (Exception ex)
 			{
