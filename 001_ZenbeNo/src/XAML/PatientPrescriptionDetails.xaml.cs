@@ -43,7 +43,7 @@ namespace ZenbeNo.XAML
 
 
 
-                    if (jObj == null && CrossConnectivity.Current.IsConnected == false)
+                    if (jObj == null)
                     {
                         lv_prescrList.ItemsSource = null;
 
@@ -79,7 +79,7 @@ namespace ZenbeNo.XAML
                 else
                 {
                         jObj = await HCUserService.GetPatientOngoingPresList(PatHistoryProfileDetails.phno, LVariables.ipaddressurlpres);
-                    if (jObj == null && CrossConnectivity.Current.IsConnected == false)
+                    if (jObj == null)
                     {
 
                         lv_prescrList.ItemsSource = null;
@@ -118,7 +118,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
@@ -137,7 +137,7 @@ namespace ZenbeNo.XAML
                         jObj = await HCUserService.GetPatientOngoingPresListUnhandledPromise(PatProfileDetails.patientid, PatProfileDetails.patdoctorid, PatProfileDetails.clinicid);
 
 
-                    if (jObj == null && CrossConnectivity.Current.IsConnected == false)
+                    if (jObj == null)
                     {
                         lv_faiprescrList.ItemsSource = null;
 
@@ -174,7 +174,7 @@ namespace ZenbeNo.XAML
                 {
                         jObj = await HCUserService.GetPatientOngoingPresList(PatHistoryProfileDetails.phno, LVariables.ipaddressurlpres);
 
-                    if (jObj == null && CrossConnectivity.Current.IsConnected == false)
+                    if (jObj == null)
                     {
 
                         lv_faiprescrList.ItemsSource = null;
@@ -212,7 +212,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
@@ -226,7 +226,7 @@ namespace ZenbeNo.XAML
             JObject jObj = await HCUserService.getdoctorprofiledetails(LVariables.ipaddressurlpat);
 
 
-            if (jObj == null && CrossConnectivity.Current.IsConnected == false)
+            if (jObj == null)
             {
                 var profilelst = from c in App.Database.GetContactsAsync_doctorprofiledetails()
 
@@ -254,6 +254,8 @@ namespace ZenbeNo.XAML
             try
             {
                 JObject jObj = await HCUserService.GetMedicationSearchGenerics(cedt_addprescrmedname.Text, LVariables.ipaddressurlpres);
+                if (jObj == null)
+                    return;
 
                 var Jsondata = jObj.ToString();
 
@@ -264,7 +266,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
@@ -305,7 +307,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
@@ -341,7 +343,7 @@ namespace ZenbeNo.XAML
 
                     lbl_thprescrdate.Text = tyu;
                     lbl_thhosname.Text = individual.hospitalName;
-                    OnHospotalClinicName(individual.clinicId);
+                    OnHospotalClinicName(individual.clinicId, lbl_thhosname);
 
                     lbl_thprodetails.Text = individual.remarks;
                     et_presimages.Text = individual.imagepath;
@@ -351,6 +353,8 @@ namespace ZenbeNo.XAML
                 #region PrescriptionLogic
 
                 List<PatientPrescription> lst_prescrip = new List<PatientPrescription>();
+                medication = "";
+                medicationGenericName = "";
 
                 if (IndividualList.Count != 0)
                 {
@@ -377,7 +381,7 @@ namespace ZenbeNo.XAML
                             lbl_thdocName.Text = IndividualList[a].doctorName;
                             lbl_thprescrdate.Text = tyu;
                             lbl_thhosname.Text = IndividualList[a].hospitalName;
-                            OnHospotalClinicName(IndividualList[a].clinicId);
+                            OnHospotalClinicName(IndividualList[a].clinicId, lbl_thhosname);
 
                             lbl_thprodetails.Text = medicationGenericName + medication;
 
@@ -419,7 +423,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
@@ -453,12 +457,14 @@ namespace ZenbeNo.XAML
                     lbl_faidocName.Text = doctorName1;
                     lbl_faiprescrdate.Text = tyu;
                     lbl_faihosname.Text = individual.hospitalName;
-                    OnHospotalClinicName(individual.clinicId);
+                    OnHospotalClinicName(individual.clinicId, lbl_faihosname);
 
                     lbl_faiprodetails.Text = individual.remarks;
                     et_faipresimages.Text = individual.imagepath;
                 }
                 var IndividualList = response2.patientPrescription.ToList();
+                medication = "";
+                medicationGenericName = "";
 
                 #region PrescriptionLogic
 
@@ -481,7 +487,8 @@ namespace ZenbeNo.XAML
                             lbl_faidocName.Text = IndividualList[a].doctorName;
                             lbl_faiprescrdate.Text = tyu;
                             lbl_faihosname.Text = IndividualList[a].hospitalName;
-                            OnHospotalClinicName(IndividualList[a].clinicId);
+                            OnHospotalClinicName(IndividualList[a].clinicId, lbl_faihosname);
+                            medication = "";
 
                             int qty = (int)IndividualList[a].prescribedQuantity;
                             string medGenericName = IndividualList[a].medicineName + " - " + qty + " " + "numbers" + "<br/>";
@@ -516,7 +523,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
@@ -524,7 +531,7 @@ namespace ZenbeNo.XAML
         }
         //********************End*****************
         //********************Hospital and Clinic Name View*****************
-        async void OnHospotalClinicName(int hospitalId)
+        async void OnHospotalClinicName(int hospitalId, Label lbl_hosname)
         {
 
 
@@ -538,7 +545,9 @@ namespace ZenbeNo.XAML
 
 
                                  select c;
-                lbl_thhosname.Text = profilelst.First().hospitalName;
+                var profile = profilelst.FirstOrDefault();
+                if (profile != null)
+                    lbl_hosname.Text = profile.hospitalName;
                 return;
             }
 
@@ -557,6 +566,8 @@ namespace ZenbeNo.XAML
             {
 
                 JObject jObj = await HCUserService.GetPatientPrescriptionImage(strStoreId);
+                if (jObj == null)
+                    return;
 
 
 
@@ -587,7 +598,7 @@ namespace ZenbeNo.XAML
             catch (WebException webEx)
             {
                 var webResponse = webEx.Response;
-                webResponse.Dispose();
+                webResponse?.Dispose();
                 await PopUps.ShowSimplePopup("Error", LVariables.server_popup, "OK");
                 dbmethod.InsertSentStatusToTable(1);
             }
