@@ -276,11 +276,11 @@ namespace ZenbeNo.XAML
             {
                 await DisplayAlert(AppResources.alert, AppResources.plsselctweigtalert, AppResources.ok);
             }
-            else if (!((double.Parse(ent_heivalue.Text) > double.Parse("46") && HeightUOMName == "Centimeter") || (double.Parse(ent_heivalue.Text) > double.Parse("18") && HeightUOMName == "Inch") || (double.Parse(ent_heivalue.Text) > double.Parse("1.5") && HeightUOMName == "Foot")))
+            else if (!((ParseEntryValue(ent_heivalue.Text) > double.Parse("46") && HeightUOMName == "Centimeter") || (ParseEntryValue(ent_heivalue.Text) > double.Parse("18") && HeightUOMName == "Inch") || (ParseEntryValue(ent_heivalue.Text) > double.Parse("1.5") && HeightUOMName == "Foot")))
             {
                 await DisplayAlert(AppResources.alert, AppResources.plsentercorhegtvalalert, AppResources.ok);
             }
-            else if (!((double.Parse(ent_weigvalu.Text) > double.Parse("2.7") && WeightUOMName == "Kilogram") || (double.Parse(ent_weigvalu.Text) > double.Parse("2700") && WeightUOMName == "Gram")))
+            else if (!((ParseEntryValue(ent_weigvalu.Text) > double.Parse("2.7") && WeightUOMName == "Kilogram") || (ParseEntryValue(ent_weigvalu.Text) > double.Parse("2700") && WeightUOMName == "Gram")))
             {
                 await DisplayAlert(AppResources.alert, AppResources.plsentcorweghvalalert, AppResources.ok);
             }
@@ -290,6 +290,12 @@ namespace ZenbeNo.XAML
                 lbl_cancel.IsEnabled = false;
                 await SaveBMIDetails();
             }
+        }
+
+        private static double ParseEntryValue(string text)
+        {
+            double value;
+            return double.TryParse(text, out value) ? value : 0;
         }
         #endregion
 
