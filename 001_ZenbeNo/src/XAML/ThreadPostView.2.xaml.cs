@@ -306,6 +306,10 @@ namespace ZenbeNo.XAML
                         Global.VelvaTor.PostMessage(this, new ThreadTitleChangedMessageArg() { ThreadTitle = title, ThreadId = threadId });
                         Thumbnail = null;
                     }
+                    else
+                    {
+                        Global.VelvaTor.GoBack();
+                    }
                 }
                 else
                 {
@@ -345,7 +349,7 @@ namespace ZenbeNo.XAML
                     {
                         await Task.Delay(100).ContinueWith(_ =>
                         {
-                            lblName.BackgroundColor = Color.Transparent;
+                            Device.BeginInvokeOnMainThread(() => lblName.BackgroundColor = Color.Transparent);
                         });
                     });
                     Global.VelvaTor.PushAsync(uev);
@@ -357,7 +361,7 @@ namespace ZenbeNo.XAML
                     {
                         await Task.Delay(100).ContinueWith(_ =>
                         {
-                            lblName.BackgroundColor = Color.Transparent;
+                            Device.BeginInvokeOnMainThread(() => lblName.BackgroundColor = Color.Transparent);
                         });
                     });
                 }
