@@ -59,7 +59,7 @@ namespace ZenbeNo.XAML
                             else
                             {
 
-                                if (cent_fburl.Text.TrimEnd(' ') != "" || cent_fburl.Text != null || cent_fburl.Text.TrimEnd(' ').Contains(" ").ToString() != "")
+                                if (cent_fburl.Text.TrimEnd(' ') != "")
                                 {
                                     if (cent_fburl.Text.Length > 0)
                                     {
@@ -120,7 +120,7 @@ namespace ZenbeNo.XAML
                             else
                             {
 
-                                if (cent_linkurl.Text.TrimEnd(' ') != "" || cent_linkurl.Text != null || cent_linkurl.Text.TrimEnd(' ').Contains(" ").ToString() != "")
+                                if (cent_linkurl.Text.TrimEnd(' ') != "")
                                 {
                                     if (cent_linkurl.Text.Length > 0)
                                     {
@@ -180,7 +180,7 @@ namespace ZenbeNo.XAML
                             else
                             {
 
-                                if (cent_twiurl.Text.TrimEnd(' ') != "" || cent_twiurl.Text != null || cent_twiurl.Text.TrimEnd(' ').Contains(" ").ToString() != "")
+                                if (cent_twiurl.Text.TrimEnd(' ') != "")
                                 {
                                     if (cent_twiurl.Text.Length > 0)
                                     {
