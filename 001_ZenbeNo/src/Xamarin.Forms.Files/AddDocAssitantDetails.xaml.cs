@@ -283,6 +283,8 @@ namespace ZenbeNo.XAML
             }
             else
             {
+                cpic_countrycode.Items.Clear();
+                CountryCodeMastersList.Clear();
                 for (int i = 0; i < CountryCodeListDb.Count; i++)
                 {
                     cpic_countrycode.IsEnabled = true;
