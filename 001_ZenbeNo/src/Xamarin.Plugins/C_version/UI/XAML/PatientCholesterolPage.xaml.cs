@@ -54,7 +54,7 @@ namespace ZenbeNo.XAML
                             item.TGRange = "-";
                         }
 
-                        if (item.TotaCholesterol > 0)
+                        if (item.TotaCholesterol == 0)
                         {
                             var colorCode = "#ffffff";
                             item.ColorCodes = colorCode.TrimEnd(' ');
@@ -156,7 +156,7 @@ namespace ZenbeNo.XAML
                             item.TGRange = "-";
                         }
 
-                        if (item.TotaCholesterol > 0)
+                        if (item.TotaCholesterol == 0)
                         {
                             var colorCode = "#ffffff";
                             item.ColorCodes = colorCode.TrimEnd(' ');
