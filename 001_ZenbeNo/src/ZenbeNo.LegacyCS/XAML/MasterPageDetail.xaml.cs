@@ -20,7 +20,14 @@ namespace ZenbeNo.XAML
             await GetNotifyListasync();
             if (ProfileDetails.Count > 0)
             {
-                TabToolbarV(ProfileDetails[0]);
+                if (Device.Idiom == TargetIdiom.Phone)
+                {
+                    PhoneToolbarV(ProfileDetails[0]);
+                }
+                else
+                {
+                    TabToolbarV(ProfileDetails[0]);
+                }
             }
             if (ApiConstants.DoctorDBRefresh == 1)
             {
