@@ -258,6 +258,7 @@ namespace ZenbeNo.XAML
         {
             if (MedCheckedList.Count > 0)
             {
+                int prevCount = ApiConstants.FAIMedCheckList.Count;
                 foreach (var item in MedCheckedList)
                 {
                     if (item.MyRxRegularId > 0)
@@ -281,6 +282,8 @@ namespace ZenbeNo.XAML
                 }
                 else
                 {
+                    while (ApiConstants.FAIMedCheckList.Count > prevCount)
+                        ApiConstants.FAIMedCheckList.RemoveAt(ApiConstants.FAIMedCheckList.Count - 1);
                     DisplayAlert(AppResources.alert, AppResources.maxfivemed, AppResources.ok);
                 }
             }
@@ -295,6 +298,7 @@ namespace ZenbeNo.XAML
         {
             if (RepCheckedList.Count > 0)
             {
+                int prevCount = ApiConstants.FAIRepCheckList.Count;
                 foreach (var item in RepCheckedList)
                 {
                     if (!ApiConstants.FAIRepCheckList.Any(c => c.ReportId == item.ReportId))
@@ -311,6 +315,8 @@ namespace ZenbeNo.XAML
                 }
                 else
                 {
+                    while (ApiConstants.FAIRepCheckList.Count > prevCount)
+                        ApiConstants.FAIRepCheckList.RemoveAt(ApiConstants.FAIRepCheckList.Count - 1);
                     DisplayAlert(AppResources.alert, AppResources.maxfivrep, AppResources.ok);
                 }
             }
@@ -324,6 +330,7 @@ namespace ZenbeNo.XAML
         {
             if (PreCheckedList.Count > 0)
             {
+                int prevCount = ApiConstants.FAIPreCheckList.Count;
                 foreach (var item in PreCheckedList)
                 {
                     if (!ApiConstants.FAIPreCheckList.Any(c => c.MyMedicineId == item.MyMedicineId))
@@ -339,6 +346,8 @@ namespace ZenbeNo.XAML
                 }
                 else
                 {
+                    while (ApiConstants.FAIPreCheckList.Count > prevCount)
+                        ApiConstants.FAIPreCheckList.RemoveAt(ApiConstants.FAIPreCheckList.Count - 1);
                     DisplayAlert(AppResources.alert, AppResources.maxfivepres, AppResources.ok);
                 }
             }
