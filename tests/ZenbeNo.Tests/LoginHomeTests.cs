@@ -241,6 +241,19 @@ namespace ZenbeNo.Tests
             Assert.Contains("== ChangePhoneNumber", Phone.Run(Phone.NewPhone(), With(Login, new[] { "menu", "tap lbl_changephone" })));
         }
 
+        //A doctor without a photo: each tap on the menu's photo opens one camera/gallery popup, also after the menu appeared again
+        [Fact]
+        public void J22_PhotoTapOpensOnePopup()
+        {
+            var seed = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Phone.SeedFile));
+            seed["tables"]["doctors"][0]["PhotoPath"] = "";
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, seed.ToJsonString());
+            Phone.StartApi(file);
+            var output = Phone.Run(Phone.NewPhone(), With(Login, new[] { "menu", "wait 2000", "tap img_profile", "tap imv_close_cam", "wait 2000", "tap img_profile", "tap imv_close_cam" }));
+            Assert.StartsWith("== MasterPageMaster", Last(output).Substring(Last(output).IndexOf("\n") + 1));
+        }
+
         [Fact]
         public void J23_HomeToolbarOnATabletLogsOut()
         {
