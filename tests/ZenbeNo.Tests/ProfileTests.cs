@@ -167,6 +167,17 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J48_SelfClinic_NotCarriedToTheNextHospital()
+        {
+            var phone = Phone.NewPhone();
+            Run(phone, "tap imv_addhosp", "pick cpic_hospname 4", "toggle swt_toggle", "tap btn_addnew",
+                "tap imv_addhosp", "pick cpic_hospname 2", "tap btn_addnew");
+            var output = Phone.Run(phone, "menu", "tap lbl_profile", "back", "menu", "tap lbl_profile", "tap lv_hospclinList 0");
+            Assert.Contains("view_hospitalname [Label] Lakeview Clinic", output);
+            Assert.Contains("view_selfcliname [Label] False", output);
+        }
+
+        [Fact]
         public void J49_Assistant_AddEditDelete()
         {
             var phone = Phone.NewPhone();
@@ -219,6 +230,14 @@ namespace ZenbeNo.Tests
         {
             var output = Run(Phone.NewPhone(), "tap imv_addcontact", "type cent_mobile 9000011111", "tap btn_addnew");
             Assert.Contains("Please select contact type", output);
+        }
+
+        [Fact]
+        public void J50_Address_TypeNotCarriedToTheNextAddress()
+        {
+            var output = Run(Phone.NewPhone(), "tap imv_addaddress", "pick pic_AddrTypeList 0", "tap clab_location", "tap btn_addnew",
+                "tap imv_addaddress", "tap clab_location", "tap btn_addnew");
+            Assert.Contains("ALERT: Alert | Please select contact type", output);
         }
     }
 }
