@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace ZenbeNo.Tests
@@ -130,6 +132,24 @@ namespace ZenbeNo.Tests
             Assert.StartsWith("== PatientPrescriptionDetails", back);
             Assert.Contains("lv_add_presimage [ListView] (1 rows)", back);
             Assert.Contains("Persistent dry cough", back);
+        }
+
+        //Two places of practice: back from the full-screen photo, the form keeps the hospital picked before
+        [Fact]
+        public void J32_BackFromAPhoto_KeepsThePickedHospital()
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Phone.SeedFile));
+            var place = JsonNode.Parse(seed["tables"]["docPractices"][0].ToJsonString());
+            place["DocplaceOfPracticeId"] = 410;
+            place["HosptialID"] = 3;
+            seed["tables"]["docPractices"].AsArray().Add(place);
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, seed.ToJsonString());
+            Phone.StartApi(file);
+            var output = Phone.Run(Phone.NewPhone(), FromDashboard(NewPrescription.Concat(new[] { "tap lv_add_presimage 0 img", "back", "show" }).ToArray()));
+            var back = LastScreen(output);
+            Assert.StartsWith("== PatientPrescriptionDetails", back);
+            Assert.Contains("cpic_adddhsptlname [Picker] Sunrise Heart Centre", back);
         }
 
         //Back from the full-screen photo (one deleted there), the form keeps the picked date for the save

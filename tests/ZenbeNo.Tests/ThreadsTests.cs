@@ -119,6 +119,23 @@ namespace ZenbeNo.Tests
             Assert.Contains("lv_thread [ListView] (1 rows)", LastScreen(output));
         }
 
+        //The patient posts their seeded report (dated "dd-MM-yyyy" by the API) to the thread; the doctor opens it from the post
+        [Fact]
+        public void J52_ReportPostedByThePatient_OpensFromThePost()
+        {
+            Phone.StartApi();
+            using (var client = new HttpClient())
+            {
+                var body = new StringContent("{\"ThreadID\":701,\"UserId\":201,\"RoleID\":1,\"objTextPostedList\":[{\"Text\":\"Here is my report\"}],\"ObjTodayReports\":[{\"EntityID\":608}]}", Encoding.UTF8, "application/json");
+                client.PostAsync(Phone.ApiUrl + "Today/SaveNewPostThreadDetails", body).Result.EnsureSuccessStatusCode();
+            }
+            var output = Phone.Run(Phone.NewPhone(), Login.Concat(new[] { "tap lv_ActiveList 0", "tap lv_thread 1 imv_report", "show" }).ToArray());
+            Assert.DoesNotContain("UNHANDLED", output);
+            var screen = LastScreen(output);
+            Assert.StartsWith("== PatientReportDetails", screen);
+            Assert.Contains("lv_reporList [ListView] (1 rows)", screen);
+        }
+
         [Fact]
         public void J53_ReplyWithPhotoVideoAndAudio()
         {
