@@ -171,6 +171,17 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J53_BackWithTypedText_AsksBeforeDiscarding()
+        {
+            var output = Run(OpenReply, new[] { "type cent_entertext Draft note", "answer false", "tap Back", "show", "type cent_entertext ", "tap Back", "show" });
+            Assert.Equal(1, Count(output, "ALERT: Alert | Do you want to close without saving?"));
+            var kept = ScreenAfter(output, "show", 1);
+            Assert.Contains("== ThreadPostReplyView", kept);
+            Assert.Contains("cent_entertext [Entry] Draft note", kept);
+            Assert.Contains("== ThreadPostView", LastScreen(output));
+        }
+
+        [Fact]
         public void J53_ThirdVideo_IsRefused()
         {
             var output = Run(OpenReply, AddVideo, AddVideo, AddVideo, new[] { "show" });
