@@ -222,6 +222,32 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J34_ReopenedReportPicker_AfterViewingAReport_TakesAThirdReport()
+        {
+            //two more reports for the patient on the server: the picker lists all three
+            using (var client = new HttpClient())
+                for (var i = 1; i <= 2; i++)
+                {
+                    var body = "{\"ReportId\":0,\"UserId\":201,\"TestId\":1,\"DoctorId\":103,\"DateOfReport\":\"2026-10-0" + i + "\",\"DiagnosticCenterId\":1,\"ObjMyReportPhotosList\":[]}";
+                    var answer = client.PostAsync(Phone.ApiUrl + "MyReports/SaveMyReports", new StringContent(body, Encoding.UTF8, "application/json")).Result;
+                    Assert.True(answer.IsSuccessStatusCode);
+                }
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(
+                "tap imv_mainaddfininv",
+                "answer Existing", "tap imv_mainaddrert",
+                "tap lv_reporList 0 swt_select", "tap lv_reporList 1 swt_select", "tap btn_resave",
+                "answer Existing", "tap imv_mainaddrert",
+                "tap lv_reporList 0", "back", "tap lv_reporList 0", "back",
+                "tap lv_reporList 2 swt_select", "tap btn_resave",
+                "show"));
+            Assert.DoesNotContain("You can select a maximum of five reports", output);
+            var fai = LastScreen(output);
+            Assert.StartsWith("== AddFinanInvePage", fai);
+            Assert.Contains("lv_reporList [ListView] (3 rows)", fai);
+        }
+
+        [Fact]
         public void J34_PickExistingPrescriptions_ASixthPickIsRefused()
         {
             //six active prescriptions for the patient: the seeded one and five more saved on the server
