@@ -89,6 +89,15 @@ namespace ZenbeNo.Tests
                 "ALERT: Alert | Please enter a correct height value | OK" }, alerts.Select(a => a.TrimEnd('\r')));
         }
 
+        // a height that is no number (a lone decimal point) gets the same alert
+        [Fact]
+        public void BmiHeightThatIsNoNumberGetsTheAlert()
+        {
+            var output = Patient(Health.Concat(new[] { "tap imv_editbmi", "wait 3000", "type ent_heivalue .", "type ent_weigvalu 60", "tap cent_adddate", "tap btn_save" }).ToArray());
+            Assert.Contains("ALERT: Alert | Please enter a correct height value | OK", output);
+            Assert.DoesNotContain("UNHANDLED", output);
+        }
+
         // J36
         [Fact]
         public void AddBpReadingShowsOnDashboardAndInHistory()
@@ -166,6 +175,15 @@ namespace ZenbeNo.Tests
             var dashboard = Screen(output);
             Assert.Contains("lbl_issmokervalue [Label] Yes", dashboard);
             Assert.Contains("lbl_isdrinker [Label] No", dashboard);
+        }
+
+        // changing only the smoker keeps the stored alcohol consumption
+        [Fact]
+        public void EditHabitsKeepsTheConsumption()
+        {
+            var output = Patient(Health.Concat(new[] { "tap imv_edithabits", "wait 3000", "pick cpic_smoker 0", "tap btn_save", "wait 4000" }).ToArray());
+            Assert.Contains("ALERT: Success | Habits", output);
+            Assert.Contains("lbl_consumptionname [Label] Occasionally", Screen(output));
         }
 
         static readonly string[] Medicines = { "tap btn_medicine", "wait 2000" };
