@@ -84,6 +84,19 @@ namespace ZenbeNo.Tests
             Assert.Contains("== DoctorProfile \"MY PROFILE\" ==", LastScreen(output));
         }
 
+        //A doctor without a photo: a tap on the profile's photo opens one camera/gallery popup, also after the profile was bound again (Cancel of an edit)
+        [Fact]
+        public void J43_PhotoTapOpensOnePopup()
+        {
+            var seed = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Phone.SeedFile));
+            seed["tables"]["doctors"][0]["PhotoPath"] = "";
+            var file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, seed.ToJsonString());
+            Phone.StartApi(file);
+            var output = Run(Phone.NewPhone(), "wait 1500", "tap btn_edit", "tap btn_cancel", "wait 1500", "tap imv_profile", "tap imv_close_cam", "show");
+            Assert.StartsWith("== DoctorProfile", LastScreen(output));
+        }
+
         [Fact]
         public void J44_PlaceOfPractice_AddEditDelete()
         {
