@@ -84,6 +84,19 @@ namespace ZenbeNo.Tests
             Assert.Contains("== DoctorProfile \"MY PROFILE\" ==", LastScreen(output));
         }
 
+        //A doctor without a photo: a tap on the profile's photo opens one camera/gallery popup, also after the profile was bound again (Cancel of an edit)
+        [Fact]
+        public void J43_PhotoTapOpensOnePopup()
+        {
+            var seed = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Phone.SeedFile));
+            seed["tables"]["doctors"][0]["PhotoPath"] = "";
+            var file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, seed.ToJsonString());
+            Phone.StartApi(file);
+            var output = Run(Phone.NewPhone(), "wait 1500", "tap btn_edit", "tap btn_cancel", "wait 1500", "tap imv_profile", "tap imv_close_cam", "show");
+            Assert.StartsWith("== DoctorProfile", LastScreen(output));
+        }
+
         [Fact]
         public void J44_PlaceOfPractice_AddEditDelete()
         {
@@ -167,6 +180,17 @@ namespace ZenbeNo.Tests
         }
 
         [Fact]
+        public void J48_SelfClinic_NotCarriedToTheNextHospital()
+        {
+            var phone = Phone.NewPhone();
+            Run(phone, "tap imv_addhosp", "pick cpic_hospname 4", "toggle swt_toggle", "tap btn_addnew",
+                "tap imv_addhosp", "pick cpic_hospname 2", "tap btn_addnew");
+            var output = Phone.Run(phone, "menu", "tap lbl_profile", "back", "menu", "tap lbl_profile", "tap lv_hospclinList 0");
+            Assert.Contains("view_hospitalname [Label] Lakeview Clinic", output);
+            Assert.Contains("view_selfcliname [Label] False", output);
+        }
+
+        [Fact]
         public void J49_Assistant_AddEditDelete()
         {
             var phone = Phone.NewPhone();
@@ -219,6 +243,14 @@ namespace ZenbeNo.Tests
         {
             var output = Run(Phone.NewPhone(), "tap imv_addcontact", "type cent_mobile 9000011111", "tap btn_addnew");
             Assert.Contains("Please select contact type", output);
+        }
+
+        [Fact]
+        public void J50_Address_TypeNotCarriedToTheNextAddress()
+        {
+            var output = Run(Phone.NewPhone(), "tap imv_addaddress", "pick pic_AddrTypeList 0", "tap clab_location", "tap btn_addnew",
+                "tap imv_addaddress", "tap clab_location", "tap btn_addnew");
+            Assert.Contains("ALERT: Alert | Please select contact type", output);
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace ZenbeNo.Tests
@@ -132,6 +134,24 @@ namespace ZenbeNo.Tests
             Assert.Contains("Persistent dry cough", back);
         }
 
+        //Two places of practice: back from the full-screen photo, the form keeps the hospital picked before
+        [Fact]
+        public void J32_BackFromAPhoto_KeepsThePickedHospital()
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Phone.SeedFile));
+            var place = JsonNode.Parse(seed["tables"]["docPractices"][0].ToJsonString());
+            place["DocplaceOfPracticeId"] = 410;
+            place["HosptialID"] = 3;
+            seed["tables"]["docPractices"].AsArray().Add(place);
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, seed.ToJsonString());
+            Phone.StartApi(file);
+            var output = Phone.Run(Phone.NewPhone(), FromDashboard(NewPrescription.Concat(new[] { "tap lv_add_presimage 0 img", "back", "show" }).ToArray()));
+            var back = LastScreen(output);
+            Assert.StartsWith("== PatientPrescriptionDetails", back);
+            Assert.Contains("cpic_adddhsptlname [Picker] Sunrise Heart Centre", back);
+        }
+
         //Back from the full-screen photo (one deleted there), the form keeps the picked date for the save
         [Fact]
         public void J32_SaveAfterDeletingAPhoto_KeepsThePickedDate()
@@ -199,6 +219,32 @@ namespace ZenbeNo.Tests
             var output = Phone.Run(phone, FromDashboard("tap imv_mainaddfininv", "answer Existing", "tap imv_mainaddprescri", "tap btn_presave", "show"));
             Assert.Contains("ALERT: Alert | Please select at least one prescription", output);
             Assert.StartsWith("== FAIRepPreMedPage", LastScreen(output));
+        }
+
+        [Fact]
+        public void J34_ReopenedReportPicker_AfterViewingAReport_TakesAThirdReport()
+        {
+            //two more reports for the patient on the server: the picker lists all three
+            using (var client = new HttpClient())
+                for (var i = 1; i <= 2; i++)
+                {
+                    var body = "{\"ReportId\":0,\"UserId\":201,\"TestId\":1,\"DoctorId\":103,\"DateOfReport\":\"2026-10-0" + i + "\",\"DiagnosticCenterId\":1,\"ObjMyReportPhotosList\":[]}";
+                    var answer = client.PostAsync(Phone.ApiUrl + "MyReports/SaveMyReports", new StringContent(body, Encoding.UTF8, "application/json")).Result;
+                    Assert.True(answer.IsSuccessStatusCode);
+                }
+            var phone = Phone.NewPhone();
+            var output = Phone.Run(phone, FromDashboard(
+                "tap imv_mainaddfininv",
+                "answer Existing", "tap imv_mainaddrert",
+                "tap lv_reporList 0 swt_select", "tap lv_reporList 1 swt_select", "tap btn_resave",
+                "answer Existing", "tap imv_mainaddrert",
+                "tap lv_reporList 0", "back", "tap lv_reporList 0", "back",
+                "tap lv_reporList 2 swt_select", "tap btn_resave",
+                "show"));
+            Assert.DoesNotContain("You can select a maximum of five reports", output);
+            var fai = LastScreen(output);
+            Assert.StartsWith("== AddFinanInvePage", fai);
+            Assert.Contains("lv_reporList [ListView] (3 rows)", fai);
         }
 
         [Fact]

@@ -119,6 +119,23 @@ namespace ZenbeNo.Tests
             Assert.Contains("lv_thread [ListView] (1 rows)", LastScreen(output));
         }
 
+        //The patient posts their seeded report (dated "dd-MM-yyyy" by the API) to the thread; the doctor opens it from the post
+        [Fact]
+        public void J52_ReportPostedByThePatient_OpensFromThePost()
+        {
+            Phone.StartApi();
+            using (var client = new HttpClient())
+            {
+                var body = new StringContent("{\"ThreadID\":701,\"UserId\":201,\"RoleID\":1,\"objTextPostedList\":[{\"Text\":\"Here is my report\"}],\"ObjTodayReports\":[{\"EntityID\":608}]}", Encoding.UTF8, "application/json");
+                client.PostAsync(Phone.ApiUrl + "Today/SaveNewPostThreadDetails", body).Result.EnsureSuccessStatusCode();
+            }
+            var output = Phone.Run(Phone.NewPhone(), Login.Concat(new[] { "tap lv_ActiveList 0", "tap lv_thread 1 imv_report", "show" }).ToArray());
+            Assert.DoesNotContain("UNHANDLED", output);
+            var screen = LastScreen(output);
+            Assert.StartsWith("== PatientReportDetails", screen);
+            Assert.Contains("lv_reporList [ListView] (1 rows)", screen);
+        }
+
         [Fact]
         public void J53_ReplyWithPhotoVideoAndAudio()
         {
@@ -151,6 +168,17 @@ namespace ZenbeNo.Tests
             var output = Run(OpenReply, new[] { "tap imv_send", "show" });
             Assert.Contains("ALERT: Alert | Message cannot be empty | OK", output);
             Assert.Contains("== ThreadPostReplyView", LastScreen(output));
+        }
+
+        [Fact]
+        public void J53_BackWithTypedText_AsksBeforeDiscarding()
+        {
+            var output = Run(OpenReply, new[] { "type cent_entertext Draft note", "answer false", "tap Back", "show", "type cent_entertext ", "tap Back", "show" });
+            Assert.Equal(1, Count(output, "ALERT: Alert | Do you want to close without saving?"));
+            var kept = ScreenAfter(output, "show", 1);
+            Assert.Contains("== ThreadPostReplyView", kept);
+            Assert.Contains("cent_entertext [Entry] Draft note", kept);
+            Assert.Contains("== ThreadPostView", LastScreen(output));
         }
 
         [Fact]

@@ -64,8 +64,6 @@ namespace ZenbeNo.XAML
             this.dp_adddate.IsVisible = false;
             this.cent_adddate.Text = "Select Date";
 
-            this.dp_adddate.Focused += (s, ex) =>
-            {
                 dp_adddate.DateSelected += (sender, e) =>
                 {
                     this.dp_adddate.IsVisible = false;
@@ -82,6 +80,8 @@ namespace ZenbeNo.XAML
                         cent_adddate.Text = e.NewDate.ToString("dd-MM-yyyy");
                     }
                 };
+            this.dp_adddate.Focused += (s, ex) =>
+            {
                 this.cent_adddate.Text = this.dp_adddate.Date.ToString("dd-MM-yyyy");
             };
             var tapGestureRecognizer = new TapGestureRecognizer();
@@ -369,7 +369,6 @@ namespace ZenbeNo.XAML
                     lbl_number.Text = "1-" + ApiConstants.LObmiCount;
                     lv_bmiList.ItemsSource = templist;
                     lv_bmiList.IsVisible = true;
-                    lv_bmiList.ItemsSource = UserBMIHistoryListDB;
                 }
                 else
                 {
