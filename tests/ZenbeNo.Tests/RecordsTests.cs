@@ -221,17 +221,19 @@ namespace ZenbeNo.Tests
             Assert.StartsWith("== FAIRepPreMedPage", LastScreen(output));
         }
 
+        //saves a record on the API replacement as the patient's app would
+        static void Save(string path, string json)
+        {
+            using (var client = new HttpClient())
+                Assert.True(client.PostAsync(Phone.ApiUrl + path, new StringContent(json, Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode);
+        }
+
         [Fact]
         public void J34_ReopenedReportPicker_AfterViewingAReport_TakesAThirdReport()
         {
             //two more reports for the patient on the server: the picker lists all three
-            using (var client = new HttpClient())
-                for (var i = 1; i <= 2; i++)
-                {
-                    var body = "{\"ReportId\":0,\"UserId\":201,\"TestId\":1,\"DoctorId\":103,\"DateOfReport\":\"2026-10-0" + i + "\",\"DiagnosticCenterId\":1,\"ObjMyReportPhotosList\":[]}";
-                    var answer = client.PostAsync(Phone.ApiUrl + "MyReports/SaveMyReports", new StringContent(body, Encoding.UTF8, "application/json")).Result;
-                    Assert.True(answer.IsSuccessStatusCode);
-                }
+            for (var i = 1; i <= 2; i++)
+                Save("MyReports/SaveMyReports", "{\"ReportId\":0,\"UserId\":201,\"TestId\":1,\"DoctorId\":103,\"DateOfReport\":\"2026-10-0" + i + "\",\"DiagnosticCenterId\":1,\"ObjMyReportPhotosList\":[]}");
             var phone = Phone.NewPhone();
             var output = Phone.Run(phone, FromDashboard(
                 "tap imv_mainaddfininv",
@@ -251,13 +253,8 @@ namespace ZenbeNo.Tests
         public void J34_PickExistingPrescriptions_ASixthPickIsRefused()
         {
             //six active prescriptions for the patient: the seeded one and five more saved on the server
-            using (var client = new HttpClient())
-                for (var i = 1; i <= 5; i++)
-                {
-                    var body = "{\"UserId\":201,\"DoctorID\":103,\"MyMedicineId\":0,\"DateOfPrescription\":\"2026-10-0" + i + "\",\"HospitalName\":\"Sunrise Heart Centre\",\"ProblemDetails\":\"Review " + i + "\",\"StatusID\":\"1\",\"objMyPrescriptionAttachmentsList\":[]}";
-                    var answer = client.PostAsync(Phone.ApiUrl + "MyMedicinePrescription/SaveMyPrescriptionInMedicinePrescription", new StringContent(body, Encoding.UTF8, "application/json")).Result;
-                    Assert.True(answer.IsSuccessStatusCode);
-                }
+            for (var i = 1; i <= 5; i++)
+                Save("MyMedicinePrescription/SaveMyPrescriptionInMedicinePrescription", "{\"UserId\":201,\"DoctorID\":103,\"MyMedicineId\":0,\"DateOfPrescription\":\"2026-10-0" + i + "\",\"HospitalName\":\"Sunrise Heart Centre\",\"ProblemDetails\":\"Review " + i + "\",\"StatusID\":\"1\",\"objMyPrescriptionAttachmentsList\":[]}");
             var phone = Phone.NewPhone();
             var output = Phone.Run(phone, FromDashboard(
                 "tap imv_mainaddfininv",
