@@ -40,14 +40,14 @@ namespace ZenbeNo.XAML
                     if (CheckInternet.IsConnecttoNET())
                     {
                         PatientDetailsApi = await PatientsinfoApiServices.GetPatientDetailsFromAPI(jobj, baseuri);
-                        if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null || PatientDetailsApi.ObjDeleteDoctorList.Count > 0 && PatientDetailsApi.ObjDeleteDoctorList != null)
+                        if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0 || PatientDetailsApi.ObjDeleteDoctorList != null && PatientDetailsApi.ObjDeleteDoctorList.Count > 0)
                         {
                             var LastRefresh = new lastrefreshapi
                             {
                                 ID = ObjLastRefresh[0].ID,
                                 ApiName = ObjLastRefresh[0].ApiName
                             };
-                            if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null)
+                            if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0)
                             {
                                 LastRefresh.RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
@@ -397,14 +397,14 @@ namespace ZenbeNo.XAML
                     if (CheckInternet.IsConnecttoNET())
                     {
                         PatientDetailsApi = await PatientsinfoApiServices.GetPatientDetailsFromAPI(jobj, baseuri);
-                        if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null || PatientDetailsApi.ObjDeleteDoctorList.Count > 0 && PatientDetailsApi.ObjDeleteDoctorList != null)
+                        if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0 || PatientDetailsApi.ObjDeleteDoctorList != null && PatientDetailsApi.ObjDeleteDoctorList.Count > 0)
                         {
                             var LastRefresh = new lastrefreshapi
                             {
                                 ID = ObjLastRefresh[0].ID,
                                 ApiName = ObjLastRefresh[0].ApiName
                             };
-                            if (PatientDetailsApi.ObjUsersProfileList.Count > 0 && PatientDetailsApi.ObjUsersProfileList != null)
+                            if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0)
                             {
                                 LastRefresh.RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
