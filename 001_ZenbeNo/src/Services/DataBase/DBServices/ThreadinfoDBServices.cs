@@ -375,7 +375,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         threaddetails.PostId = ObjThreadDetails.objReportNowPostList.ToList()[i].PostId;
                         threaddetails.ParentID = ObjThreadDetails.objReportNowPostList.ToList()[i].ParentID;
                         threaddetails.Masked = ObjThreadDetails.objReportNowPostList.ToList()[i].Masked;
-                        threaddetails.sequenceid = ObjThreadDetails.objReportNowPostList.ToList()[i].ToString();
+                        threaddetails.sequenceid = ObjThreadDetails.objReportNowPostList.ToList()[i].sequenceid.ToString();
                         threaddetails.Username = ObjThreadDetails.objReportNowPostList.ToList()[i].Username;
                         threaddetails.PhoneNumber = ObjThreadDetails.objReportNowPostList.ToList()[i].PhoneNumber;
                         threaddetails.ForwardStatus = ObjThreadDetails.objReportNowPostList.ToList()[i].ForwardStatus;

@@ -31,7 +31,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         objthread.PostId = ObjThreadDetails.objReportNowPostList.ToList()[i].PostId;
                         objthread.ParentID = ObjThreadDetails.objReportNowPostList.ToList()[i].ParentID;
                         objthread.Masked = ObjThreadDetails.objReportNowPostList.ToList()[i].Masked;
-                        objthread.sequenceid = ObjThreadDetails.objReportNowPostList.ToList()[i].ToString();
+                        objthread.sequenceid = ObjThreadDetails.objReportNowPostList.ToList()[i].sequenceid.ToString();
                         objthread.Username = ObjThreadDetails.objReportNowPostList.ToList()[i].Username;
                         objthread.PhoneNumber = ObjThreadDetails.objReportNowPostList.ToList()[i].PhoneNumber;
                         objthread.ForwardStatus = ObjThreadDetails.objReportNowPostList.ToList()[i].ForwardStatus;
