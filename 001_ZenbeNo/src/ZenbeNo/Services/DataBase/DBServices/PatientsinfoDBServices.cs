@@ -4,6 +4,7 @@ using ZenbeNo.Utils;
 using PCLStorage;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -193,7 +194,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[k].PowerValue.Contains(".00"))
                     {
-                        int pow = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[k].PowerValue)));
+                        int pow = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[k].PowerValue, CultureInfo.InvariantCulture)));
                         temppower = pow.ToString() + " " + MedicineListsaveDb[k].PowerUomName;
                     }
                     else
@@ -443,7 +444,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[k].PowerValue.Contains(".00"))
                     {
-                        int pow = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[k].PowerValue)));
+                        int pow = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[k].PowerValue, CultureInfo.InvariantCulture)));
                         temppower = pow.ToString() + " " + MedicineListsaveDb[k].PowerUomName;
                     }
                     else
