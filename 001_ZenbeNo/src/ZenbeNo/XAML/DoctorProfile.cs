@@ -18,6 +18,8 @@ namespace ZenbeNo.XAML
 {
     public partial class DoctorProfile : ContentPage, INotifyPropertyChanged
     {
+        private bool locationTapAdded;
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();
@@ -38,7 +40,11 @@ namespace ZenbeNo.XAML
             {
                 await GetGeoLocation();
             };
-            clab_elocaname.GestureRecognizers.Add(gesturerecog);
+            if (!locationTapAdded)
+            {
+                clab_elocaname.GestureRecognizers.Add(gesturerecog);
+                locationTapAdded = true;
+            }
             btn_close.IsEnabled = true;
             btn_cancel.IsEnabled = true;
             clab_aboutme.HorizontalOptions = LayoutOptions.FillAndExpand;
