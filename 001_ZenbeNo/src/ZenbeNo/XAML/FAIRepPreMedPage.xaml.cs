@@ -70,7 +70,7 @@ namespace ZenbeNo.XAML
         {
             
             
-            BoxView box = (BoxView)this.FindByName("box_view");
+            BoxView box = (BoxView)((Element)sender).FindByName("box_view");
             Switch s = (Switch)sender;
             if (s.IsToggled)
             {
