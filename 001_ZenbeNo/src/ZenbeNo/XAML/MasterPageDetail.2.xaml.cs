@@ -692,7 +692,7 @@ namespace ZenbeNo.XAML
               
           
                 this.BindingContext = new PatientDetailsShow(mobil,httpsend, false, null, null,null);
-                cnt_pagetitle.Text = "";
+                cnt_pagetitle.Text = "Patient Details";
 
             }
         }
@@ -878,7 +878,7 @@ namespace ZenbeNo.XAML
                             JObject JsonVal = JObject.Parse(ResponseStr);
                             JsonVal = JsonVal.Value<JObject>("response");
 
-                            string response = JsonVal["response"].ToString();
+                            string response = JsonVal.ToString();
 
                             RootObjectData rootObj = JsonConvert.DeserializeObject<RootObjectData>(JsonVal.ToString());
                             ShowLoginPatientdetails objData = new ShowLoginPatientdetails();
@@ -1065,6 +1065,7 @@ namespace ZenbeNo.XAML
                                     patienttype = 1;
                                     if (ShowMore == 1)
                                     {
+                                        activelists.AddRange(items);
                                     }
                                     else
                                     {
@@ -1152,7 +1153,7 @@ namespace ZenbeNo.XAML
                                         }
                                         if (i2 >= sortedData.Count)
                                         {
-                                            for (int i3 = sortcount; i3 < 4; i3++)
+                                            for (int i3 = val; i3 < 4; i3++)
                                             {
                                                 string strcount = "0",
                                                 strcaption = "tag " + val,
@@ -1272,6 +1273,7 @@ namespace ZenbeNo.XAML
                                     patienttype = 2;
                                     if (ShowMore == 1)
                                     {
+                                        inactivelists.AddRange(items);
                                     }
                                     else
                                     {
@@ -1378,7 +1380,7 @@ namespace ZenbeNo.XAML
                                         }
                                         if (i2 >= sortedData.Count)
                                         {
-                                            for (int i3 = sortcount; i3 < 4; i3++)
+                                            for (int i3 = val; i3 < 4; i3++)
                                             {
                                                 string strcount = "0",
                                                 strcaption = "tag " + val,
@@ -1397,7 +1399,7 @@ namespace ZenbeNo.XAML
                                     lv_InActPatientList.ItemsSource = InActivesearchStatus ?
                                         SearchPatientshelper(ent_search.Text, "InActive") : sortlist;
 
-                                    lv_InActiveList.IsVisible = true;
+                                    lv_InActPatientList.IsVisible = true;
                                 }
                                 catch (Exception err)
                                 {
@@ -1452,12 +1454,12 @@ namespace ZenbeNo.XAML
                         {
                             try
                             {
-                                searcsList.Clear();
+                                List<SortedDataList> found = new List<SortedDataList>();
                                 foreach (var item in id_searcchv)
                                 {
                                     foreach (var item1 in item.IndexList[searchString])
                                     {
-                                        searcsList.Add(new SortedDataList
+                                        found.Add(new SortedDataList
                                         {
                                             sortedData = item1
                                         });
@@ -1466,6 +1468,11 @@ namespace ZenbeNo.XAML
 
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
+                                    searcsList.Clear();
+                                    foreach (var result in found)
+                                    {
+                                        searcsList.Add(result);
+                                    }
                                     if (searcsList.Count > 0)
                                     {
                                         ai_patloader.IsRunning = false;
