@@ -205,19 +205,20 @@ namespace ZenbeNo.XAML
                 GetUserRxTimingsListFromDB(userid);
                 var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(155);
                 var ObjPatLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(155, userid);
+                string RefreshDateTime = "";
                 if (ObjPatLastRefresh.Count > 0 && ObjPatLastRefresh != null)
                 {
-                    var RefreshDateTime = ObjPatLastRefresh[0].RefreshDateTime;
+                    RefreshDateTime = ObjPatLastRefresh[0].RefreshDateTime;
                 }
                 else if (ObjLastRefresh.Count > 0)
                 {
-                    var RefreshDateTime = ObjLastRefresh[0].RefreshDateTime;
+                    RefreshDateTime = ObjLastRefresh[0].RefreshDateTime;
                 }
                 var WebAPI_Url = ApiConstants.GetUserRxTimings;
                 JObject jsonObjModel = new JObject();
                 jsonObjModel.Add("UserID", userid);
                 jsonObjModel.Add("LanguageType", "English");
-                jsonObjModel.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
+                jsonObjModel.Add("RefreshDateTime", RefreshDateTime);
                 AllMasterDataModel UserrxtimingsList = new AllMasterDataModel();
                 try
                 {

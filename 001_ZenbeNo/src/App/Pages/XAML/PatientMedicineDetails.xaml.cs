@@ -461,7 +461,7 @@ namespace ZenbeNo.XAML
                 JObject ObjJOSubmit = new JObject();
                 ObjJOSubmit.Add("UserID", userid);
                 ObjJOSubmit.Add("LanguageType", "English");
-                ObjJOSubmit.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
+                ObjJOSubmit.Add("RefreshDateTime", lastrefrshdate);
                 AllMasterDataModel UserrxtimingsList = new AllMasterDataModel();
                 try
                 {
@@ -529,7 +529,7 @@ namespace ZenbeNo.XAML
                 JObject ObjJOSubmit = new JObject();
                 ObjJOSubmit.Add("UserID", userid);
                 ObjJOSubmit.Add("LanguageType", "English");
-                ObjJOSubmit.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
+                ObjJOSubmit.Add("RefreshDateTime", lastrefrshdate);
                 AllMasterDataModel UserrxtimingsList = new AllMasterDataModel();
                 try
                 {
