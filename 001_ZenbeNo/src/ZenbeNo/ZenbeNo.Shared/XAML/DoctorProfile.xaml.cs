@@ -116,6 +116,7 @@ namespace ZenbeNo.XAML
                     {
                         imv_editprofile.Source = ProfileDetails[0].LocalFilePath;
                     }
+                imv_editprofile.GestureRecognizers.Clear();
                 if (ProfileDetails[0].PhotoPath == "")
                 {
                     ApiConstants.IsEditProfile = true;
