@@ -4,6 +4,7 @@ using ZenbeNo.Utils;
 using PCLStorage;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -394,7 +395,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[i].PowerValue.Contains(".00"))
                     {
-                        id = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].PowerValue)));
+                        id = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].PowerValue, CultureInfo.InvariantCulture)));
                         ppd = id.ToString() + " " + MedicineListsaveDb[i].PowerUomName;
                     }
                     else
@@ -578,6 +579,8 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     Objmedicines.RxTypeSymbol = MedicineListsaveDb[i].RxTypeSymbol;
                     Objmedicines.DosageUOMname = MedicineListsaveDb[i].DosageUOMname;
                     Objmedicines.MedicineStartDate = MedicineListsaveDb[i].MedicineStartDate;
+                    Objmedicines.MedicineEndDate = MedicineListsaveDb[i].MedicineEndDate;
+                    Objmedicines.MedDates = Objmedicines.MedicineStartDate + " | " + Objmedicines.MedicineEndDate;
                     Objmedicines.IsSos = MedicineListsaveDb[i].IsSos;
                     Objmedicines.MyRxRegularId = MedicineListsaveDb[i].MyRxRegularId;
                     Objmedicines.ScheduleId = MedicineListsaveDb[i].ScheduleId;
