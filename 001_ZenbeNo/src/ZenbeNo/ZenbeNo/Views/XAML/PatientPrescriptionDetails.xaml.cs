@@ -189,7 +189,7 @@ namespace ZenbeNo.XAML
                     cent_addprescrdate.Text = "";
                 }
 
-                if (SelectedHospitalNameID != 0 && SelectedHospitalName != "")
+                if (SelectedHospitalName == null || SelectedHospitalName == "")
                 {
                     SelectedHospitalName = "";
                 }
