@@ -222,11 +222,14 @@ namespace ZenbeNo.XAML
                             recordinst.RefreshDateTime = objDoctorDetails.ObjDoctorsAssistantList[0].RefreshDateTime;
                             await LastRefreshDBServices.UpdateLastRefreshapi(recordinst);
                         }
-                        if (objDoctorDetails.ObjDoctorsAssistantList.Count > 0)
+                        if (objDoctorDetails.ObjDoctorsAssistantList.Count > 0 || objDoctorDetails.objDocAssistantDeleteList.Count > 0)
                         {
-                            IFolder rootFoldr = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("AssitantPhoto");
+                            if (objDoctorDetails.ObjDoctorsAssistantList.Count > 0)
+                            {
+                                IFolder rootFoldr = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("AssitantPhoto");
 
-                            InsertStatus = await DoctorinfoDBServices.InsertDocAssitantDetailstoDB(objDoctorDetails.ObjDoctorsAssistantList, rootFoldr);
+                                InsertStatus = await DoctorinfoDBServices.InsertDocAssitantDetailstoDB(objDoctorDetails.ObjDoctorsAssistantList, rootFoldr);
+                            }
 
                             try
                             {
