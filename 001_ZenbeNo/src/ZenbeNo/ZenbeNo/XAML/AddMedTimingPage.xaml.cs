@@ -536,6 +536,14 @@ namespace ZenbeNo.XAML
                                     GotoAddMedicinePage();
                                 }
                             }
+                            else
+                            {
+                                check = true;
+                            }
+                        }
+                        else
+                        {
+                            check = true;
                         }
                     }
                     catch (Exception ex)
