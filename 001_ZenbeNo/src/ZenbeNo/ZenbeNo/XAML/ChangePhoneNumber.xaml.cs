@@ -413,6 +413,13 @@ namespace ZenbeNo.XAML
             CountryCodeListDb = await MasterDBServices.GetCountryCodeDetails();
             if (CountryCodeListDb.Count > 0)
             {
+                cpic_countrycode.SelectedIndexChanged -= Cpic_countrycode_SelectedIndexChanged;
+                cpic_countrycodecnfm.SelectedIndexChanged -= cpic_countrycodecnfm_SelectedIndexChanged;
+                cpic_countrycode.Items.Clear();
+                cpic_countrycodecnfm.Items.Clear();
+                this.CountryCodeMastersList.Clear();
+                cpic_countrycode.SelectedIndexChanged += Cpic_countrycode_SelectedIndexChanged;
+                cpic_countrycodecnfm.SelectedIndexChanged += cpic_countrycodecnfm_SelectedIndexChanged;
                 for (int i = 0; i < CountryCodeListDb.Count; i++)
                 {
                     cpic_countrycode.IsEnabled = true;
