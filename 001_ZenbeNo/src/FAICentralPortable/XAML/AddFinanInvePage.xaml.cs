@@ -367,12 +367,12 @@ namespace ZenbeNo.XAML
                             store.ID = ObjLastRefresh[0].ID;
                             store.ApiName = ObjLastRefresh[0].ApiName;
                             store.UserID = id;
-                            if (PatientReportDetailsApi.ObjMyReportsList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
+                            if (insertresult && PatientReportDetailsApi.ObjMyReportsList.Count > 0)
                             {
                                 store.RefreshDateTime = PatientReportDetailsApi.ObjMyReportsList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(store);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
                             try
                             {
                                 if (PatientReportDetailsApi.objReportUpdateList.Count > 0)

@@ -282,12 +282,12 @@ namespace ZenbeNo.XAML
                             objpatientlastrefresh.ID = ObjLastRefresh[0].ID;
                             objpatientlastrefresh.ApiName = ObjLastRefresh[0].ApiName;
                             objpatientlastrefresh.UserID = id;
-                            if (PatientReportDetailsApi.ObjMyReportsList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
+                            if (insertresult && PatientReportDetailsApi.ObjMyReportsList.Count > 0)
                             {
                                 objpatientlastrefresh.RefreshDateTime = PatientReportDetailsApi.ObjMyReportsList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objpatientlastrefresh);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
 
                             try
                             {
@@ -403,12 +403,12 @@ namespace ZenbeNo.XAML
 							objpatientlastrefresh.ID = ObjLastRefresh[0].ID;
 							objpatientlastrefresh.ApiName = ObjLastRefresh[0].ApiName;
 							objpatientlastrefresh.UserID = id;
-							if (PatientReportDetailsApi.ObjMyReportsList.Count > 0)
+							insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
+							if (insertresult && PatientReportDetailsApi.ObjMyReportsList.Count > 0)
 							{
 								objpatientlastrefresh.RefreshDateTime = PatientReportDetailsApi.ObjMyReportsList[0].RefreshDateTime;
 								await LastRefreshDBServices.UpdatePatientLastRefreshApi(objpatientlastrefresh);
 							}
-							insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
 
 							try
 							{

@@ -266,13 +266,13 @@ namespace ZenbeNo.XAML
                             objPatLastRefApi.ID = ObjLastRefresh[0].ID;
                             objPatLastRefApi.ApiName = ObjLastRefresh[0].ApiName;
                             objPatLastRefApi.UserID = id;
-                            if (PatientReportDetailsApi.ObjMyReportsList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
+                            if (insertresult && PatientReportDetailsApi.ObjMyReportsList.Count > 0)
                             {
                                 objPatLastRefApi.RefreshDateTime = PatientReportDetailsApi.ObjMyReportsList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objPatLastRefApi);
                             }
 
-                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
                             try
                             {
                                 if (PatientReportDetailsApi.objReportUpdateList.Count > 0)
@@ -373,13 +373,13 @@ namespace ZenbeNo.XAML
                             objPatLastRefApi.ID = ObjLastRefresh[0].ID;
                             objPatLastRefApi.ApiName = ObjLastRefresh[0].ApiName;
                             objPatLastRefApi.UserID = id;
-                            if (PatientReportDetailsApi.ObjMyReportsList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
+                            if (insertresult && PatientReportDetailsApi.ObjMyReportsList.Count > 0)
                             {
                                 objPatLastRefApi.RefreshDateTime = PatientReportDetailsApi.ObjMyReportsList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objPatLastRefApi);
                             }
 
-                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
                             try
                             {
                                 if (PatientReportDetailsApi.objReportUpdateList.Count > 0)

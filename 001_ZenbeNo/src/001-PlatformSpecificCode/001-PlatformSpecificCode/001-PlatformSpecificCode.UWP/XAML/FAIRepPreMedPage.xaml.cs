@@ -163,12 +163,12 @@ namespace ZenbeNo.XAML
                             objlastrefresh.ID = ObjLastRefresh[0].ID;
                             objlastrefresh.ApiName = ObjLastRefresh[0].ApiName;
                             objlastrefresh.UserID = id;
-                            if (PatientReportDetailsApi.ObjMyReportsList.Count > 0)
+                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
+                            if (insertresult && PatientReportDetailsApi.ObjMyReportsList.Count > 0)
                             {
                                 objlastrefresh.RefreshDateTime = PatientReportDetailsApi.ObjMyReportsList[0].RefreshDateTime;
                                 await LastRefreshDBServices.UpdatePatientLastRefreshApi(objlastrefresh);
                             }
-                            insertresult = await PatientsinfoDBServices.InsertReportsAsync(PatientReportDetailsApi.ObjMyReportsList);
                             try
                             {
                                 if (PatientReportDetailsApi.objReportUpdateList.Count > 0)
