@@ -202,7 +202,7 @@ namespace ZenbeNo.XAML
                                 RefreshDateTime = ObjAllergiesDetails.objAllergiesInfoList[0].Refreshdatetime
                             });
 
-                            if (ObjAllergiesDetails.objUserHabitsList.Count > 0)
+                            if (ObjAllergiesDetails.objAllergiesInfoList.Count > 0)
                             {
                                 InsertStatus = await PatientsinfoDBServices.InsertUserAllergiesDetailsAsync(ObjAllergiesDetails.objAllergiesInfoList);
                                 PatientAllergiesDetails = await PatientsinfoDBServices.GetAllergiesDetailsByID(UserID);
