@@ -265,13 +265,14 @@ namespace ZenbeNo.XAML
                             {
                                 ID = ObjLastRefresh[0].ID,
                                 ApiName = ObjLastRefresh[0].ApiName,
-                                RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime,
+                                RefreshDateTime = PatientDetailsApi.ObjUsersProfileList.Count > 0 ? PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime : ObjLastRefresh[0].RefreshDateTime,
                             });
 
                             if (PatientDetailsApi.ObjUsersProfileList.Count > 0)
                             {
                                 IFolder PatientsFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("PatientPhoto");
                                 InsertStatus = await PatientsinfoDBServices.InsertPatientDetailstoDB(PatientDetailsApi.ObjUsersProfileList, PatientsFolder);
+                            }
                                 try
                                 {
                                     if (PatientDetailsApi.ObjDeleteDoctorList.Count > 0)
@@ -285,7 +286,6 @@ namespace ZenbeNo.XAML
                                 }
 
                                 await PatientsinfoDBServices.GetPatiDetails(ApiConstants.LoginDoctorID);
-                            }
                         }
                     }
                     else
