@@ -443,6 +443,10 @@ namespace ZenbeNo.XAML
                         }
 
                     }
+                    ai_loader.IsEnabled = false;
+                    ai_loader.IsRunning = false;
+                    ai_loader.IsVisible = false;
+                    cnt_actBackgnd.IsVisible = false;
                 }
                 else
                 {
@@ -517,6 +521,10 @@ namespace ZenbeNo.XAML
                         
                         }
                     }
+                    ai_loader.IsEnabled = false;
+                    ai_loader.IsRunning = false;
+                    ai_loader.IsVisible = false;
+                    cnt_actBackgnd.IsVisible = false;
                 }
                 else
                 {
@@ -590,6 +598,10 @@ namespace ZenbeNo.XAML
                             }
                         }
                     }
+                    ai_loader.IsEnabled = false;
+                    ai_loader.IsRunning = false;
+                    ai_loader.IsVisible = false;
+                    cnt_actBackgnd.IsVisible = false;
                 }
                 else
                 {
@@ -663,6 +675,10 @@ namespace ZenbeNo.XAML
                             }
                         }
                     }
+                    ai_loader.IsEnabled = false;
+                    ai_loader.IsRunning = false;
+                    ai_loader.IsVisible = false;
+                    cnt_actBackgnd.IsVisible = false;
                 }
                 else
                 {
