@@ -206,6 +206,7 @@ namespace ZenbeNo.XAML
                         ApiConstants.UserID = MedicineDetailsByID[0].UserId;
                         Navigation.PushModalAsync(new NavigationPage(new LargeImageView(ImageName, ImageRecId, FromPageName)), false);
                     };
+                    imv_medicineimage.GestureRecognizers.Clear();
                     imv_medicineimage.GestureRecognizers.Add(mylargmg);
                 }
                 //Start Date
@@ -285,6 +286,7 @@ namespace ZenbeNo.XAML
                         ApiConstants.UserID = MedicineDetailsByID[0].UserId;
                         Navigation.PushModalAsync(new NavigationPage(new LargeImageView(ImageName, ImageRecId, FromPageName)), false);
                     };
+                    imv_medicineimage.GestureRecognizers.Clear();
                     imv_medicineimage.GestureRecognizers.Add(mylargmg);
                 }
                 GetMedicineTimingsByID(id);
