@@ -100,6 +100,7 @@ namespace ZenbeNo.XAML
                 AbsoluteLayout.SetLayoutFlags(image, AbsoluteLayoutFlags.WidthProportional);
 
                 TapGestureRecognizer tapGesture = new TapGestureRecognizer();
+                tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, "LocalFilePath");
                 tapGesture.Tapped += OnFAIPreImageClick;
                 image.GestureRecognizers.Add(tapGesture);
 
