@@ -260,8 +260,8 @@ namespace ZenbeNo.XAML
 				ai_patloader.IsEnabled = true;
 				ai_patloader.IsVisible = true;
 				ai_patloader.IsRunning = true;
-				await UpdateArchtoActivePatient(connectobject);
-				UpdateInActPatientDB(connectobject);
+				if (await UpdateArchtoActivePatient(connectobject))
+					UpdateInActPatientDB(connectobject);
 				GetInActPatientListfromDB();
 				ai_patloader.IsEnabled = false;
 				ai_patloader.IsVisible = false;
@@ -312,6 +312,7 @@ namespace ZenbeNo.XAML
 
 						if (Response.IsSuccessful)
 						{
+							UpdateStatus = true;
 							ai_patloader.IsEnabled = false;
 							ai_patloader.IsVisible = false;
 							ai_patloader.IsRunning = false;
