@@ -311,6 +311,11 @@ namespace ZenbeNo.XAML
                         catch (Exception ex)
                         {
                             var error1 = ex.Message.ToString();
+                            ai_indicator.IsRunning = false;
+                            ai_indicator.IsEnabled = false;
+                            ai_indicator.IsVisible = false;
+                            st_layer.IsVisible = false;
+                            cnt_actBackgnd.IsVisible = false;
                         }
 
                         try
