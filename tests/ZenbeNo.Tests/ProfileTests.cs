@@ -70,6 +70,14 @@ namespace ZenbeNo.Tests
             Assert.Contains("clab_elocaname [Label] Test Clinic, 1 Main Road, Hyderabad", LastScreen(output));
         }
 
+        //The location label opens one place popup, also after the page appeared again (back from the assistant page)
+        [Fact]
+        public void J42_LocationTapOpensOnePopup()
+        {
+            var output = Run(Phone.NewPhone(), "wait 1500", "tap btn_edit", "tap imv_addassi", "tap lbl_cancel", "wait 1500", "tap clab_elocaname", "back", "show");
+            Assert.StartsWith("== DoctorProfile", LastScreen(output));
+        }
+
         [Fact]
         public void J42_Close_ReturnsHome()
         {
