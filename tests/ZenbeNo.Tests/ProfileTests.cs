@@ -92,16 +92,32 @@ namespace ZenbeNo.Tests
             Assert.Contains("== DoctorProfile \"MY PROFILE\" ==", LastScreen(output));
         }
 
-        //A doctor without a photo: a tap on the profile's photo opens one camera/gallery popup, also after the profile was bound again (Cancel of an edit)
-        [Fact]
-        public void J43_PhotoTapOpensOnePopup()
+        static void StartApiWithoutPhoto()
         {
             var seed = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Phone.SeedFile));
             seed["tables"]["doctors"][0]["PhotoPath"] = "";
             var file = System.IO.Path.GetTempFileName();
             System.IO.File.WriteAllText(file, seed.ToJsonString());
             Phone.StartApi(file);
+        }
+
+        //A doctor without a photo: a tap on the profile's photo opens one camera/gallery popup, also after the profile was bound again (Cancel of an edit)
+        [Fact]
+        public void J43_PhotoTapOpensOnePopup()
+        {
+            StartApiWithoutPhoto();
             var output = Run(Phone.NewPhone(), "wait 1500", "tap btn_edit", "tap btn_cancel", "wait 1500", "tap imv_profile", "tap imv_close_cam", "show");
+            Assert.StartsWith("== DoctorProfile", LastScreen(output));
+        }
+
+        //A doctor without a photo: in the edit form a tap on the photo opens one popup, also after a second Edit and after a picked location
+        [Fact]
+        public void J43_EditPhotoTapOpensOnePopup()
+        {
+            StartApiWithoutPhoto();
+            var output = Run(Phone.NewPhone(), "wait 1500", "tap btn_edit", "tap btn_cancel", "wait 1500", "tap btn_edit", "wait 1500", "tap imv_editprofile", "tap imv_close_cam", "show");
+            Assert.StartsWith("== DoctorProfile", LastScreen(output));
+            output = Run(Phone.NewPhone(), "wait 1500", "tap btn_edit", "tap clab_elocaname", "tap btn_ok", "wait 1500", "tap imv_editprofile", "tap imv_close_cam", "show");
             Assert.StartsWith("== DoctorProfile", LastScreen(output));
         }
 
