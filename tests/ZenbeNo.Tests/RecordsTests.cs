@@ -152,6 +152,17 @@ namespace ZenbeNo.Tests
             Assert.Contains("cpic_adddhsptlname [Picker] Sunrise Heart Centre", back);
         }
 
+        //Editing the seeded prescription: back from one of its saved photos, the form still shows the hospital picked before
+        [Fact]
+        public void J32_BackFromASavedPhoto_StillShowsThePickedHospital()
+        {
+            var output = Phone.Run(Phone.NewPhone(), FromDashboard("tap lv_prescrList 0", "tap btn_presedit", "pick cpic_adddhsptlname 0",
+                "tap lv_editaddprescrimage 0 img", "tap Close", "show"));
+            var back = LastScreen(output);
+            Assert.StartsWith("== PatientPrescriptionDetails", back);
+            Assert.Contains("Sunrise Heart Centre", back.Split('\n').First(x => x.StartsWith("cpic_adddhsptlname ")));
+        }
+
         //Back from the full-screen photo (one deleted there), the form keeps the picked date for the save
         [Fact]
         public void J32_SaveAfterDeletingAPhoto_KeepsThePickedDate()
