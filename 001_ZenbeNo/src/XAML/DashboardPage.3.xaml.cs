@@ -47,9 +47,9 @@ namespace ZenbeNo.XAML
                     lv_pastreports.IsVisible = true;
                     lv_pastreports.IsEnabled = true;
                     gri_report.IsVisible = false;
-                    List<patientreportslist> Docmeage = new List<patientreportslist>();
-                    lv_pastreports.ItemsSource = Docmeage;
-                    lv_latestreports.ItemsSource = Docmeage;
+                    List<patientreportslist> emptyReports = new List<patientreportslist>();
+                    lv_pastreports.ItemsSource = emptyReports;
+                    lv_latestreports.ItemsSource = emptyReports;
                     gri_pasreport.IsVisible = true;
                     try
                     {

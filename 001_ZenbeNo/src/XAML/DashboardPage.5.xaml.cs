@@ -400,7 +400,7 @@ namespace ZenbeNo.XAML
 
         public async Task<Boolean> DeleteDiscList(IList<ObjReportNowThreadDelete> disculist)
         {
-            Boolean aa = false;
+            Boolean deleted = false;
             try
             {
                 for (int i = 0; i < disculist.Count; i++)
@@ -415,15 +415,15 @@ namespace ZenbeNo.XAML
                     App.Database.DBConnection().ExecuteAsync("Delete from threadreportlist where ThreadID = ?", disculist[i].ThreadID).Wait();
                     App.Database.DBConnection().ExecuteAsync("Delete from threadprescriptionslist where ThreadID = ?", disculist[i].ThreadID).Wait();
                    
-                    aa = true;
+                    deleted = true;
                 }
             }
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                aa = false;
+                deleted = false;
             }
-            return aa;
+            return deleted;
         }
     }
 }

@@ -147,7 +147,7 @@ namespace ZenbeNo.XAML
                 }
 
 			}catch(Exception ex){
-				string iuuyuy = ex.Message.ToString ();
+				string errorMessage = ex.Message.ToString ();
 				getstatus = false;
 			}
 

@@ -66,44 +66,44 @@ namespace ZenbeNo.XAML
                         imv_prearcright.IsVisible = false;
                     }
 
-                    List<patientprescriptionlist> hl = new List<patientprescriptionlist>();
+                    List<patientprescriptionlist> shownPrescriptions = new List<patientprescriptionlist>();
                     try
                     {
-                        hl = InActivePrescriptions.Take(5).ToList();
+                        shownPrescriptions = InActivePrescriptions.Take(5).ToList();
                     }
                     catch (Exception ex)
                     {
-                        hl = InActivePrescriptions;
+                        shownPrescriptions = InActivePrescriptions;
                     }
 
                     PCLUtils.ApiConstants.PreCount = 1;
-                    PCLUtils.ApiConstants.AcInPreCount = hl.Count;
+                    PCLUtils.ApiConstants.AcInPreCount = shownPrescriptions.Count;
                     lbl_arcprenumber.Text = "1-" + PCLUtils.ApiConstants.AcInPreCount;
 
-                    lv_inactivepres.HeightRequest = (hl.Count * 90) + (hl.Count * 10);
-                    lv_inactivepres.ItemsSource = hl;
+                    lv_inactivepres.HeightRequest = (shownPrescriptions.Count * 90) + (shownPrescriptions.Count * 10);
+                    lv_inactivepres.ItemsSource = shownPrescriptions;
                     if (PrescriptionID > 0)
                     {
-                        List<patientprescriptionlist> si = hl.Where(x => x.MyMedicineId == PrescriptionID).ToList();
-                        if (si.Count > 0)
+                        List<patientprescriptionlist> matchingPrescriptions = shownPrescriptions.Where(x => x.MyMedicineId == PrescriptionID).ToList();
+                        if (matchingPrescriptions.Count > 0)
                         {
-                            medID = si[0].MyMedicineId;
+                            medID = matchingPrescriptions[0].MyMedicineId;
 
-                            PCLUtils.ApiConstants.PrescriptionID = si[0].MyMedicineId;
-                            lv_inactivepres.SelectedItem = si?.FirstOrDefault();
+                            PCLUtils.ApiConstants.PrescriptionID = matchingPrescriptions[0].MyMedicineId;
+                            lv_inactivepres.SelectedItem = matchingPrescriptions?.FirstOrDefault();
                         }
                         else
                         {
-                            medID = hl[0].MyMedicineId;
+                            medID = shownPrescriptions[0].MyMedicineId;
                             PCLUtils.ApiConstants.PrescriptionID = medID;
-                            lv_inactivepres.SelectedItem = hl?.FirstOrDefault();
+                            lv_inactivepres.SelectedItem = shownPrescriptions?.FirstOrDefault();
                         }
                     }
                     else
                     {
-                        medID = hl[0].MyMedicineId;
+                        medID = shownPrescriptions[0].MyMedicineId;
                         PCLUtils.ApiConstants.PrescriptionID = medID;
-                        lv_inactivepres.SelectedItem = hl?.FirstOrDefault();
+                        lv_inactivepres.SelectedItem = shownPrescriptions?.FirstOrDefault();
                     }
 
                     BindPrescriptionDetails(medID);
@@ -189,16 +189,16 @@ namespace ZenbeNo.XAML
                     int medID = 0;
                     fr_prescview.IsVisible = true;
                     PCLUtils.ApiConstants.PreCount -= 5;
-                    List<patientprescriptionlist> di1 = new List<patientprescriptionlist>();
+                    List<patientprescriptionlist> shownPrescriptions = new List<patientprescriptionlist>();
                     try
                     {
-                        di1 = ActivePrescriptions.Skip(PCLUtils.ApiConstants.PreCount).Take(5).ToList();
+                        shownPrescriptions = ActivePrescriptions.Skip(PCLUtils.ApiConstants.PreCount).Take(5).ToList();
                     }
                     catch (Exception ex)
                     {
-                        di1 = ActivePrescriptions;
+                        shownPrescriptions = ActivePrescriptions;
                     }
-                    PCLUtils.ApiConstants.AcInPreCount = PCLUtils.ApiConstants.PreCount + di1.Count;
+                    PCLUtils.ApiConstants.AcInPreCount = PCLUtils.ApiConstants.PreCount + shownPrescriptions.Count;
                     lbl_prenumber.Text = (PCLUtils.ApiConstants.PreCount + 1) + "-" + PCLUtils.ApiConstants.AcInPreCount;
                     if (PCLUtils.ApiConstants.PreCount == 0)
                     {
@@ -211,13 +211,13 @@ namespace ZenbeNo.XAML
                         imv_preright.IsVisible = true;
                     }
 
-                    lv_activepres.HeightRequest = (di1.Count * 90) + (di1.Count * 10);
-                    lv_activepres.ItemsSource = di1;
-                    if (di1.Count > 0)
+                    lv_activepres.HeightRequest = (shownPrescriptions.Count * 90) + (shownPrescriptions.Count * 10);
+                    lv_activepres.ItemsSource = shownPrescriptions;
+                    if (shownPrescriptions.Count > 0)
                     {
-                        medID = di1[0].MyMedicineId;
+                        medID = shownPrescriptions[0].MyMedicineId;
                         PCLUtils.ApiConstants.PrescriptionID = medID;
-                        lv_activepres.SelectedItem = di1?.FirstOrDefault();
+                        lv_activepres.SelectedItem = shownPrescriptions?.FirstOrDefault();
                     }
 
                     BindPrescriptionDetails(medID);
@@ -293,17 +293,17 @@ namespace ZenbeNo.XAML
                     int medID = 0;
                     fr_prescview.IsVisible = true;
                     PCLUtils.ApiConstants.PreCount = PCLUtils.ApiConstants.AcInPreCount;
-                    List<patientprescriptionlist> dk = new List<patientprescriptionlist>();
+                    List<patientprescriptionlist> shownPrescriptions = new List<patientprescriptionlist>();
                     try
                     {
-                        dk = ActivePrescriptions.Skip(PCLUtils.ApiConstants.AcInPreCount).Take(5).ToList();
+                        shownPrescriptions = ActivePrescriptions.Skip(PCLUtils.ApiConstants.AcInPreCount).Take(5).ToList();
                     }
                     catch (Exception ex)
                     {
-                        dk = ActivePrescriptions;
+                        shownPrescriptions = ActivePrescriptions;
                     }
 
-                    PCLUtils.ApiConstants.AcInPreCount = PCLUtils.ApiConstants.PreCount + dk.Count;
+                    PCLUtils.ApiConstants.AcInPreCount = PCLUtils.ApiConstants.PreCount + shownPrescriptions.Count;
                     lbl_prenumber.Text = (PCLUtils.ApiConstants.PreCount + 1) + "-" + PCLUtils.ApiConstants.AcInPreCount;
 
                     if (PCLUtils.ApiConstants.AcInPreCount == ActivePrescriptions.Count)
@@ -317,13 +317,13 @@ namespace ZenbeNo.XAML
                         imv_preright.IsVisible = true;
                     }
 
-                    lv_activepres.HeightRequest = (dk.Count * 90) + (dk.Count * 10);
-                    lv_activepres.ItemsSource = dk;
-                    if (dk.Count > 0)
+                    lv_activepres.HeightRequest = (shownPrescriptions.Count * 90) + (shownPrescriptions.Count * 10);
+                    lv_activepres.ItemsSource = shownPrescriptions;
+                    if (shownPrescriptions.Count > 0)
                     {
-                        medID = dk[0].MyMedicineId;
+                        medID = shownPrescriptions[0].MyMedicineId;
                         PCLUtils.ApiConstants.PrescriptionID = medID;
-                        lv_activepres.SelectedItem = dk?.FirstOrDefault();
+                        lv_activepres.SelectedItem = shownPrescriptions?.FirstOrDefault();
                     }
 
                     BindPrescriptionDetails(medID);
