@@ -252,8 +252,7 @@ namespace ZenbeNo.XAML
                     {
                         DateTime dtDob = DateTime.ParseExact(PatientProfile[0].DOB, "dd-MM-yyyy", null);
                         DateTime now = DateTime.Today;
-                        DateTime PatientDOB = dtDob;
-                        Age = CalculateYourAge(PatientDOB).ToString();
+                        Age = CalculateYourAge(dtDob).ToString();
                     }
                     else
                     {
