@@ -113,8 +113,8 @@ namespace ZenbeNo.XAML
         public async Task<bool> GetUserMedicinesAsync(int id)
         {
             GetUserMedicinesFromDb(id);
-            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(124);
-            List<patientlastrefreshapi> PatientLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(124, id);
+            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi);
+            List<patientlastrefreshapi> PatientLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi, id);
             string RefreshDateTime = PatientLastRefresh.Count > 0 ? PatientLastRefresh[0].RefreshDateTime : ObjLastRefresh[0].RefreshDateTime;
             return await GetUserLatestMedicinesAsync(id, RefreshDateTime, ObjLastRefresh[0]);
         }
@@ -141,7 +141,7 @@ namespace ZenbeNo.XAML
         //Medicines tab: old medicines, first page
         public async Task<bool> GetInActMedicinesAsync(int id)
         {
-            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(124);
+            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi);
             bool result = await GetUserLatestMedicinesAsync(id, LastRefreshDBServices.DefaultRefreshDateTime, ObjLastRefresh[0], 0);
             ApiConstants.AcInMedCount = 0;
             GotoInActMedRight();
@@ -387,8 +387,8 @@ namespace ZenbeNo.XAML
         public async Task<bool> GetUserDiscussionAsync(int id)
         {
             GetUserDiscussionfromDb(id);
-            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(143);
-            List<patientlastrefreshapi> PatientLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(143, id);
+            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi);
+            List<patientlastrefreshapi> PatientLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi, id);
             string RefreshDateTime = PatientLastRefresh.Count > 0 ? PatientLastRefresh[0].RefreshDateTime : ObjLastRefresh[0].RefreshDateTime;
             return await GetUserLatestDiscussionAsync(id, RefreshDateTime, ObjLastRefresh[0]);
         }

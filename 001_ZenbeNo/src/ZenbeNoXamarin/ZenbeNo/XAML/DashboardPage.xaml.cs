@@ -363,10 +363,10 @@ namespace ZenbeNo.XAML
             {
                 GetUserPrescriptionsFromDb(id);
                 
-                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(123);
+                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi);
               
                 
-                var PatientListLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(123, id);
+                var PatientListLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi, id);
                 if (PatientListLastRefresh.Count > 0 && PatientListLastRefresh != null)
                 {
                     RefreshDateTime = PatientListLastRefresh[0].RefreshDateTime;
@@ -551,9 +551,9 @@ namespace ZenbeNo.XAML
             string RefreshDateTime = "";
             try
             {
-              var  ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(123);
+              var  ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi);
 
-                var PatientListLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(123, id);
+                var PatientListLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi, id);
                 if (PatientListLastRefresh.Count > 0 && PatientListLastRefresh != null)
                 {
                     RefreshDateTime = PatientListLastRefresh[0].RefreshDateTime;
