@@ -58,7 +58,7 @@ namespace ZenbeNo.XAML
                 AddVideoImage objimage = new AddVideoImage();
                 objimage.VideoImagePath = path;
 
-                ProfileBytes = (Byte[])await PCLImageFilePath.GetBytesFromImagePath(objimage.VideoImagePath);
+                ProfileBytes = await PCLImageFilePath.GetBytesFromImagePath(objimage.VideoImagePath);
                 Stream stream = new MemoryStream(ProfileBytes);
                 objimage.VideoPath = ImageSource.FromStream(() => { return stream; });
                 objimage.VideoImageBytes = ProfileBytes;
@@ -558,7 +558,7 @@ namespace ZenbeNo.XAML
                 AddAudioImage objimage = new AddAudioImage();
 
                 objimage.AudioPath = audio_path;
-                ProfileBytes = (Byte[])await PCLImageFilePath.GetBytesFromImagePath(audio_path);
+                ProfileBytes = await PCLImageFilePath.GetBytesFromImagePath(audio_path);
                 Stream stream = new MemoryStream(ProfileBytes);
                 objimage.AudioImagePath = ImageSource.FromStream(() => { return stream; });
 
