@@ -115,9 +115,8 @@ namespace ZenbeNo.XAML
                         var gesture_profile = new TapGestureRecognizer();
                         gesture_profile.Tapped += (s, e) =>
                         {
-                            string haha = "DoctorM";
                             Navigation.PopModalAsync();
-                            Navigation.PushModalAsync(new NavigationPage(new LargeImageView(ProfileDetails[0].PhotoPath, ProfileDetails[0].DoctorID, haha)), false);
+                            Navigation.PushModalAsync(new NavigationPage(new LargeImageView(ProfileDetails[0].PhotoPath, ProfileDetails[0].DoctorID, "DoctorM")), false);
                         };
                         img_profile.GestureRecognizers.Add(gesture_profile);
                     }
