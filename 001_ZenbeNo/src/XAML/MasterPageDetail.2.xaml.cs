@@ -41,19 +41,15 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val1 = "connect_green.png";
-                                    string val2 = "reject_red.png";
-                                    item.ButtonImage = val1;
-                                    item.RejectImage = val2;
+                                    item.ButtonImage = "connect_green.png";
+                                    item.RejectImage = "reject_red.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val1 = "Assets/connect_green.png";
-                                    string val2 = "Assets/reject_red.png";
-                                    item.ButtonImage = val1;
-                                    item.RejectImage = val2;
+                                    item.ButtonImage = "Assets/connect_green.png";
+                                    item.RejectImage = "Assets/reject_red.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
@@ -66,20 +62,16 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val3 = "connect_green.png";
-                                    string val4 = "reject_red.png";
-                                    item.ButtonImage = val3;
-                                    item.RejectImage = val4;
+                                    item.ButtonImage = "connect_green.png";
+                                    item.RejectImage = "reject_red.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
 
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val3 = "Assets/connect_green.png";
-                                    string val4 = "Assets/reject_red.png";
-                                    item.ButtonImage = val3;
-                                    item.RejectImage = val4;
+                                    item.ButtonImage = "Assets/connect_green.png";
+                                    item.RejectImage = "Assets/reject_red.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
@@ -91,20 +83,16 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val5 = "reconnect_green.png";
-                                    string val6 = "cancel_icon.png";
-                                    item.ButtonImage = val5;
-                                    item.RejectImage = val6;
+                                    item.ButtonImage = "reconnect_green.png";
+                                    item.RejectImage = "cancel_icon.png";
                                     item.ButtonText = Resx.AppResources.reconnect;
                                     item.RejectText = Resx.AppResources.remove;
                                 }
 
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val5 = "Assets/reconnect_green.png";
-                                    string val6 = "Assets/cancel_icon.png";
-                                    item.ButtonImage = val5;
-                                    item.RejectImage = val6;
+                                    item.ButtonImage = "Assets/reconnect_green.png";
+                                    item.RejectImage = "Assets/cancel_icon.png";
                                     item.ButtonText = Resx.AppResources.reconnect;
                                     item.RejectText = Resx.AppResources.remove;
                                 }
@@ -118,15 +106,13 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val7 = "connect_green.png";
-                                    item.RejectImage = val7;
+                                    item.RejectImage = "connect_green.png";
                                     item.RejectText = Resx.AppResources.connect;
                                 }
 
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val7 = "Assets/connect_green.png";
-                                    item.RejectImage = val7;
+                                    item.RejectImage = "Assets/connect_green.png";
                                     item.RejectText = Resx.AppResources.connect;
                                 }
                             }
@@ -141,20 +127,16 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val1 = "connect_green.png";
-                                    string val2 = "reject_red.png";
-                                    item.ButtonImage = val1;
-                                    item.RejectImage = val2;
+                                    item.ButtonImage = "connect_green.png";
+                                    item.RejectImage = "reject_red.png";
 
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val1 = "Assets/connect_green.png";
-                                    string val2 = "Assets/reject_red.png";
-                                    item.ButtonImage = val1;
-                                    item.RejectImage = val2;
+                                    item.ButtonImage = "Assets/connect_green.png";
+                                    item.RejectImage = "Assets/reject_red.png";
 
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
@@ -167,20 +149,16 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val3 = "connect_green.png";
-                                    string val4 = "reject_red.png";
-                                    item.ButtonImage = val3;
-                                    item.RejectImage = val4;
+                                    item.ButtonImage = "connect_green.png";
+                                    item.RejectImage = "reject_red.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
 
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val3 = "Assets/connect_green.png";
-                                    string val4 = "Assets/reject_red.png";
-                                    item.ButtonImage = val3;
-                                    item.RejectImage = val4;
+                                    item.ButtonImage = "Assets/connect_green.png";
+                                    item.RejectImage = "Assets/reject_red.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                     item.RejectText = Resx.AppResources.reject;
                                 }
@@ -192,15 +170,13 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val5 = "connect_green.png";
-                                    item.ButtonImage = val5;
+                                    item.ButtonImage = "connect_green.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                 }
 
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val5 = "Assets/connect_green.png";
-                                    item.ButtonImage = val5;
+                                    item.ButtonImage = "Assets/connect_green.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                 }
 
@@ -213,15 +189,13 @@ namespace ZenbeNo.XAML
 
                                 if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                                 {
-                                    string val5 = "connect_green.png";
-                                    item.ButtonImage = val5;
+                                    item.ButtonImage = "connect_green.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                 }
 
                                 if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                                 {
-                                    string val5 = "Assets/connect_green.png";
-                                    item.ButtonImage = val5;
+                                    item.ButtonImage = "Assets/connect_green.png";
                                     item.ButtonText = Resx.AppResources.connect;
                                 }
                             }
