@@ -143,8 +143,8 @@ namespace ZenbeNo.Services.DataBase.DBServices
 
                     try
                     {
-                        DateTime test = DateTime.ParseExact(MedicineListsaveDb[k].MedicineStartDate, "dd-MM-yyyy", null);
-                        objMedicines.DateFormat = test.ToString("dd/MM/yyyy");
+                        DateTime startDate = DateTime.ParseExact(MedicineListsaveDb[k].MedicineStartDate, "dd-MM-yyyy", null);
+                        objMedicines.DateFormat = startDate.ToString("dd/MM/yyyy");
                     }
                     catch (Exception ex)
                     {
@@ -414,8 +414,8 @@ namespace ZenbeNo.Services.DataBase.DBServices
 
                     try
                     {
-                        DateTime test = DateTime.ParseExact(MedicineListsaveDb[k].MedicineStartDate, "dd-MM-yyyy", null);
-                        objMedicines.DateFormat = test.ToString("dd/MM/yyyy");
+                        DateTime startDate = DateTime.ParseExact(MedicineListsaveDb[k].MedicineStartDate, "dd-MM-yyyy", null);
+                        objMedicines.DateFormat = startDate.ToString("dd/MM/yyyy");
                     }
                     catch (Exception ex)
                     {
