@@ -1522,8 +1522,8 @@ namespace ZenbeNo.XAML
         {
             if (ViewName.StartsWith("ThreadAddImage"))
             {
-                var Desc = await DisplayAlert(Resx.AppResources.alert, Resx.AppResources.douwaphale, Resx.AppResources.yes, Resx.AppResources.no);
-                if (Desc)
+                var confirmed = await DisplayAlert(Resx.AppResources.alert, Resx.AppResources.douwaphale, Resx.AppResources.yes, Resx.AppResources.no);
+                if (confirmed)
                 {
                     System.GC.Collect();
                     ApiConstants.AddPhotos.RemoveAt(currentposition);
