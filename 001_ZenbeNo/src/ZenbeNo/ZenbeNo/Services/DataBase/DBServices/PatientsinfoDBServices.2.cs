@@ -384,50 +384,50 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         Objmedicines.LocalFilePath = "";
                     }
 
-                    string ppd = "";
-                    string pps = "";
-                    string PP = "";
+                    string power = "";
+                    string dosage = "";
+                    string mode = "";
                     Objmedicines.Values = "";
 
                     if (MedicineListsaveDb[i].PowerValue == "0.00" || MedicineListsaveDb[i].PowerValue == null)
                     {
-                        ppd = "0";
+                        power = "0";
                     }
                     else if (MedicineListsaveDb[i].PowerValue.Contains(".00"))
                     {
                         id = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].PowerValue, CultureInfo.InvariantCulture)));
-                        ppd = id.ToString() + " " + MedicineListsaveDb[i].PowerUomName;
+                        power = id.ToString() + " " + MedicineListsaveDb[i].PowerUomName;
                     }
                     else
                     {
-                        ppd = MedicineListsaveDb[i].PowerValue + " " + MedicineListsaveDb[i].PowerUomName + "\t | \t";
+                        power = MedicineListsaveDb[i].PowerValue + " " + MedicineListsaveDb[i].PowerUomName + "\t | \t";
                     }
 
                     // adding dosage
                     if (MedicineListsaveDb[i].Dosage.ToString() == "0.00" || MedicineListsaveDb[i].Dosage.ToString() == null)
                     {
-                        pps = "0";
+                        dosage = "0";
                     }
                     else if (MedicineListsaveDb[i].Dosage.ToString().Contains(".00"))
                     {
                         id = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].Dosage.ToString())));
-                        pps = id.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
+                        dosage = id.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
                     }
                     else
                     {
-                        pps = MedicineListsaveDb[i].Dosage.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
+                        dosage = MedicineListsaveDb[i].Dosage.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
                     }
 
                     // adding modeoftype
                     if (MedicineListsaveDb[i].ModeOfType == "RxRegular")
                     {
-                        PP = "REG";
+                        mode = "REG";
                     }
                     else if (MedicineListsaveDb[i].ModeOfType == "RxSos")
                     {
-                        PP = "SOS";
+                        mode = "SOS";
                     }
-                    Objmedicines.Values = ppd + " | " + pps + " | " + PP;
+                    Objmedicines.Values = power + " | " + dosage + " | " + mode;
 
                     try
                     {
@@ -632,50 +632,50 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         Objmedicines.LocalFilePath = "";
                     }
 
-                    string ppd = "";
-                    string pps = "";
-                    string PP = "";
+                    string power = "";
+                    string dosage = "";
+                    string mode = "";
                     Objmedicines.Values = "";
 
                     if (MedicineListsaveDb[i].PowerValue == "0.00" || MedicineListsaveDb[i].PowerValue == null)
                     {
-                        ppd = "0";
+                        power = "0";
                     }
                     else if (MedicineListsaveDb[i].PowerValue.Contains(".00"))
                     {
                         id = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].PowerValue)));
-                        ppd = id.ToString() + " " + MedicineListsaveDb[i].PowerUomName;
+                        power = id.ToString() + " " + MedicineListsaveDb[i].PowerUomName;
                     }
                     else
                     {
-                        ppd = MedicineListsaveDb[i].PowerValue + " " + MedicineListsaveDb[i].PowerUomName + "\t | \t";
+                        power = MedicineListsaveDb[i].PowerValue + " " + MedicineListsaveDb[i].PowerUomName + "\t | \t";
                     }
 
                     // adding dosage
                     if (MedicineListsaveDb[i].Dosage.ToString() == "0.00" || MedicineListsaveDb[i].Dosage.ToString() == null)
                     {
-                        pps = "0";
+                        dosage = "0";
                     }
                     else if (MedicineListsaveDb[i].Dosage.ToString().Contains(".00"))
                     {
                         id = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].Dosage.ToString())));
-                        pps = id.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
+                        dosage = id.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
                     }
                     else
                     {
-                        pps = MedicineListsaveDb[i].Dosage.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
+                        dosage = MedicineListsaveDb[i].Dosage.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
                     }
 
                     // adding modeoftype
                     if (MedicineListsaveDb[i].ModeOfType == "RxRegular")
                     {
-                        PP = "REG";
+                        mode = "REG";
                     }
                     else if (MedicineListsaveDb[i].ModeOfType == "RxSos")
                     {
-                        PP = "SOS";
+                        mode = "SOS";
                     }
-                    Objmedicines.Values = ppd + " | " + pps + " | " + PP;
+                    Objmedicines.Values = power + " | " + dosage + " | " + mode;
 
                     try
                     {
