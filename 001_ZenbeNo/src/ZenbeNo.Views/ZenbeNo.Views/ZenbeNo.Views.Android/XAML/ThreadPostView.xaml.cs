@@ -227,8 +227,8 @@ namespace ZenbeNo.XAML
             {
                 try
                 {
-                    var ObjLastRefresh = await ZenbeNo.Services.DataBase.DBServices.LastRefreshDBServices.SelectWithApiID(143);
-                    var patientlastrefreshapi = await ZenbeNo.Services.DataBase.DBServices.LastRefreshDBServices.SelectPatientWithApiID(143, id);
+                    var ObjLastRefresh = await ZenbeNo.Services.DataBase.DBServices.LastRefreshDBServices.SelectWithApiID((int)APIType.GetUserDiscussionAsyncApi);
+                    var patientlastrefreshapi = await ZenbeNo.Services.DataBase.DBServices.LastRefreshDBServices.SelectPatientWithApiID((int)APIType.GetUserDiscussionAsyncApi, id);
                     if (patientlastrefreshapi.Count > 0)
                     { 
                         RefreshDateTime = patientlastrefreshapi[0].RefreshDateTime;
