@@ -109,12 +109,12 @@ namespace ZenbeNo.XAML
 
             };
 
-            TapGestureRecognizer pastRedeemCategoryTapCondition2 = new TapGestureRecognizer();
-            pastRedeemCategoryTapCondition2.Tapped += (s, e) =>
+            TapGestureRecognizer cancelTap = new TapGestureRecognizer();
+            cancelTap.Tapped += (s, e) =>
             {
                 GoToBackPage();
             };
-            lbl_cancel.GestureRecognizers.Add(pastRedeemCategoryTapCondition2);
+            lbl_cancel.GestureRecognizers.Add(cancelTap);
             imv_back.Clicked += (s, e) => { GoToBackPage(); };
 
             this.cent_mobile.Focused += (object sender, FocusEventArgs e) =>
