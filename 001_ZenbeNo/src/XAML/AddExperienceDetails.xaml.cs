@@ -100,11 +100,11 @@ namespace ZenbeNo.XAML
             };
             cpic_fromyear.SelectedIndexChanged += (c, e) =>
             {
-                var index_hostype = cpic_fromyear.SelectedIndex; //current selected index
-                string selItem_hostype = cpic_fromyear.Items[index_hostype]; //string value of item
+                var index_year = cpic_fromyear.SelectedIndex; //current selected index
+                string selItem_year = cpic_fromyear.Items[index_year]; //string value of item
                 foreach (var hos in FromYearList)
                 {
-                    if (hos.Title == selItem_hostype)
+                    if (hos.Title == selItem_year)
                     {
                         if (SelectedToYear != "" && SelectedToYear!="0" && SelectedToYear != null)
                         {
@@ -132,11 +132,11 @@ namespace ZenbeNo.XAML
             {
                 if (cpic_toyear.SelectedIndex != -1)
                 {
-                    var index_hostype = cpic_toyear.SelectedIndex; //current selected index
-                    string selItem_hostype = cpic_toyear.Items[index_hostype]; //string value of item
+                    var index_year = cpic_toyear.SelectedIndex; //current selected index
+                    string selItem_year = cpic_toyear.Items[index_year]; //string value of item
                     foreach (var hos in ToYearList)
                     {
-                        if (hos.Title == selItem_hostype)
+                        if (hos.Title == selItem_year)
                         {
                             string s = hos.Title;
                             if (string.IsNullOrEmpty(SelectedFromYear) || int.Parse(SelectedFromYear) < int.Parse(s))
@@ -212,7 +212,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception ae)
                     {
-                        var aa = ae.Message.ToString();
+                        var message = ae.Message.ToString();
                     }
                 }
                 else
@@ -223,7 +223,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ae)
             {
-                var aa = ae.Message.ToString();
+                var message = ae.Message.ToString();
             }
             return InsertStatus;
         }
@@ -385,7 +385,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception ae)
                 {
-                    var aa = ae.Message.ToString();
+                    var message = ae.Message.ToString();
                 }
             }
             else
@@ -498,7 +498,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception e)
                         {
-                            var AA = e.Message.ToString();
+                            var message = e.Message.ToString();
                             ai_loader.IsRunning = false;
                             ai_loader.IsVisible = false;
                             ai_loader.IsEnabled = false;
@@ -518,7 +518,7 @@ namespace ZenbeNo.XAML
             }
             catch(Exception e)
             {
-                var AA = e.Message.ToString();
+                var message = e.Message.ToString();
                 await DisplayAlert(AppResources.error, "Experience Adding Failed,try again...", AppResources.ok);
                 ai_loader.IsRunning = false;
                 ai_loader.IsVisible = false;
