@@ -235,13 +235,13 @@ namespace ZenbeNo.XAML
 
         void ActivePresc_Selected(object sender, SelectedItemChangedEventArgs e)
         {
-            var selectedDate = e.SelectedItem;
+            var selectedPrescription = e.SelectedItem;
             if (e.SelectedItem != null)
             {
                 try
                 {
-                    var selectedPreviosFamily = sender as ListView;
-                    selectedPreviosFamily.SelectedItem = null;
+                    var prescriptionList = sender as ListView;
+                    prescriptionList.SelectedItem = null;
                 }
                 catch (Exception ex)
                 {
