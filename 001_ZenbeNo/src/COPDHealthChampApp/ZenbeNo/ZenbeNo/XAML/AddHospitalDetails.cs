@@ -320,21 +320,21 @@ namespace ZenbeNo.XAML
                 JObject WebApiDATA = new JObject();
                 if (ApiConstants.LoginDoctorID > 0)
                 {
-                    int temp = 0;
+                    int hospitalAssociationId = 0;
                     if (IsNavigation == "Edit")
                     {
-                        temp = HospId;
+                        hospitalAssociationId = HospId;
                     }
                     else
                     {
                         HospId = 0;
-                        temp = HospId;
+                        hospitalAssociationId = HospId;
                     }
                     if (cent_hospname.Text == null || cent_hospname.Text.TrimEnd(' ') == "")
                     {
                         cent_hospname.Text = "";
                     }
-                    WebApiDATA.Add("HospitalAssociationID", temp);
+                    WebApiDATA.Add("HospitalAssociationID", hospitalAssociationId);
                     WebApiDATA.Add("DoctorID", ApiConstants.LoginDoctorID);
                     WebApiDATA.Add("HospitalID", SelectedHospitalID);
                     WebApiDATA.Add("SelfClinic", IsSelfClinic);
