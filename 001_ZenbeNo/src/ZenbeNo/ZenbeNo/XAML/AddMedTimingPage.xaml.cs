@@ -197,8 +197,7 @@ namespace ZenbeNo.XAML
                 tipic_timing.IsVisible = true;
                 tipic_timing.IsEnabled = true;
                 var date = DateTime.ParseExact(RxTimingsListDB[0].RxMasterTime, "HH:mm",null);
-                var UserTimingisValid = date.ToString("HH:mm");
-                tipic_timing.Time = TimeSpan.Parse(UserTimingisValid);
+                tipic_timing.Time = TimeSpan.Parse(date.ToString("HH:mm"));
             }
         }
 
@@ -214,8 +213,7 @@ namespace ZenbeNo.XAML
                 tipic_timing.IsEnabled = true;
                 cent_ename.Text = UserRxTimingsListDB[0].UserRxTimingName;
                 var date = DateTime.ParseExact(UserRxTimingsListDB[0].UserTiming, "HH:mm", null);
-                var UserTimingisValid = date.ToString("HH:mm");
-                tipic_timing.Time = TimeSpan.Parse(UserTimingisValid);
+                tipic_timing.Time = TimeSpan.Parse(date.ToString("HH:mm"));
             }
         }
 
@@ -1037,8 +1035,7 @@ namespace ZenbeNo.XAML
                     if (RxMasterDataList.Count > 0)
                     {
                         var date = DateTime.ParseExact(RxMasterDataList[0].RxMasterTime, "HH:mm", null);
-                        var UserTimingisValid = date.ToString("HH:mm");
-                        tipic_timing.Time = TimeSpan.Parse(UserTimingisValid);
+                        tipic_timing.Time = TimeSpan.Parse(date.ToString("HH:mm"));
 
                     }
                 }
@@ -1048,8 +1045,7 @@ namespace ZenbeNo.XAML
                     if (UserRxMasterDataList.Count > 0)
                     {
                         var date = DateTime.ParseExact(UserRxMasterDataList[0].UserTiming, "HH:mm", null);
-                        var UserTimingisValid = date.ToString("HH:mm");
-                        tipic_timing.Time = TimeSpan.Parse(UserTimingisValid);
+                        tipic_timing.Time = TimeSpan.Parse(date.ToString("HH:mm"));
                     }
                 }
             }
