@@ -63,13 +63,13 @@ namespace ZenbeNo.XAML
                                 {
                                     if (cent_fburl.Text.Length > 0)
                                     {
-                                        string fs = "facebook";
+                                        string networkName = "facebook";
 
                                         if (SocailNetFromDb.Count > 0)
                                         {
                                             foreach (socialnetworkmasters item in SocailNetFromDb)
                                             {
-                                                if (fs == item.SocialNetworkName)
+                                                if (networkName == item.SocialNetworkName)
                                                 {
                                                     FBID = 0;
                                                     NetworkID = item.SocialNetworkID;
@@ -124,13 +124,13 @@ namespace ZenbeNo.XAML
                                 {
                                     if (cent_linkurl.Text.Length > 0)
                                     {
-                                        string fs = "Linkedin";
+                                        string networkName = "Linkedin";
 
                                         if (SocailNetFromDb.Count > 0)
                                         {
                                             foreach (socialnetworkmasters item in SocailNetFromDb)
                                             {
-                                                if (fs == item.SocialNetworkName)
+                                                if (networkName == item.SocialNetworkName)
                                                 {
                                                     LinkID = 0;
                                                     NetworkID = item.SocialNetworkID;
@@ -184,13 +184,13 @@ namespace ZenbeNo.XAML
                                 {
                                     if (cent_twiurl.Text.Length > 0)
                                     {
-                                        string fs = "Twitter";
+                                        string networkName = "Twitter";
 
                                         if (SocailNetFromDb.Count > 0)
                                         {
                                             foreach (socialnetworkmasters item in SocailNetFromDb)
                                             {
-                                                if (fs == item.SocialNetworkName)
+                                                if (networkName == item.SocialNetworkName)
                                                 {
                                                     TwitID = 0;
                                                     NetworkID = item.SocialNetworkID;
@@ -236,13 +236,13 @@ namespace ZenbeNo.XAML
                                 string Contains = cent_fburl.Text.Contains(" ").ToString();
                                 if (Contains != "" && cent_fburl.Text.Length > 0)
                                 {
-                                    string fs = "facebook";
+                                    string networkName = "facebook";
 
                                     if (SocailNetFromDb.Count > 0)
                                     {
                                         foreach (socialnetworkmasters item in SocailNetFromDb)
                                         {
-                                            if (fs == item.SocialNetworkName)
+                                            if (networkName == item.SocialNetworkName)
                                             {
                                                 FBID = 0;
                                                 NetworkID = item.SocialNetworkID;
@@ -280,13 +280,13 @@ namespace ZenbeNo.XAML
                                 string Contains = cent_linkurl.Text.Contains(" ").ToString();
                                 if (Contains != "" && cent_linkurl.Text.Length > 0)
                                 {
-                                    string fs = "Linkedin";
+                                    string networkName = "Linkedin";
 
                                     if (SocailNetFromDb.Count > 0)
                                     {
                                         foreach (socialnetworkmasters item in SocailNetFromDb)
                                         {
-                                            if (fs == item.SocialNetworkName)
+                                            if (networkName == item.SocialNetworkName)
                                             {
                                                 LinkID = 0;
                                                 NetworkID = item.SocialNetworkID;
@@ -323,13 +323,13 @@ namespace ZenbeNo.XAML
                                 string Contains = cent_twiurl.Text.Contains(" ").ToString();
                                 if (Contains != "" && cent_twiurl.Text.Length > 0)
                                 {
-                                    string fs = "Twitter";
+                                    string networkName = "Twitter";
 
                                     if (SocailNetFromDb.Count > 0)
                                     {
                                         foreach (socialnetworkmasters item in SocailNetFromDb)
                                         {
-                                            if (fs == item.SocialNetworkName)
+                                            if (networkName == item.SocialNetworkName)
                                             {
                                                 TwitID = 0;
                                                 NetworkID = item.SocialNetworkID;
@@ -387,13 +387,13 @@ namespace ZenbeNo.XAML
                                 string Contains = cent_fburl.Text.Contains(" ").ToString();
                                 if (Contains != "" && cent_fburl.Text.Length > 0)
                                 {
-                                    string fs = "facebook";
+                                    string networkName = "facebook";
 
                                     if (SocailNetFromDb.Count > 0)
                                     {
                                         foreach (socialnetworkmasters item in SocailNetFromDb)
                                         {
-                                            if (fs == item.SocialNetworkName)
+                                            if (networkName == item.SocialNetworkName)
                                             {
                                                 FBID = 0;
                                                 NetworkID = item.SocialNetworkID;
@@ -434,12 +434,12 @@ namespace ZenbeNo.XAML
                             string Contains = cent_linkurl.Text.Contains(" ").ToString();
                             if (Contains != "" && cent_linkurl.Text.Length > 0)
                             {
-                                string fs = "Linkedin";
+                                string networkName = "Linkedin";
                                 if (SocailNetFromDb.Count > 0)
                                 {
                                     foreach (socialnetworkmasters item in SocailNetFromDb)
                                     {
-                                        if (fs == item.SocialNetworkName)
+                                        if (networkName == item.SocialNetworkName)
                                         {
                                             LinkID = 0;
                                             NetworkID = item.SocialNetworkID;
@@ -475,12 +475,12 @@ namespace ZenbeNo.XAML
                             string Contains = cent_twiurl.Text.Contains(" ").ToString();
                             if (Contains != "" && cent_twiurl.Text.Length > 0)
                             {
-                                string fs = "Twitter";
+                                string networkName = "Twitter";
                                 if (SocailNetFromDb.Count > 0)
                                 {
                                     foreach (socialnetworkmasters item in SocailNetFromDb)
                                     {
-                                        if (fs == item.SocialNetworkName)
+                                        if (networkName == item.SocialNetworkName)
                                         {
                                             TwitID = 0;
                                             NetworkID = item.SocialNetworkID;
