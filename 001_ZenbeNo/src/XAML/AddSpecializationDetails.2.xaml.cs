@@ -58,7 +58,7 @@ namespace ZenbeNo.XAML
 			}
 			catch (Exception ex)
 			{
-				string a = ex.Message.ToString();
+				string message = ex.Message.ToString();
 			}
 		}
 		void SpecialList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
