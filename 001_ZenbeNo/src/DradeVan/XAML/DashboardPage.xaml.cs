@@ -131,8 +131,8 @@ namespace ZenbeNo.XAML
 
 
 									//*last refresh date
-									var ObjPLastRefresh = await LastRefreshDBServices.SelectWithApiID(123);
-									var k = await LastRefreshDBServices.SelectPatientWithApiID(123, ldl[0].UserID);
+									var ObjPLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi);
+									var k = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi, ldl[0].UserID);
 									if (k.Count > 0 && k != null)
 									{
 										PresRefreshDate = k[0].RefreshDateTime;
@@ -141,8 +141,8 @@ namespace ZenbeNo.XAML
 									{
 										PresRefreshDate = ObjPLastRefresh[0].RefreshDateTime;
 									}
-									var ObjRLastRefresh = await LastRefreshDBServices.SelectWithApiID(122);
-									var v = await LastRefreshDBServices.SelectPatientWithApiID(122, ldl[0].UserID);
+									var ObjRLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserReportsApi);
+									var v = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserReportsApi, ldl[0].UserID);
 									if (v.Count > 0 && v != null)
 									{
 										RepRefreshDate = v[0].RefreshDateTime;
@@ -152,8 +152,8 @@ namespace ZenbeNo.XAML
 										RepRefreshDate = ObjRLastRefresh[0].RefreshDateTime;
 									}
 
-									var ObjMLastRefresh = await LastRefreshDBServices.SelectWithApiID(124);
-									var n = await LastRefreshDBServices.SelectPatientWithApiID(124, ldl[0].UserID);
+									var ObjMLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi);
+									var n = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi, ldl[0].UserID);
 									if (n.Count > 0 && n != null)
 									{
 										MedRefreshDate = n[0].RefreshDateTime;
@@ -163,8 +163,8 @@ namespace ZenbeNo.XAML
 										MedRefreshDate = ObjMLastRefresh[0].RefreshDateTime;
 									}
 
-									var ObjDLastRefresh = await LastRefreshDBServices.SelectWithApiID(143);
-									var p = await LastRefreshDBServices.SelectPatientWithApiID(143, ldl[0].UserID);
+									var ObjDLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi);
+									var p = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi, ldl[0].UserID);
 									if (p.Count > 0)
 									{
 										DisRefreshDate = p[0].RefreshDateTime;
@@ -173,8 +173,8 @@ namespace ZenbeNo.XAML
 									{
 										DisRefreshDate = ObjDLastRefresh[0].RefreshDateTime;
 									}
-									var ObjFAILastRefresh = await LastRefreshDBServices.SelectWithApiID(173);
-									var FAIC = await LastRefreshDBServices.SelectPatientWithApiID(173, ldl[0].UserID);
+									var ObjFAILastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi);
+									var FAIC = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi, ldl[0].UserID);
 									if (FAIC.Count > 0)
 									{
 										FAIRefreshDate = FAIC[0].RefreshDateTime;
@@ -408,8 +408,8 @@ namespace ZenbeNo.XAML
 
 
 									//*last refresh date
-									var ObjFAILastRefresh = await LastRefreshDBServices.SelectWithApiID(123);
-									var p = await LastRefreshDBServices.SelectPatientWithApiID(123, ldl[0].UserID);
+									var ObjFAILastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi);
+									var p = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi, ldl[0].UserID);
 									if (p.Count > 0 && p != null)
 									{
 										MedRefreshDate = p[0].RefreshDateTime;
@@ -418,8 +418,8 @@ namespace ZenbeNo.XAML
 									{
 										MedRefreshDate = ObjFAILastRefresh[0].RefreshDateTime;
 									}
-									var ObjDLastRefresh = await LastRefreshDBServices.SelectWithApiID(122);
-									var r = await LastRefreshDBServices.SelectPatientWithApiID(122, ldl[0].UserID);
+									var ObjDLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserReportsApi);
+									var r = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserReportsApi, ldl[0].UserID);
 									if (r.Count > 0 && r != null)
 									{
 										FAIRefreshDate = r[0].RefreshDateTime;
@@ -429,8 +429,8 @@ namespace ZenbeNo.XAML
 										FAIRefreshDate = ObjDLastRefresh[0].RefreshDateTime;
 									}
 
-									var ObjMLastRefresh = await LastRefreshDBServices.SelectWithApiID(124);
-									var w = await LastRefreshDBServices.SelectPatientWithApiID(124, ldl[0].UserID);
+									var ObjMLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi);
+									var w = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi, ldl[0].UserID);
 									if (w.Count > 0 && w != null)
 									{
 										PresRefreshDate = w[0].RefreshDateTime;
@@ -440,8 +440,8 @@ namespace ZenbeNo.XAML
 										PresRefreshDate = ObjMLastRefresh[0].RefreshDateTime;
 									}
 
-									var ObjRLastRefresh = await LastRefreshDBServices.SelectWithApiID(143);
-									var s = await LastRefreshDBServices.SelectPatientWithApiID(143, ldl[0].UserID);
+									var ObjRLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi);
+									var s = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi, ldl[0].UserID);
 									if (s.Count > 0)
 									{
 										DisRefreshDate = s[0].RefreshDateTime;
@@ -450,8 +450,8 @@ namespace ZenbeNo.XAML
 									{
 										DisRefreshDate = ObjRLastRefresh[0].RefreshDateTime;
 									}
-									var ObjPLastRefresh = await LastRefreshDBServices.SelectWithApiID(173);
-									var t = await LastRefreshDBServices.SelectPatientWithApiID(173, ldl[0].UserID);
+									var ObjPLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi);
+									var t = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi, ldl[0].UserID);
 									if (t.Count > 0)
 									{
 										RepRefreshDate = t[0].RefreshDateTime;

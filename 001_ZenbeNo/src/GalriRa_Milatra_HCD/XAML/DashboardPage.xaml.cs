@@ -164,8 +164,8 @@ namespace ZenbeNo.XAML
             {
                 //get patients previously loaded data.
                 GetUserFAIfromDb(id);
-                List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(173);
-                List<patientlastrefreshapi> _userLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(173, id);
+                List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi);
+                List<patientlastrefreshapi> _userLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi, id);
                 if (_userLastRefresh.Count > 0 && _userLastRefresh != null)
                 {
                     RefreshDateTime = _userLastRefresh[0].RefreshDateTime;
@@ -327,8 +327,8 @@ namespace ZenbeNo.XAML
             string RefreshDateTime = "";
             try
             {
-                List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(173);
-                List<patientlastrefreshapi> _userLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(173, id);
+                List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi);
+                List<patientlastrefreshapi> _userLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi, id);
                 if (_userLastRefresh.Count > 0 && _userLastRefresh != null)
                 {
                     RefreshDateTime = _userLastRefresh[0].RefreshDateTime;

@@ -241,8 +241,8 @@ namespace ZenbeNo.XAML
             try
             {
                 GetUserReportsfromDb(id);
-                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(122);
-                var patientprescdetails = await LastRefreshDBServices.SelectPatientWithApiID(122, id);
+                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserReportsApi);
+                var patientprescdetails = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserReportsApi, id);
                 if (patientprescdetails.Count > 0 && patientprescdetails != null)
                 {
                     RefreshDateTime = patientprescdetails[0].RefreshDateTime;
@@ -336,8 +336,8 @@ namespace ZenbeNo.XAML
             string RefreshDateTime = "";
             try
             {
-                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(122);
-                var patientprescdetails = await LastRefreshDBServices.SelectPatientWithApiID(122, id);
+                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserReportsApi);
+                var patientprescdetails = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserReportsApi, id);
                 if (patientprescdetails.Count > 0 && patientprescdetails != null)
                 {
                     RefreshDateTime = patientprescdetails[0].RefreshDateTime;

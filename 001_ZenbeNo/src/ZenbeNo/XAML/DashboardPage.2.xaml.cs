@@ -175,8 +175,8 @@ namespace ZenbeNo.XAML
                         this.GetUserFAIfromDb(ObjProfile.UserID);
 
                         //Getting Last Refresh Date & Time
-                        var ObjPLastRefresh = await LastRefreshDBServices.SelectWithApiID(123);
-                        var PatientlastPatient = await LastRefreshDBServices.SelectPatientWithApiID(123, ObjProfile.UserID);
+                        var ObjPLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi);
+                        var PatientlastPatient = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserPrescriptionsAsyncApi, ObjProfile.UserID);
                         if (PatientlastPatient.Count > 0 && PatientlastPatient != null)
                         {
                             PresRefreshDate = PatientlastPatient[0].RefreshDateTime;
@@ -187,8 +187,8 @@ namespace ZenbeNo.XAML
                         }
 
                         //Getting Last Refresh Date & Time
-                        var ObjRLastRefresh = await LastRefreshDBServices.SelectWithApiID(122);
-                        var Patientlastrefresh = await LastRefreshDBServices.SelectPatientWithApiID(122, ObjProfile.UserID);
+                        var ObjRLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserReportsApi);
+                        var Patientlastrefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserReportsApi, ObjProfile.UserID);
                         if (Patientlastrefresh.Count > 0 && Patientlastrefresh != null)
                         {
                             RepRefreshDate = Patientlastrefresh[0].RefreshDateTime;
@@ -199,8 +199,8 @@ namespace ZenbeNo.XAML
                         }
 
                         //Getting Last Refresh Date & Time
-                        var ObjMLastRefresh = await LastRefreshDBServices.SelectWithApiID(124);
-                        var Patientlastmedirefresh = await LastRefreshDBServices.SelectPatientWithApiID(124, ObjProfile.UserID);
+                        var ObjMLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi);
+                        var Patientlastmedirefresh = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserMedicinesAsyncApi, ObjProfile.UserID);
                         if (Patientlastmedirefresh.Count > 0 && Patientlastmedirefresh != null)
                         {
                             MedRefreshDate = Patientlastmedirefresh[0].RefreshDateTime;
@@ -211,8 +211,8 @@ namespace ZenbeNo.XAML
                         }
 
                         //Getting Last Refresh Date & Time
-                        var ObjDLastRefresh = await LastRefreshDBServices.SelectWithApiID(143);
-                        var Patientlastrefreshdis = await LastRefreshDBServices.SelectPatientWithApiID(143, ObjProfile.UserID);
+                        var ObjDLastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi);
+                        var Patientlastrefreshdis = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserDiscussionAsyncApi, ObjProfile.UserID);
                         if (Patientlastrefreshdis.Count > 0)
                         {
                             DisRefreshDate = Patientlastrefreshdis[0].RefreshDateTime;
@@ -223,8 +223,8 @@ namespace ZenbeNo.XAML
                         }
 
                         //Getting Last Refresh Date & Time
-                        var ObjFAILastRefresh = await LastRefreshDBServices.SelectWithApiID(173);
-                        var Patientlastrefreshfai = await LastRefreshDBServices.SelectPatientWithApiID(173, ObjProfile.UserID);
+                        var ObjFAILastRefresh = await LastRefreshDBServices.SelectWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi);
+                        var Patientlastrefreshfai = await LastRefreshDBServices.SelectPatientWithApiID((int)PCLUtils.APIType.GetUserFAIAsyncApi, ObjProfile.UserID);
                         if (Patientlastrefreshfai.Count > 0)
                         {
                             FAIRefreshDate = Patientlastrefreshfai[0].RefreshDateTime;
