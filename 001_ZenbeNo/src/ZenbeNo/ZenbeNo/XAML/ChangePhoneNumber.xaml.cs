@@ -513,7 +513,7 @@ namespace ZenbeNo.XAML
             {
                 String Url = ApiConstants.UpdateDoctorChangePhoneNumber;
                 var jsonWriter = new JObject();
-                jsonWriter.Add("EntityID", (int)objdoctor.DoctorID);
+                jsonWriter.Add("EntityID", objdoctor.DoctorID);
                 jsonWriter.Add("Password", objdoctor.DecryptedPassword);
                 jsonWriter.Add("OldPhoneNumber", cent_oldphno.Text);
                 jsonWriter.Add("NewPhoneNumber", cent_newphno.Text);
