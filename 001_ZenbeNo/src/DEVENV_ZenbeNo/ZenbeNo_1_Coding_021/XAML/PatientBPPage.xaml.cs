@@ -67,8 +67,7 @@ namespace ZenbeNo.XAML
 
                     if (e.NewDate > DateTime.Now)
                     {
-                        var txt = "Select Date";
-                        cent_adddate.Text = txt;
+                        cent_adddate.Text = "Select Date";
                         DisplayAlert(Resx.AppResources.alert, Resx.AppResources.plsselctdatealert, Resx.AppResources.ok);
                         return;
                     }
