@@ -66,8 +66,7 @@ namespace ZenbeNo.XAML
                     cent_adddate.IsEnabled = true;
                     if (e.NewDate > System.DateTime.Now)
                     {
-                        string selectdate = "Select Date";
-                        cent_adddate.Text = selectdate;
+                        cent_adddate.Text = "Select Date";
                         DisplayAlert(AppResources.alert, AppResources.plsselctdatealert, AppResources.ok);
                         return;
                     }
