@@ -132,9 +132,7 @@ namespace ZenbeNo.XAML
 
                     if (e.NewDate > DateTime.Now)
                     {
-                        var defaultname1 = "Select Date";
-
-                        cent_addobservedate.Text = defaultname1;
+                        cent_addobservedate.Text = "Select Date";
 
                         DisplayAlert(AppResources.alert, AppResources.plsselctdatealert, AppResources.ok);
                     }
@@ -502,9 +500,7 @@ namespace ZenbeNo.XAML
 
                 if (AllergyMasterList.Count > 0)
                 {
-                    var da = AllergyMasterList.ToList();
-
-                    foreach (var i in da)
+                    foreach (var i in AllergyMasterList.ToList())
                     {
                         AllergyMasterList.Remove(i);
                     }

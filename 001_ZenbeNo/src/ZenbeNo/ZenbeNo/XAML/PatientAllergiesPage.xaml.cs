@@ -124,8 +124,7 @@ namespace ZenbeNo.XAML
                             cnt_actBackgnd.IsVisible = false;
                             st_layer.IsVisible = false;
                             btn_save.IsEnabled = true;
-                            int newid=Response.NewID;
-                            GoToDashboardPage(newid);
+                            GoToDashboardPage(Response.NewID);
                         }
                         else
                         {
