@@ -390,8 +390,7 @@ namespace ZenbeNo.XAML
                             st_layer.IsVisible = false;
                             cnt_actBackgnd.IsVisible = false;
                             btn_save.IsEnabled = true;
-                            var newid = Response.NewID;
-                            GoToDashboardPage(newid);
+                            GoToDashboardPage(Response.NewID);
                         }
                         else
                         {
