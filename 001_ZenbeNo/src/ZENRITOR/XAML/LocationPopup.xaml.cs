@@ -100,8 +100,7 @@ namespace ZenbeNo.XAML
                 Places results1 = await CrossPlacePicker.Current.Display(); // with out bounding
                 if (results1 != null)
                 {
-                    string ress = results1.Name + results1.Address;
-                    clab_locaname.Text = ress;
+                    clab_locaname.Text = results1.Name + results1.Address;
                     GooglePlaceId = results1.PlaceId; // Set google place id
                     Result_Latitude = results1.Coordinates.Latitude.ToString(); // Set Latitude for google center postion
                     Result_Longitude = results1.Coordinates.Longitude.ToString(); // Set Longitude for google center postion
