@@ -531,8 +531,7 @@ namespace ZenbeNo.XAML
                     string url = ApiConstants.SkipScheduledMedicine;
                     json.Add("MyRxRegularId", MyRxRegularID);
                     json.Add("MedicineScheduleDate", dt2.ToString("yyyy-MM-dd"));
-                    WebAPICommonResponse Skipapi = await PatientsinfoApiServices.SaveCholesterolInfo(json, url);
-                    SkipResponse = Skipapi;
+                    SkipResponse = await PatientsinfoApiServices.SaveCholesterolInfo(json, url);
                     if (SkipResponse != null)
                     {
                         if (SkipResponse.IsSuccessful)
@@ -571,8 +570,7 @@ namespace ZenbeNo.XAML
                     json.Add("UserId", UserID);
                     json.Add("MedicineScheduleDate", dt2.ToString("yyyy-MM-dd"));
                     string url = ApiConstants.UpdateAllMedicineScheduleStatusAsTaken;
-                    WebAPICommonResponse Heightapi = await PatientsinfoApiServices.SaveCholesterolInfo(json, url);
-                    TakeResponse = Heightapi;
+                    TakeResponse = await PatientsinfoApiServices.SaveCholesterolInfo(json, url);
                     if (TakeResponse != null)
                     {
                         if (TakeResponse.IsSuccessful)
