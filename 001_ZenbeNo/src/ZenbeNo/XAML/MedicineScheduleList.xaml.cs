@@ -378,8 +378,8 @@ namespace ZenbeNo.XAML
                 {
                     try
                     {
-                        string deletename = "Delete from medicineschedule where MyRxRegularId = ?";
-                        await App.Database.DBConnection().ExecuteAsync(deletename, deletelist[i].MyRxRegularId);
+                        string deleteQuery = "Delete from medicineschedule where MyRxRegularId = ?";
+                        await App.Database.DBConnection().ExecuteAsync(deleteQuery, deletelist[i].MyRxRegularId);
                     }
                     catch (Exception ex)
                     {
@@ -536,8 +536,8 @@ namespace ZenbeNo.XAML
                     {
                         if (SkipResponse.IsSuccessful)
                         {
-                            string name = "Update medicineschedule set MedicineStatus='Skip', MedicineStatusname='Skipped',SkipView=? where MedicineScheduleDate=? and MyRxRegularId = ?";
-                            await App.Database.DBConnection().ExecuteAsync(name, false.ToString(), Datetime, MyRxRegularID);
+                            string query = "Update medicineschedule set MedicineStatus='Skip', MedicineStatusname='Skipped',SkipView=? where MedicineScheduleDate=? and MyRxRegularId = ?";
+                            await App.Database.DBConnection().ExecuteAsync(query, false.ToString(), Datetime, MyRxRegularID);
                             GetScheduleMedicineDB();
                         }
                         else
