@@ -457,20 +457,20 @@ namespace ZenbeNo.XAML
     
                     ApiConstants.bmiCount = ApiConstants.LObmiCount;
 
-                    var clisAA = new List<bmihistory>();
+                    var itemsSourceList = new List<bmihistory>();
 
 
                     try
                     {
-                        clisAA = UserBMIHistoryListDB.Skip(ApiConstants.LObmiCount).Take(25).ToList();
+                        itemsSourceList = UserBMIHistoryListDB.Skip(ApiConstants.LObmiCount).Take(25).ToList();
                     }
                     catch (Exception EX)
                     {
                         string Ss = EX.Message.ToString();
-                        clisAA = UserBMIHistoryListDB;
+                        itemsSourceList = UserBMIHistoryListDB;
                     }
 
-                    ApiConstants.LObmiCount = (ApiConstants.bmiCount + clisAA.Count);
+                    ApiConstants.LObmiCount = (ApiConstants.bmiCount + itemsSourceList.Count);
                     lbl_number.Text = (ApiConstants.bmiCount + 1) + "-" + ApiConstants.LObmiCount;
 
 
@@ -484,7 +484,7 @@ namespace ZenbeNo.XAML
                         imv_bmileft.IsVisible = true;
                         imv_bmiright.IsVisible = true;
                     }
-                    lv_bmiList.ItemsSource = clisAA;
+                    lv_bmiList.ItemsSource = itemsSourceList;
                 }
                 else
                 {
