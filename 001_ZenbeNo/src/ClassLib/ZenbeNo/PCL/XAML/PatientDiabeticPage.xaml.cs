@@ -254,23 +254,23 @@ namespace ZenbeNo.XAML
                         imv_diaright.IsVisible = false;
                     }
 
-                    List<diabeticshistory> tempprochartModels = new List<diabeticshistory>();
+                    List<diabeticshistory> itemsSourceList = new List<diabeticshistory>();
                     try
                     {
-                        tempprochartModels = DiabeticHistoryDetails.Take(20).ToList();
+                        itemsSourceList = DiabeticHistoryDetails.Take(20).ToList();
                     }
                     catch (Exception ex)
                     {
                         string qqq = ex.Message.ToString();
-                        tempprochartModels = DiabeticHistoryDetails;
+                        itemsSourceList = DiabeticHistoryDetails;
                     }
 
                     ApiConstants.DbtCount = 1;
-                    ApiConstants.LODbtCount = tempprochartModels.Count;
+                    ApiConstants.LODbtCount = itemsSourceList.Count;
 
                     lbl_dianumber.Text = "1" + "-" + ApiConstants.LODbtCount;
 
-                    lv_diabeticList.ItemsSource = tempprochartModels;
+                    lv_diabeticList.ItemsSource = itemsSourceList;
 
                     ai_loader.IsVisible = false;
                     ai_loader.IsRunning = false;
@@ -365,18 +365,18 @@ namespace ZenbeNo.XAML
 
                     ApiConstants.DbtCount -= 20;
 
-                    List<diabeticshistory> tempprochartModels = new List<diabeticshistory>();
+                    List<diabeticshistory> itemsSourceList = new List<diabeticshistory>();
                     try
                     {
-                        tempprochartModels = DiabeticHistoryDetails.Skip(ApiConstants.DbtCount).Take(20).ToList();
+                        itemsSourceList = DiabeticHistoryDetails.Skip(ApiConstants.DbtCount).Take(20).ToList();
                     }
                     catch (Exception ex)
                     {
                         string qqq = ex.Message.ToString();
-                        tempprochartModels = DiabeticHistoryDetails;
+                        itemsSourceList = DiabeticHistoryDetails;
                     }
 
-                    ApiConstants.LODbtCount = ApiConstants.DbtCount + tempprochartModels.Count;
+                    ApiConstants.LODbtCount = ApiConstants.DbtCount + itemsSourceList.Count;
                     
                     lbl_dianumber.Text = (ApiConstants.DbtCount + 1) + "-" + ApiConstants.LODbtCount;
 
@@ -391,7 +391,7 @@ namespace ZenbeNo.XAML
                         imv_diaright.IsVisible = true;
                     }
 
-                    lv_diabeticList.ItemsSource = tempprochartModels;
+                    lv_diabeticList.ItemsSource = itemsSourceList;
 
                     ai_loader.IsVisible = false;
                     ai_loader.IsRunning = false;
@@ -486,18 +486,18 @@ namespace ZenbeNo.XAML
 
                     ApiConstants.DbtCount = ApiConstants.LODbtCount;
 
-                    List<diabeticshistory> tempprochartModels = new List<diabeticshistory>();
+                    List<diabeticshistory> itemsSourceList = new List<diabeticshistory>();
                     try
                     {
-                        tempprochartModels = DiabeticHistoryDetails.Skip(ApiConstants.LODbtCount).Take(20).ToList();
+                        itemsSourceList = DiabeticHistoryDetails.Skip(ApiConstants.LODbtCount).Take(20).ToList();
                     }
                     catch (Exception ex)
                     {
                         string qqq = ex.Message.ToString();
-                        tempprochartModels = DiabeticHistoryDetails;
+                        itemsSourceList = DiabeticHistoryDetails;
                     }
 
-                    ApiConstants.LODbtCount = ApiConstants.DbtCount + tempprochartModels.Count;
+                    ApiConstants.LODbtCount = ApiConstants.DbtCount + itemsSourceList.Count;
                     
                     lbl_dianumber.Text = (ApiConstants.DbtCount + 1) + "-" + ApiConstants.LODbtCount;
 
@@ -512,7 +512,7 @@ namespace ZenbeNo.XAML
                         imv_diaright.IsVisible = true;
                     }
 
-                    lv_diabeticList.ItemsSource = tempprochartModels;
+                    lv_diabeticList.ItemsSource = itemsSourceList;
 
                     ai_loader.IsVisible = false;
                     ai_loader.IsRunning = false;
