@@ -81,17 +81,17 @@ namespace ZenbeNo.XAML
                     }
 
                     ApiConstants.CholCount -= 20;
-                    var ldl = new List<cholesterolhistory>();
+                    var itemsSourceList = new List<cholesterolhistory>();
                     try
                     {
-                        ldl = UserCholesterolDetails.Skip(ApiConstants.CholCount).Take(20).ToList();
+                        itemsSourceList = UserCholesterolDetails.Skip(ApiConstants.CholCount).Take(20).ToList();
                     }
                     catch (Exception exe3)
                     {
                         exe3.Message.ToString();
-                        ldl = UserCholesterolDetails;
+                        itemsSourceList = UserCholesterolDetails;
                     }
-                    ApiConstants.LOCholCount = ApiConstants.CholCount + ldl.Count;
+                    ApiConstants.LOCholCount = ApiConstants.CholCount + itemsSourceList.Count;
                     lbl_cholnumber.Text = (ApiConstants.CholCount + 1) + "-" + ApiConstants.LOCholCount;
                     if (ApiConstants.CholCount == 0)
                     {
@@ -104,7 +104,7 @@ namespace ZenbeNo.XAML
                         imv_cholright.IsVisible = true;
                     }
 
-                    lv_cholesList.ItemsSource = ldl;
+                    lv_cholesList.ItemsSource = itemsSourceList;
                 }
                 else
                 {
@@ -183,17 +183,17 @@ namespace ZenbeNo.XAML
                     }
 
                     ApiConstants.CholCount = ApiConstants.LOCholCount;
-                    var ldl = new List<cholesterolhistory>();
+                    var itemsSourceList = new List<cholesterolhistory>();
                     try
                     {
-                        ldl = UserCholesterolDetails.Skip(ApiConstants.LOCholCount).Take(20).ToList();
+                        itemsSourceList = UserCholesterolDetails.Skip(ApiConstants.LOCholCount).Take(20).ToList();
                     }
                     catch (Exception exe3)
                     {
                         exe3.Message.ToString();
-                        ldl = UserCholesterolDetails;
+                        itemsSourceList = UserCholesterolDetails;
                     }
-                    ApiConstants.LOCholCount = ApiConstants.CholCount + ldl.Count;
+                    ApiConstants.LOCholCount = ApiConstants.CholCount + itemsSourceList.Count;
                     lbl_cholnumber.Text = (ApiConstants.CholCount + 1) + "-" + ApiConstants.LOCholCount;
                     if (ApiConstants.LOCholCount == UserCholesterolDetails.Count)
                     {
@@ -206,7 +206,7 @@ namespace ZenbeNo.XAML
                         imv_cholright.IsVisible = true;
                     }
 
-                    lv_cholesList.ItemsSource = ldl;
+                    lv_cholesList.ItemsSource = itemsSourceList;
                 }
                 else
                 {
@@ -384,7 +384,7 @@ namespace ZenbeNo.XAML
         /// </summary>
         public async Task<bool> SaveCholesterolDetails()
         {
-            var extime = false;
+            var success = false;
             try
             {
                 cnt_actBackgnd.IsVisible = true;
@@ -445,7 +445,7 @@ namespace ZenbeNo.XAML
 
                             btn_save.IsEnabled = true;
                             lbl_cancel.IsEnabled = true;
-                            extime = true;
+                            success = true;
                             ai_indicator.IsVisible = false;
                             ai_indicator.IsEnabled = false;
                             ai_indicator.IsRunning = false;
@@ -459,7 +459,7 @@ namespace ZenbeNo.XAML
 
                             btn_save.IsEnabled = true;
                             lbl_cancel.IsEnabled = true;
-                            extime = false;
+                            success = false;
                             ai_indicator.IsVisible = false;
                             ai_indicator.IsEnabled = false;
                             ai_indicator.IsRunning = false;
@@ -473,7 +473,7 @@ namespace ZenbeNo.XAML
 
                         btn_save.IsEnabled = true;
                         lbl_cancel.IsEnabled = true;
-                        extime = false;
+                        success = false;
                         ex.Message.ToString();
                         ai_indicator.IsVisible = false;
                         ai_indicator.IsEnabled = false;
@@ -487,7 +487,7 @@ namespace ZenbeNo.XAML
                 {
                     btn_save.IsEnabled = true;
                     lbl_cancel.IsEnabled = true;
-                    extime = false;
+                    success = false;
                     ai_indicator.IsVisible = false;
                     ai_indicator.IsEnabled = false;
                     ai_indicator.IsRunning = false;
@@ -500,7 +500,7 @@ namespace ZenbeNo.XAML
             {
                 btn_save.IsEnabled = true;
                 lbl_cancel.IsEnabled = true;
-                extime = false;
+                success = false;
                 ex.Message.ToString();
                 ai_indicator.IsVisible = false;
                 ai_indicator.IsEnabled = false;
@@ -509,7 +509,7 @@ namespace ZenbeNo.XAML
                 cnt_actBackgnd.IsVisible = false;
                 await DisplayAlert(Resx.AppResources.failed, Resx.AppResources.chlstrladdfailagnalert, Resx.AppResources.ok);
             }
-            return extime;
+            return success;
             
         }
 
