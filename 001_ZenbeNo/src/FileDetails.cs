@@ -85,7 +85,7 @@ namespace ZenbeNo.XAML {
             bool InsertStatus = false;
             try
             {              
-                var init = await LastRefreshDBServices.SelectWithApiID(181);
+                var lastRefresh = await LastRefreshDBServices.SelectWithApiID(181);
                 string URL = ApiConstants.GetDoctorNotifyCountList;
 
                 JObject jobj1 = new JObject();
@@ -96,7 +96,7 @@ namespace ZenbeNo.XAML {
                 {
                     if (ApiConstants.RefreshTime == "2015-01-01")
                     {
-                        jobj1.Add("RefreshDateTime", init[0].RefreshDateTime);
+                        jobj1.Add("RefreshDateTime", lastRefresh[0].RefreshDateTime);
                         ApiConstants.RefreshTime = "";
                     }
                     else
@@ -107,7 +107,7 @@ namespace ZenbeNo.XAML {
                 }
                 else
                 {
-                    jobj1.Add("RefreshDateTime", init[0].RefreshDateTime);
+                    jobj1.Add("RefreshDateTime", lastRefresh[0].RefreshDateTime);
                 }
 
 
