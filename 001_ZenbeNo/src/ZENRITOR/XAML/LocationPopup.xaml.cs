@@ -29,13 +29,13 @@ namespace ZenbeNo.XAML
 
             // Entry Connect to Google
 
-            var txt_chkOut = new TapGestureRecognizer();
-            txt_chkOut.Tapped += async (s, e) =>
+            var locationTap = new TapGestureRecognizer();
+            locationTap.Tapped += async (s, e) =>
             {
                 await GetgeoLocation();
 
             };
-            clab_locaname.GestureRecognizers.Add(txt_chkOut);
+            clab_locaname.GestureRecognizers.Add(locationTap);
 
 
             var lbl_Goback = new TapGestureRecognizer();
