@@ -31,15 +31,15 @@ namespace ZenbeNo.XAML
             BindingContext = this;
 
 
-            string lang = AppResources.changephno;
+            string title = AppResources.changephno;
             try
             {
-                Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(lang);
+                Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(title);
             }
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                Title = lang;
+                Title = title;
             }
 
             GetCountryCodeAPI();
