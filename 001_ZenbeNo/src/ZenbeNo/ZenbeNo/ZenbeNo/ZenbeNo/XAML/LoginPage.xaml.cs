@@ -111,12 +111,12 @@ namespace ZenbeNo.XAML
         public void InitializingLabels()
         {
             // To popup new page while clicking the label
-            var tgrsignup = new TapGestureRecognizer();
-            tgrsignup.Tapped += (s, e) =>
+            var resendPinTap = new TapGestureRecognizer();
+            resendPinTap.Tapped += (s, e) =>
             {
                 GoToForgotPwd();
             };
-            lbl_resendpin.GestureRecognizers.Add(tgrsignup);
+            lbl_resendpin.GestureRecognizers.Add(resendPinTap);
 
             #region Avoid black Spot in cent_pinone
             cent_pinone.Focused += (object sender, FocusEventArgs e) =>
@@ -189,12 +189,12 @@ namespace ZenbeNo.XAML
             #endregion
 
             // To popup new page while clicking the label
-            var img = new TapGestureRecognizer();
-            img.Tapped += (s, e) =>
+            var eyeIconTap = new TapGestureRecognizer();
+            eyeIconTap.Tapped += (s, e) =>
             {
                 GoToEyeTouch();
             };
-            imv_eyeicon.GestureRecognizers.Add(img);
+            imv_eyeicon.GestureRecognizers.Add(eyeIconTap);
 
         }
 
