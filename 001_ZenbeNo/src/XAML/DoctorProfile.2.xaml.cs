@@ -31,7 +31,7 @@ namespace ZenbeNo.XAML
                 {
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["Name"],
                     FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("Medium"),
-                    TextColor = (Color)Color.FromHex("5785D1"),
+                    TextColor = Color.FromHex("5785D1"),
                     LineBreakMode = LineBreakMode.WordWrap,
                     VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
                     HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -44,7 +44,7 @@ namespace ZenbeNo.XAML
                 var Days = new Label
                 {
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["Normal"],
-                    TextColor = (Color)Color.FromHex("5785D1"),
+                    TextColor = Color.FromHex("5785D1"),
                     VerticalOptions = LayoutOptions.Center,
                     VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
                     LineBreakMode = LineBreakMode.WordWrap,
@@ -60,7 +60,7 @@ namespace ZenbeNo.XAML
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["Phone"],
                     VerticalOptions = LayoutOptions.Center,
                     VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
-                    TextColor = (Color)Color.FromHex("5785D1"),
+                    TextColor = Color.FromHex("5785D1"),
                     LineBreakMode = LineBreakMode.WordWrap,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
                 };
