@@ -73,7 +73,7 @@ namespace ZenbeNo.XAML
                 {
                     Padding = new Thickness(5, 10, 5, 0),
                 };
-                var Stretddet = new StackLayout()
+                var detailsStack = new StackLayout()
                 {
                     Orientation = StackOrientation.Vertical,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -88,10 +88,10 @@ namespace ZenbeNo.XAML
                     VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
                 };
                 Location.SetBinding(Label.TextProperty, new Binding("Location"));
-                Stretddet.Children.Add(grid);
-                Stretddet.Children.Add(Location);
+                detailsStack.Children.Add(grid);
+                detailsStack.Children.Add(Location);
 
-                Street.Children.Add(Stretddet);
+                Street.Children.Add(detailsStack);
                 var BoxView = new BoxView
                 {
                     StyleId = "box_view",

@@ -16,9 +16,9 @@ namespace ZenbeNo.XAML
         {
             try
             {
-                int car = 0;
-                string v = "View";
-                Navigation.PushModalAsync(new NavigationPage(new AddDocAssitantDetails(car, v)), false);
+                int itemid = 0;
+                string type = "View";
+                Navigation.PushModalAsync(new NavigationPage(new AddDocAssitantDetails(itemid, type)), false);
 
             }
             catch (Exception x)
