@@ -61,13 +61,11 @@ namespace ZenbeNo.XAML
                 {
                     if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                     {
-                        var m1 = "medicine_image.png";
-                        item.LocalFilePath = m1;
+                        item.LocalFilePath = "medicine_image.png";
                     }
                     if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                     {
-                        string m2 = "Assets/medicine_image.png";
-                        item.LocalFilePath = m2;
+                        item.LocalFilePath = "Assets/medicine_image.png";
                     }
                  }
                 lv_medicineList.ItemsSource = this.MedicineDetails;
@@ -123,13 +121,11 @@ namespace ZenbeNo.XAML
                 {
                     if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
                     {
-                        var m1 = "medicine_image.png";
-                        item.LocalFilePath = m1;
+                        item.LocalFilePath = "medicine_image.png";
                     }
                     if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
                     {
-                        string m2 = "Assets/medicine_image.png";
-                        item.LocalFilePath = m2;
+                        item.LocalFilePath = "Assets/medicine_image.png";
                     }
                 }
                 lv_medicineList.ItemsSource = this.MedicineDetails;

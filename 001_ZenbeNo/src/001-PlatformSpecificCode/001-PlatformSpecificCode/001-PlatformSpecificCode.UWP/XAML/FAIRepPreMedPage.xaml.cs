@@ -31,8 +31,7 @@ namespace ZenbeNo.XAML
                     {
                         LatestReportsDetails = LatestReportsDetails.OrderByDescending(x =>
                         {
-                            DateTime dateformat = DateTime.ParseExact(x.DateOfReport, "dd-MM-yyyy", null);
-                            return dateformat;
+                            return DateTime.ParseExact(x.DateOfReport, "dd-MM-yyyy", null);
                         }).ThenByDescending(x => x.ReportId).ToList();
                     }
                     catch (Exception ex)
@@ -42,8 +41,7 @@ namespace ZenbeNo.XAML
                         {
                             LatestReportsDetails = LatestReportsDetails.OrderByDescending(x =>
                             {
-                                DateTime dateformat = DateTime.ParseExact(x.DateOfReport, "dd/MM/yyyy", null);
-                                return dateformat;
+                                return DateTime.ParseExact(x.DateOfReport, "dd/MM/yyyy", null);
                             }).ThenByDescending(x => x.ReportId).ToList();
                         }
                         catch (Exception ex1)
@@ -453,8 +451,7 @@ namespace ZenbeNo.XAML
             {
                 LatestReportsDetails = LatestReportsDetails.OrderByDescending(x =>
                 {
-                    DateTime dateformat = DateTime.ParseExact(x.DateFormat, "dd/MM/yyyy", null);
-                    return dateformat;
+                    return DateTime.ParseExact(x.DateFormat, "dd/MM/yyyy", null);
                 }).ThenByDescending(x => x.ReportId).ToList();
             }
             catch(Exception ex)
@@ -485,8 +482,7 @@ namespace ZenbeNo.XAML
             {
                 LatestReportsDetails = LatestReportsDetails.OrderByDescending(x =>
                 {
-                    DateTime dateformat = DateTime.ParseExact(x.DateFormat, "dd/MM/yyyy", null);
-                    return dateformat;
+                    return DateTime.ParseExact(x.DateFormat, "dd/MM/yyyy", null);
                 }).ThenByDescending(x => x.ReportId).ToList();
             }
             catch(Exception ex)
