@@ -27,14 +27,12 @@ namespace ZenbeNo.XAML
                 {
                     if (Xamarin.Forms.Device.RuntimePlatform == "Android" || Xamarin.Forms.Device.RuntimePlatform == "iOS")
                     {
-                        string imgmed = "medicine_image.png";
-                        myo.LocalFilePath = imgmed;
+                        myo.LocalFilePath = "medicine_image.png";
                     }
 
                     if (Xamarin.Forms.Device.RuntimePlatform == "WPF" || Xamarin.Forms.Device.RuntimePlatform == "UWP")
                     {
-                        string imgmed = "Assets/medicine_image.png";
-                        myo.LocalFilePath = imgmed;
+                        myo.LocalFilePath = "Assets/medicine_image.png";
                     }
                 }
 
