@@ -61,7 +61,7 @@ namespace ZenbeNo.XAML
        public async Task<bool> SaveMedicineMethod()
         {
             bool SavemedResult = false;
-            string dtt = "", sosText = "";
+            string startDate = "", sosText = "";
             bool IsSos = false;
 
             GetTimingsCheckedList();
@@ -69,7 +69,7 @@ namespace ZenbeNo.XAML
             {
                 try
                {
-                    dtt = dp_addstdate.Date.ToString("yyyy-MM-dd");
+                    startDate = dp_addstdate.Date.ToString("yyyy-MM-dd");
                 }
                 catch (Exception ex)
                 {
@@ -94,7 +94,7 @@ namespace ZenbeNo.XAML
                 jsonSave.Add("PowerUomId", PowerUOMID);
                 jsonSave.Add("Dosage", clab_adddosage.Text);
                 jsonSave.Add("DosageuomId", DosageUOMID);
-                jsonSave.Add("MedicineStartDate", dtt);
+                jsonSave.Add("MedicineStartDate", startDate);
                 jsonSave.Add("Duration", clab_adddura.Text);
                 jsonSave.Add("DurationUomId", DurationID);
                 jsonSave.Add("MedicineFrequencyId", FrequencyID);
