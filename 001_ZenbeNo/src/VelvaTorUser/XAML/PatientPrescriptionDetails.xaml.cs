@@ -407,17 +407,17 @@ namespace ZenbeNo.XAML
                     RefreshDateTime = refresh[0].RefreshDateTime;
                 }
 
-                JObject fvrtspeccatlist = new JObject();
-                fvrtspeccatlist.Add("UserId", id);
-                fvrtspeccatlist.Add("languagetype", "English");
-                fvrtspeccatlist.Add("RefreshDateTime", RefreshDateTime);
+                JObject prescriptionsRequest = new JObject();
+                prescriptionsRequest.Add("UserId", id);
+                prescriptionsRequest.Add("languagetype", "English");
+                prescriptionsRequest.Add("RefreshDateTime", RefreshDateTime);
 
                 var Uri = ApiConstants.GetPatientPrescriptionDetails_Active;
                 if (CheckInternet.IsConnecttoNET())
                 {
                     try
                     {
-                        var PatientPrescriptionDetailsApi = await PatientsinfoApiServices.GetUserPrescriptionsListAPI(fvrtspeccatlist, Uri);
+                        var PatientPrescriptionDetailsApi = await PatientsinfoApiServices.GetUserPrescriptionsListAPI(prescriptionsRequest, Uri);
 
                         if (PatientPrescriptionDetailsApi.ObjDoctorPatientPrescDetailsActiveList.Count > 0 || PatientPrescriptionDetailsApi.objPrescriptionUpdateList.Count > 0 || PatientPrescriptionDetailsApi.objPrescriptionDeleteList.Count > 0)
                         {

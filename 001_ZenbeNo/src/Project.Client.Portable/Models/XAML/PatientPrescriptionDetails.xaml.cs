@@ -158,13 +158,13 @@ namespace ZenbeNo.XAML
                 JObject jobjarray = new JObject();
                 jobjarray.Add("PrescriptionID", id);
                 jobjarray.Add("RefreshDateTime", RefreshDateTime);
-                string openhir = ApiConstants.GetPrescriptionAttachments;
+                string attachmentsMethod = ApiConstants.GetPrescriptionAttachments;
                 bool internet = CheckInternet.IsConnecttoNET();
                 if (internet == true)
                 {
                     try
                     {
-                        PrescriptionPhotosApi = await PatientsinfoApiServices.GetPrescriptionsPhotosListAPI(jobjarray, openhir);
+                        PrescriptionPhotosApi = await PatientsinfoApiServices.GetPrescriptionsPhotosListAPI(jobjarray, attachmentsMethod);
                         if (PrescriptionPhotosApi.ObjMyPrescAttachmentsList.Count > 0 || PrescriptionPhotosApi.ObjMyPreAttachmentDeleteList.Count > 0)
                         {
                             prescriptionrefreshapi prescriptionrefreshapi = new prescriptionrefreshapi();
