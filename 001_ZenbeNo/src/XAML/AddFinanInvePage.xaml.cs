@@ -1,253 +1,443 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenbeNo.Models.WebAPIModelsAsync;
-using ZenbeNo.PCLUtils;
-using ZenbeNo.Resx;
-using ZenbeNo.Services.DataBase;
-using ZenbeNo.Services.DataBase.DBServices;
-using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Utils;
-using Newtonsoft.Json.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+using PCLStorage;
 
 namespace ZenbeNo.XAML
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddFinanInvePage : ContentPage
     {
-        public async System.Threading.Tasks.Task<bool> GetActivePrescriptionsList(int id)
+        public int UserID;
+        public string NavigationName = "";
+        List<Services.DataBase.Tables.doctorprofiledetails> ProfileDetails = new List<Services.DataBase.Tables.doctorprofiledetails>();
+        JArray JArrReports = new JArray();
+        JArray JArrPrescription = new JArray();
+        JArray JArrMedicines = new JArray();
+
+        public List<Services.DataBase.Tables.patientprescriptionlist> ActivePrescriptions = new List<Services.DataBase.Tables.patientprescriptionlist>();
+        public List<Services.DataBase.Tables.patientreportslist> LatestReportsDetails = new List<Services.DataBase.Tables.patientreportslist>();
+        public List<Services.DataBase.Tables.patientmedicineslist> MedicineDetails = new List<Services.DataBase.Tables.patientmedicineslist>();
+
+
+        public AddFinanInvePage(int userid, string name)
         {
-            bool insertresult = false;
-            string RefreshDateTime = "";
-            try
+            InitializeComponent();
+            this.BindingContext = this;
+            UserID = userid;
+            NavigationName = name;
+            if (NavigationName == "AddFinandInv")
             {
-                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(138);
-                var ObjPatientLastRefresh = await LastRefreshDBServices.SelectPatientWithApiID(138, id);
-                if (ObjPatientLastRefresh.Count > 0 && ObjPatientLastRefresh != null)
+                GetProfilefromDB();
+            }
+            if (Device.Idiom == TargetIdiom.Phone)
+            {
+                st_outerone.Orientation = StackOrientation.Vertical;
+                st_outertwo.Orientation = StackOrientation.Vertical;
+            }
+            else
+            {
+                st_outerone.Orientation = StackOrientation.Horizontal;
+                st_outertwo.Orientation = StackOrientation.Horizontal;
+            }
+            TapGestureRecognizer tapGestureRecognizer3 = new TapGestureRecognizer();
+            tapGestureRecognizer3.Tapped += (s, e) =>
+            {
+                GotoBackPage();
+            };
+            lbl_cancel.GestureRecognizers.Add(tapGestureRecognizer3);
+            InitalizingLabels();
+        }
+        public void InitalizingLabels()
+        {
+            TapGestureRecognizer tapGestureRecognizer2 = new TapGestureRecognizer();
+            tapGestureRecognizer2.Tapped += (s, e) =>
+            {
+                AddReports();
+            };
+            imv_mainaddrert.GestureRecognizers.Add(tapGestureRecognizer2);
+            TapGestureRecognizer tapGestureRecognizer5 = new TapGestureRecognizer();
+            tapGestureRecognizer5.Tapped += (s, e) =>
+            {
+                AddPrescriptions();
+            };
+            imv_mainaddprescri.GestureRecognizers.Add(tapGestureRecognizer5);
+            TapGestureRecognizer tapGestureRecognizer8 = new TapGestureRecognizer();
+            tapGestureRecognizer8.Tapped += (s, e) =>
+            {
+                AddMedicine();
+            };
+            imv_mainaddmedi.GestureRecognizers.Add(tapGestureRecognizer8);
+        }
+        //Events
+        //Add
+        public async void AddReports()
+        {
+            imv_mainaddrert.IsEnabled = false;
+            var action = await DisplayActionSheet("Select", "Cancel", "", new string[] { "New", "Existing" });
+            if (PCLUtils.ApiConstants.FAIRepCheckList.Count < 5)
+            {
+                if (action == "New")
                 {
-                    RefreshDateTime = ObjPatientLastRefresh[0].RefreshDateTime;
+                    GotoAddReport();
                 }
-                else if (ObjLastRefresh.Count > 0)
+                else if (action == "Existing")
                 {
-                    RefreshDateTime = ObjLastRefresh[0].RefreshDateTime;
+                    GotoExistReport();
                 }
-
-                var jObject = new JObject {{"UserId", id}, {"languagetype", "English"}, {"RefreshDateTime", RefreshDateTime} };
-                string apikey = ApiConstants.GetPatientPrescriptionDetails_Active;
-                if (CheckInternet.IsConnecttoNET())
+                else if (action == "Cancel")
                 {
-                    try
-                    {
-                        var PatientPrescriptionDetailsApi = await PatientsinfoApiServices.GetUserPrescriptionsListAPI(jObject, apikey);
-                        if (PatientPrescriptionDetailsApi.ObjDoctorPatientPrescDetailsActiveList.Count > 0 || PatientPrescriptionDetailsApi.objPrescriptionDeleteList.Count > 0 || PatientPrescriptionDetailsApi.objPrescriptionUpdateList.Count > 0)
-                        {
-                            patientlastrefreshapi objlastrefresh = new patientlastrefreshapi();
-                            objlastrefresh.ID = ObjLastRefresh[0].ID;
-                            objlastrefresh.ApiName = ObjLastRefresh[0].ApiName;
-                            objlastrefresh.UserID = id;
-                            if (PatientPrescriptionDetailsApi.ObjDoctorPatientPrescDetailsActiveList.Count > 0)
-                            {
-                                objlastrefresh.RefreshDateTime = PatientPrescriptionDetailsApi.ObjDoctorPatientPrescDetailsActiveList[0].RefreshDateTime;
-                                await LastRefreshDBServices.UpdatePatientLastRefreshApi(objlastrefresh);
-                            }
-                            insertresult = await PatientsinfoDBServices.InsertActivePrescriptionsAsync(PatientPrescriptionDetailsApi.ObjDoctorPatientPrescDetailsActiveList);
-
-                            try
-                            {
-                                if (PatientPrescriptionDetailsApi.objPrescriptionUpdateList.Count > 0)
-                                {
-                                    await UpdatePrescList(PatientPrescriptionDetailsApi.objPrescriptionUpdateList);
-                                }
-                            }catch(Exception ex)
-                            {
-                                ex.Message.ToString();
-                            }
-
-                            try
-                            {
-                                if (PatientPrescriptionDetailsApi.objPrescriptionDeleteList.Count > 0)
-                                {
-                                    await DeletePrescList(PatientPrescriptionDetailsApi.objPrescriptionDeleteList);
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                ex.Message.ToString();
-                            }
-                            GetActivePrescfromDb(id);
-
-                            ai_loader.IsVisible = false;
-                            ai_loader.IsEnabled = false;
-                            ai_loader.IsRunning = false;
-                            st_layer.IsVisible = false;
-                            cnt_actBackgd.IsVisible = false;
-                        }
-                        else
-                        {
-                            ai_loader.IsVisible = false;
-                            ai_loader.IsEnabled = false;
-                            ai_loader.IsRunning = false;
-                            st_layer.IsVisible = false;
-                            cnt_actBackgd.IsVisible = false;
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        ex.Message.ToString();
-                        ai_loader.IsVisible = false;
-                        ai_loader.IsEnabled = false;
-                        ai_loader.IsRunning = false;
-                        st_layer.IsVisible = false;
-                        cnt_actBackgd.IsVisible = false;
-                    }
-
+                    imv_mainaddrert.IsEnabled = true;
                 }
                 else
                 {
-                    ai_loader.IsVisible = false;
-                    ai_loader.IsEnabled = false;
-                    ai_loader.IsRunning = false;
-                    st_layer.IsVisible = false;
-                    cnt_actBackgd.IsVisible = false;
-                    await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
+                    imv_mainaddrert.IsEnabled = true;
                 }
             }
-            catch (Exception ex)
+            else
             {
-                ex.Message.ToString();
-                ai_loader.IsVisible = false;
-                ai_loader.IsEnabled = false;
-                ai_loader.IsRunning = false;
-                st_layer.IsVisible = false;
-                cnt_actBackgd.IsVisible = false;
+                imv_mainaddrert.IsEnabled = true;
+                await DisplayAlert(Resx.AppResources.alert, Resx.AppResources.plsselfiverep, Resx.AppResources.ok);
             }
-
-            return insertresult;
         }
-
-
-        public async System.Threading.Tasks.Task<bool> UpdatePrescList(IList<ObjPrescriptionUpdateList> preslist)
+        public async void AddPrescriptions()
         {
-            bool result = false;
-            try
+            imv_mainaddprescri.IsEnabled = false;
+            var action = await DisplayActionSheet("Select", "Cancel", "", new string[] { "New", "Existing" });
+            if (PCLUtils.ApiConstants.FAIPreCheckList.Count < 5)
             {
-                for (int i = 0; i < preslist.Count; i++)
+                if (action == "New")
                 {
-                    var statement = "update patientprescriptionlist set PrescriptionStatusName= ?, StatusID = ? where MyMedicineId = ?";
-                    App.Database.DBConnection().ExecuteAsync(statement, preslist[i].PrescriptionStatusName, preslist[i].StatusID, preslist[i].MyMedicineId).Wait();
-                    result = true;
+                    GoToAddPrescription();
                 }
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-                result = false;
-
-                try
+                else if (action == "Existing")
                 {
-                    for (int i = 0; i < preslist.Count; i++)
-                    {
-                        var statement = "update patientprescriptionlist set StatusID = ?, PrescriptionStatusName= ? where MyMedicineId = ?";
-                        App.Database.DBConnection().ExecuteAsync(statement, preslist[i].StatusID, preslist[i].PrescriptionStatusName, preslist[i].MyMedicineId).Wait();
-                        result = true;
-                    }
+                    GotoExistPrescription();
                 }
-                catch (Exception ex1)
+                else if (action == "Cancel")
                 {
-                    ex1.Message.ToString();
-                    result = false;
-                }
-            }
-            return result;
-        }
-
-        public async System.Threading.Tasks.Task<bool> DeletePrescList(IList<ObjPrescriptionDeleteList> preslist)
-        {
-            bool result = false;
-            try
-            {
-                for (int i = 0; i < preslist.Count; i++)
-                {
-                    var statement = "Delete from patientprescriptionlist where MyMedicineId = ?";
-                     App.Database.DBConnection().ExecuteAsync(statement, preslist[i].MyMedicineId).Wait();
-                    App.Database.DBConnection().ExecuteAsync("delete from patientprescriptionimages where MyMedicineID = ?", preslist[i].MyMedicineId).Wait();
-                    result = true;
-                }
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-                result = false;
-            }
-            return result;
-        }
-        public async void GetActivePrescfromDb(int id)
-        {
-            try
-            {
-                ActivePrescriptions = await PatientsinfoDBServices.GetPrescriptionById(ApiConstants.FAIPreID);
-                if (ActivePrescriptions.Count > 0)
-                {
-                    foreach (var item in ActivePrescriptions)
-                    {
-                        if (!ApiConstants.FAIPreCheckList.Any(x => x.MyMedicineId == item.MyMedicineId))
-                        {
-                            ApiConstants.FAIPreCheckList.Add(item);
-                        }
-                    }
-                    lv_prescrList.IsVisible = true;
-                    try
-                    {
-                        ApiConstants.FAIPreCheckList = ApiConstants.FAIPreCheckList.OrderByDescending(x => DateTime.ParseExact(x.DateOfPrescription, "dd-MM-yyyy", null)).ThenByDescending(x=>x.MyMedicineId).ToList();
-                    }catch(Exception ex)
-                    {
-                        ex.Message.ToString();
-                        try
-                        {
-                            ApiConstants.FAIPreCheckList = ApiConstants.FAIPreCheckList.OrderByDescending(x => DateTime.ParseExact(x.DateOfPrescription, "dd/MM/yyyy", null)).ThenByDescending(x => x.MyMedicineId).ToList();
-                        }
-                        catch(Exception ex1)
-                        {
-                            ex1.Message.ToString();
-                            ApiConstants.FAIPreCheckList = ApiConstants.FAIPreCheckList.OrderByDescending(x =>x.MyMedicineId).ToList();
-                        }
-                    }
-                    lv_prescrList.HeightRequest = (ApiConstants.FAIPreCheckList.Count *105) + (ApiConstants.FAIPreCheckList.Count * 10);
-                    lv_prescrList.ItemsSource = ApiConstants.FAIPreCheckList;
-                    lv_prescrList.ItemSelected -= (ActivePresc_Selected);
-                    lv_prescrList.ItemSelected += (ActivePresc_Selected);
+                    imv_mainaddprescri.IsEnabled = true;
                 }
                 else
                 {
-                    lv_prescrList.IsVisible = true;
-                    lv_prescrList.ItemsSource = ApiConstants.FAIPreCheckList;
+                    imv_mainaddprescri.IsEnabled = true;
                 }
             }
-            catch (Exception ex)
+            else
             {
-                ex.Message.ToString();
+                imv_mainaddprescri.IsEnabled = true;
+                await DisplayAlert(Resx.AppResources.alert, Resx.AppResources.plsselfivepres, Resx.AppResources.ok);
             }
-
-
         }
-
-        void ActivePresc_Selected(object sender, SelectedItemChangedEventArgs e)
+        public async void AddMedicine()
         {
-            var selectedPrescription = e.SelectedItem;
-            if (e.SelectedItem != null)
+            imv_mainaddmedi.IsEnabled = false;
+            var action = await DisplayActionSheet("Select", "Cancel", "", new string[] { "New", "Existing" });
+            if (PCLUtils.ApiConstants.FAIMedCheckList.Count < 5)
             {
-                try
+                if (action == "New")
                 {
-                    var prescriptionList = sender as ListView;
-                    prescriptionList.SelectedItem = null;
+                    GotoAddMedicine();
                 }
-                catch (Exception ex)
+                else if (action == "Existing")
                 {
-                    ex.Message.ToString();
+                    GotoExistMedicine();
+                }
+                else if (action == "Cancel")
+                {
+                    imv_mainaddmedi.IsEnabled = true;
+                }
+                else
+                {
+                    imv_mainaddmedi.IsEnabled = true;
                 }
             }
+            else
+            {
+                imv_mainaddmedi.IsEnabled = true;
+                await DisplayAlert(Resx.AppResources.alert, Resx.AppResources.plsselfivemed, Resx.AppResources.ok);
+            }
         }
+        //Add Reports
+        public void GotoAddReport()
+        {
+            int pagecount = 0;
+            var NavigName = "FAIAddReport";
+            var UserIDs = UserID;
+            PCLUtils.ApiConstants.DateofReport = "";
+            PCLUtils.ApiConstants.ReportTypeID = 0;
+            PCLUtils.ApiConstants.ReportType = "";
+            PCLUtils.ApiConstants.UserReportType = "";
+            PCLUtils.ApiConstants.ReDiagonsticType = "";
+            PCLUtils.ApiConstants.UserReDiagonsticType = "";
+            PCLUtils.ApiConstants.ReDiagonsticTypeID = 0;
+            NavigationName = "";
+            foreach (var rep in PCLUtils.ApiConstants.AddReportPhotos.ToList())
+            {
+                PCLUtils.ApiConstants.AddReportPhotos.Remove(rep);
+            }
+            if(cent_addfaidesc.Text == null)
+            {
+                cent_addfaidesc.Text = "";
+            }
+            if (cent_addproname.Text == null)
+            {
+                cent_addproname.Text = "";
+            }
+            if (cent_adddiadesc.Text == null)
+            {
+                cent_adddiadesc.Text = "";
+            }
+            PCLUtils.ApiConstants.FAIDate = dp_adddate.Date.ToString("dd/MM/yyyy");
+            PCLUtils.ApiConstants.FAIDoctorName = clab_adddocname.Text;
+            PCLUtils.ApiConstants.FAIProblemDetails = cent_addproname.Text;
+            PCLUtils.ApiConstants.FAIDescription = cent_addfaidesc.Text;
+            PCLUtils.ApiConstants.FAIDiagonDescription = cent_adddiadesc.Text;
+            Navigation.PushModalAsync(new NavigationPage(new PatientReportDetails(pagecount, UserIDs, NavigName)), false);
+        }
+        public void GotoExistReport()
+        {
+            int UserIDs = UserID;
+            var NavigName = "Reports";
+            NavigationName = "";
+            if (PCLUtils.ApiConstants.FAIRepCheckList.Count > 0)
+            {
+                PCLUtils.ApiConstants.FAINavig = "SelectRepList";
+            }
+            else
+            {
+                PCLUtils.ApiConstants.FAINavig = "";
+            }
+            if (cent_addfaidesc.Text == null)
+            {
+                cent_addfaidesc.Text = "";
+            }
+            if (cent_addproname.Text == null)
+            {
+                cent_addproname.Text = "";
+            }
+            if (cent_adddiadesc.Text == null)
+            {
+                cent_adddiadesc.Text = "";
+            }
+            PCLUtils.ApiConstants.FAIDate = dp_adddate.Date.ToString("dd/MM/yyyy");
+            PCLUtils.ApiConstants.FAIDoctorName = clab_adddocname.Text;
+            PCLUtils.ApiConstants.FAIProblemDetails = cent_addproname.Text;
+            PCLUtils.ApiConstants.FAIDescription = cent_addfaidesc.Text;
+            PCLUtils.ApiConstants.FAIDiagonDescription = cent_adddiadesc.Text;
+            Navigation.PushModalAsync(new NavigationPage(new FAIRepPreMedPage(UserIDs, NavigName)), false);
+        }
+        //Add Prescriptions
+        public void GoToAddPrescription()
+        {
+            int pagecount = 0;
+            var UserIDs = UserID;
+            var NavigName = "FAIAddPres";
+            NavigationName = "";
+            PCLUtils.ApiConstants.DateofPrescription = "";
+            PCLUtils.ApiConstants.HospitalNameID = 0;
+            PCLUtils.ApiConstants.HospitalName = "";
+            PCLUtils.ApiConstants.ProblemDetails = "";
+            foreach (var pres in PCLUtils.ApiConstants.AddPrescrptPhotos.ToList())
+            {
+                PCLUtils.ApiConstants.AddPrescrptPhotos.Remove(pres);
+            }
+            if (cent_addfaidesc.Text == null)
+            {
+                cent_addfaidesc.Text = "";
+            }
+            if (cent_addproname.Text == null)
+            {
+                cent_addproname.Text = "";
+            }
+            if (cent_adddiadesc.Text == null)
+            {
+                cent_adddiadesc.Text = "";
+            }
+            PCLUtils.ApiConstants.FAIDate = dp_adddate.Date.ToString("dd/MM/yyyy");
+            PCLUtils.ApiConstants.FAIDoctorName = clab_adddocname.Text;
+            PCLUtils.ApiConstants.FAIProblemDetails = cent_addproname.Text;
+            PCLUtils.ApiConstants.FAIDescription = cent_addfaidesc.Text;
+            PCLUtils.ApiConstants.FAIDiagonDescription = cent_adddiadesc.Text;
+            Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(pagecount, UserIDs, NavigName)), false);
+        }
+        public void GotoExistPrescription()
+        {
+            int UserIDs = UserID;
+            var NavigName = "Prescriptions";
+            NavigationName = "";
+            if (PCLUtils.ApiConstants.FAIPreCheckList.Count > 0)
+            {
+                PCLUtils.ApiConstants.FAINavig = "SelectPrescList";
+            }
+            else
+            {
+                PCLUtils.ApiConstants.FAINavig = "";
+            }
+            if (cent_addfaidesc.Text == null)
+            {
+                cent_addfaidesc.Text = "";
+            }
+            if (cent_addproname.Text == null)
+            {
+                cent_addproname.Text = "";
+            }
+            if (cent_adddiadesc.Text == null)
+            {
+                cent_adddiadesc.Text = "";
+            }
+            PCLUtils.ApiConstants.FAIDate = dp_adddate.Date.ToString("dd/MM/yyyy");
+            PCLUtils.ApiConstants.FAIDoctorName = clab_adddocname.Text;
+            PCLUtils.ApiConstants.FAIProblemDetails = cent_addproname.Text;
+            PCLUtils.ApiConstants.FAIDescription = cent_addfaidesc.Text;
+            PCLUtils.ApiConstants.FAIDiagonDescription = cent_adddiadesc.Text;
+            Navigation.PushModalAsync(new NavigationPage(new FAIRepPreMedPage(UserIDs, NavigName)), false);
+
+        }
+        //Add Medicines
+        public void GotoAddMedicine()
+        {
+            int UserIDs = UserID;
+            NavigationName = "";
+            PCLUtils.ApiConstants.ScheduleNavig = "";
+            PCLUtils.ApiConstants.FAINavig = "AddMedList";
+            if (cent_addfaidesc.Text == null)
+            {
+                cent_addfaidesc.Text = "";
+            }
+            if (cent_addproname.Text == null)
+            {
+                cent_addproname.Text = "";
+            }
+            if (cent_adddiadesc.Text == null)
+            {
+                cent_adddiadesc.Text = "";
+            }
+            PCLUtils.ApiConstants.FAIDate = dp_adddate.Date.ToString("dd/MM/yyyy");
+            PCLUtils.ApiConstants.FAIDoctorName = clab_adddocname.Text;
+            PCLUtils.ApiConstants.FAIProblemDetails = cent_addproname.Text;
+            PCLUtils.ApiConstants.FAIDescription = cent_addfaidesc.Text;
+            PCLUtils.ApiConstants.FAIDiagonDescription = cent_adddiadesc.Text;
+            Navigation.PushModalAsync(new NavigationPage(new AddNewSchedulePage(UserIDs)), false);
+        }
+        public void GotoExistMedicine()
+        {
+            int UserIDs = UserID;
+            var NavigationName = "Medicines";
+            if (PCLUtils.ApiConstants.FAIMedCheckList.Count > 0)
+            {
+                PCLUtils.ApiConstants.FAINavig = "SelectMedList";
+            }
+            else
+            {
+                PCLUtils.ApiConstants.FAINavig = "";
+            }
+            if (cent_addfaidesc.Text == null)
+            {
+                cent_addfaidesc.Text = "";
+            }
+            if (cent_addproname.Text == null)
+            {
+                cent_addproname.Text = "";
+            }
+            if (cent_adddiadesc.Text == null)
+            {
+                cent_adddiadesc.Text = "";
+            }
+            PCLUtils.ApiConstants.FAIDate = dp_adddate.Date.ToString("dd/MM/yyyy");
+            PCLUtils.ApiConstants.FAIDoctorName = clab_adddocname.Text;
+            PCLUtils.ApiConstants.FAIProblemDetails = cent_addproname.Text;
+            PCLUtils.ApiConstants.FAIDescription = cent_addfaidesc.Text;
+            PCLUtils.ApiConstants.FAIDiagonDescription = cent_adddiadesc.Text;
+            Navigation.PushModalAsync(new NavigationPage(new FAIRepPreMedPage(UserIDs, NavigationName)), false);
+
+        }
+        //Back to Prev Page 
+
+        public async void GotoBackPage()
+        {
+            lbl_cancel.IsEnabled = false;
+            if((cent_adddiadesc.Text!= null && cent_adddiadesc.Text != "") || (cent_addfaidesc.Text!= null && cent_addfaidesc.Text != "") || (cent_addproname.Text!= null && cent_addproname.Text != ""))
+            {
+                if (await DisplayAlert(Resx.AppResources.alert, Resx.AppResources.donyouclosealert, Resx.AppResources.yes, Resx.AppResources.no))
+                {
+                    GotoClose();
+                }
+                else
+                {
+                    lbl_cancel.IsEnabled = true;
+                }
+            }
+            else
+            {
+                GotoClose();
+            }
+        }
+        public void GotoClose()
+        {
+            lbl_cancel.IsEnabled = false;
+            JArrReports = new JArray();
+            JArrMedicines = new JArray();
+            JArrPrescription = new JArray();
+            PCLUtils.ApiConstants.FAIMedCheckList.Clear();
+            PCLUtils.ApiConstants.FAIMedID = 0;
+            PCLUtils.ApiConstants.FAINavig = "";
+            PCLUtils.ApiConstants.FAIPreCheckList.Clear();
+            PCLUtils.ApiConstants.FAIPreID = 0;
+            PCLUtils.ApiConstants.FAIRepCheckList.Clear();
+            PCLUtils.ApiConstants.FAIRepID = 0;
+            if (PCLUtils.ApiConstants.PatientDBRefresh == 16)
+            {
+                PCLUtils.ApiConstants.PatiDBRefName = "HomeTabCancel";
+                Navigation.PopModalAsync();
+            }
+            else if (PCLUtils.ApiConstants.PatientDBRefresh == 17)
+            {
+                PCLUtils.ApiConstants.PatiDBRefName = "FAITabCancel";
+                Navigation.PopModalAsync();
+            }
+            else
+            {
+                Navigation.PopModalAsync();
+            }
+        }
+        public async void GetProfilefromDB()
+        {
+            ProfileDetails = await Services.DataBase.DBServices.DoctorinfoDBServices.GetDoctorProfileDetails();
+            if (ProfileDetails.Count > 0)
+            {
+                clab_adddocname.Text = ProfileDetails[0].DoctorFullName;
+                dp_adddate.Date = DateTime.Today;
+            }
+        }
+        public void GotoDashboardPage()
+        {
+            DisplayAlert(Resx.AppResources.success, Resx.AppResources.finninsucalert, Resx.AppResources.ok);
+            if (PCLUtils.ApiConstants.PatientDBRefresh == 16)
+            {
+                PCLUtils.ApiConstants.PatiDBRefName = "HomeTabAdd";
+                Navigation.PopModalAsync();
+                Navigation.PopModalAsync();
+                Navigation.PushModalAsync(new NavigationPage(new DashboardPage(UserID, "HomeTabAdd")), false);
+            }
+            else if (PCLUtils.ApiConstants.PatientDBRefresh == 17)
+            {
+                PCLUtils.ApiConstants.PatiDBRefName = "FAITabAdd";
+                Navigation.PopModalAsync();
+                Navigation.PopModalAsync();
+                Navigation.PushModalAsync(new NavigationPage(new DashboardPage(UserID, "FAITabAdd")), false);
+            }
+            else
+            {
+                Navigation.PopModalAsync();
+            }
+        }
+
     }
 }

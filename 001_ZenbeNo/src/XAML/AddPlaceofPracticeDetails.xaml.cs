@@ -1,580 +1,661 @@
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using System.Linq;
-using System.Globalization;
 
+
+using System.Collections.ObjectModel;
 using Xamarin.Forms;
-using Newtonsoft.Json.Linq;
-using ZenbeNo.Models.WebAPIModelsAsync;
+using Xamarin.Forms.Xaml;
+using ZenbeNo.CustomRenders;
+using ZenbeNo.Models;
+using ZenbeNo.Services.DataBase.Tables;
 using ZenbeNo.Services.DataBase.DBServices;
 using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.PCLUtils;
-using Plugin.CrossPlacePicker;
-using Plugin.CrossPlacePicker.Abstractions;
-using ZenbeNo.Services.DataBase.Tables;
+using ZenbeNo.Services.DataBase.MasterTables;
+using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.Resx;
+using Newtonsoft.Json.Linq;
+using ZenbeNo.PCLUtils;
+using ZenbeNo.Services;
 using ZenbeNo.Utils;
 
 namespace ZenbeNo.XAML
 {
     public partial class AddPlaceofPracticeDetails : ContentPage
     {
-        public async void CheckDays()
+        public ObservableCollection<MasterDataModel> PracticeTypeMasterList { get; set; }
+        public ObservableCollection<MasterDataModel> HospitalNameMastersList { get; set; }
+        public ObservableCollection<MasterDataModel> CountryCodeMastersList { get; set; }
+
+        public List<doctorlogindetails> LoginDetails = new List<doctorlogindetails>();
+        WebAPICommonResponse Response = new WebAPICommonResponse();
+        AllMasterDataModel PlacofPracticeMastersApi = new AllMasterDataModel();
+        AllMasterDataModel HospitalNamesApi = new AllMasterDataModel();
+        readonly AllMasterDataModel DaysMasterapi = new AllMasterDataModel();
+        AllMasterDataModel CountryCodeMastersApi = new AllMasterDataModel();
+        public List<countrycodemasters> CountryCodeListDb = new List<countrycodemasters>();
+        List<doctorcontactdetails> DoctorContactListByID = new List<doctorcontactdetails>();
+        public List<doctorpraticetypemasters> PracticeListDB = new List<doctorpraticetypemasters>();
+        public List<doctormasters> HospitalNamesFromDB = new List<doctormasters>();
+        public List<AddDetails> AddDetailsList = new List<AddDetails>();
+        public AddDetails ObjAddDetails = new AddDetails();
+        public string SelectedHospitalName = "";
+        public string SelectedHospitalNameText = "";
+        public string SelectedCountryCode = "";
+
+        
+        public string IsMonday = "";
+        public string IsTuesday = "";
+        public string Iswednesday = "";
+        public string IsThursday = "";
+        public string IsFriday = "";
+        public string IsSaturday = "";
+        public string IsSunday = "";
+
+        JArray JarrObjDaysList = new JArray();
+        DoctorDetailsModel objDoctorPracDetails = new DoctorDetailsModel();
+        List<doctorplaceofpractice> ObjPlcPracticeListbyID = new List<doctorplaceofpractice>();
+        List<doctorplaceofpractice> ObjPlcPracticeList = new List<doctorplaceofpractice>();
+        List<doctorplaceofpracticedays> ObjPlcPracticeDaysList = new List<doctorplaceofpracticedays>();
+        List<doctorplaceofpracticedays> ObjPlcPracticeDaysbyID = new List<doctorplaceofpracticedays>();
+        public string TypeTitle = "";
+        public List<doctorplaceofpractice> PracticeDetails = new List<doctorplaceofpractice>();
+        public List<doctorplaceofpracticedays> PracticeDaysDetails = new List<doctorplaceofpracticedays>();
+        public AddPlaceofPracticeDetails(int id,string name)
         {
-           
-            TimePickers();
-            try
+            InitializeComponent();
+            
+
+            BindingContext=this;
+            ShowExTimings();
+            PoPracticeID = id;
+            IsNavigation = name;
+      
+            PracticeTypeMasterList = new ObservableCollection<MasterDataModel>();
+            HospitalNameMastersList = new ObservableCollection<MasterDataModel>();
+            CountryCodeMastersList = new ObservableCollection<MasterDataModel>();
+            if (CheckInternet.IsConnecttoNET())
             {
-                if (IsNavigation == "Edit")
-                {
-                    //Getting Selected Details
-                    ObjPlcPracticeListbyID = await DoctorinfoDBServices.GetDoctorPlcPracticeDetailsbyID(PoPracticeID);
-                    ObjPlcPracticeDaysbyID = await DoctorinfoDBServices.GetDoctorPlcPracticeDaysbyID(PoPracticeID);
-                    if (ObjPlcPracticeDaysbyID.Count > 0)
-                    {
-                        for (int z = 0; z < ObjPlcPracticeDaysbyID.Count; z++)
-                        {
-                            if (ObjPlcPracticeDaysbyID[z].DayId == 2)
-                            {
+                GetPracticeMasters();
+              
 
-                                IsMonday = "2";
+              
+                GetHospitalNamesApiList();
+                    
 
-                                mondSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimemo.Time.Hours == 0 && tpic_frmtimemo.Time.Minutes == 0 && tpic_totimemo.Time.Hours == 0 && tpic_totimemo.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimemo.Time = TimeSpan.Parse(value1);
-                                    tpic_totimemo.Time = TimeSpan.Parse(value2);
-                                    imv_plusiconmo.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_plusiconmo.IsVisible = false;
-                                    st_plusclkaddM.IsVisible = true;
-                                    tpic_frmtimeAd_M.IsEnabled = true;
-                                    tpic_totimeAd_M.IsEnabled = true;
-                                    tpic_frmtimeAd_M.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_M.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-                            else if (ObjPlcPracticeDaysbyID[z].DayId == 3)
-                            {
-                                IsTuesday = "3";
+                GetCountryCodeMasterData();
 
-                                tuesSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimetu.Time.Hours == 0 && tpic_frmtimetu.Time.Minutes == 0 && tpic_totimetu.Time.Hours == 0 && tpic_totimetu.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimetu.Time = TimeSpan.Parse(value1);
-                                    tpic_totimetu.Time = TimeSpan.Parse(value2);
-                                    imv_eyeicontu.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_eyeicontu.IsVisible = false;
-                                    st_plusclkaddTu.IsVisible = true;
-                                    tpic_frmtimeAd_Tu.IsEnabled = true;
-                                    tpic_totimeAd_Tu.IsEnabled = true;
-                                    tpic_frmtimeAd_Tu.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_Tu.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-                            else if (ObjPlcPracticeDaysbyID[z].DayId == 4)
-                            {
-                                Iswednesday = "4";
-
-                                wedSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimewe.Time.Hours == 0 && tpic_frmtimewe.Time.Minutes == 0 && tpic_totimewe.Time.Hours == 0 && tpic_totimewe.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimewe.Time = TimeSpan.Parse(value1);
-                                    tpic_totimewe.Time = TimeSpan.Parse(value2);
-                                    imv_eyeiconwe.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_eyeiconwe.IsVisible = false;
-                                    st_plusclkaddW.IsVisible = true;
-                                    tpic_frmtimeAd_W.IsEnabled = true;
-                                    tpic_totimeAd_W.IsEnabled = true;
-                                    tpic_frmtimeAd_W.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_W.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-                            else if (ObjPlcPracticeDaysbyID[z].DayId == 5)
-                            {
-                                IsThursday = "5";
-
-                                thruSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimethur.Time.Hours == 0 && tpic_frmtimethur.Time.Minutes == 0 && tpic_totimethur.Time.Hours == 0 && tpic_totimethur.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimethur.Time = TimeSpan.Parse(value1);
-                                    tpic_totimethur.Time = TimeSpan.Parse(value2);
-                                    imv_eyeiconthru.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_eyeiconthru.IsVisible = false;
-                                    st_plusclkaddTh.IsVisible = true;
-                                    tpic_frmtimeAd_Th.IsEnabled = true;
-                                    tpic_totimeAd_Th.IsEnabled = true;
-                                    tpic_frmtimeAd_Th.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_Th.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-                            else if (ObjPlcPracticeDaysbyID[z].DayId == 6)
-                            {
-                                IsFriday = "6";
-
-                                fridSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimefri.Time.Hours == 0 && tpic_frmtimefri.Time.Minutes == 0 && tpic_totimefri.Time.Hours == 0 && tpic_totimefri.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimefri.Time = TimeSpan.Parse(value1);
-                                    tpic_totimefri.Time = TimeSpan.Parse(value2);
-                                    imv_eyeiconfri.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_eyeiconfri.IsVisible = false;
-                                    st_plusclkaddF.IsVisible = true;
-                                    tpic_frmtimeAd_Fr.IsEnabled = true;
-                                    tpic_totimeAd_Fr.IsEnabled = true;
-                                    tpic_frmtimeAd_Fr.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_Fr.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-                            if (ObjPlcPracticeDaysbyID[z].DayId == 7)
-                            {
-                                IsSaturday = "7";
-
-                                satdSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimesat.Time.Hours == 0 && tpic_frmtimesat.Time.Minutes == 0 && tpic_totimesat.Time.Hours == 0 && tpic_totimesat.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimesat.Time = TimeSpan.Parse(value1);
-                                    tpic_totimesat.Time = TimeSpan.Parse(value2);
-                                    imv_eyeiconsat.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_eyeiconsat.IsVisible = false;
-                                    st_plusclkaddSa.IsVisible = true;
-                                    tpic_frmtimeAd_Sa.IsEnabled = true;
-                                    tpic_totimeAd_Sa.IsEnabled = true;
-                                    tpic_frmtimeAd_Sa.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_Sa.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-                            else if (ObjPlcPracticeDaysbyID[z].DayId == 1)
-                            {
-                                IsSunday = "1";
-
-                                sundSwth.IsToggled = true;
-                                DateTime fromtime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Fromtime);
-                                DateTime totime = DateTime.Parse(ObjPlcPracticeDaysbyID[z].Totime);
-                                string value1 = fromtime.ToString("HH:mm");
-                                string value2 = totime.ToString("HH:mm");
-                                if (tpic_frmtimesun.Time.Hours == 0 && tpic_frmtimesun.Time.Minutes == 0 && tpic_totimesun.Time.Hours == 0 && tpic_totimesun.Time.Minutes == 0)
-                                {
-                                    tpic_frmtimesun.Time = TimeSpan.Parse(value1);
-                                    tpic_totimesun.Time = TimeSpan.Parse(value2);
-                                    imv_eyeiconsun.IsVisible = true;
-                                }
-                                else
-                                {
-                                    imv_eyeiconsun.IsVisible = false;
-                                    st_plusclkaddSu.IsVisible = true;
-                                    tpic_frmtimeAd_Su.IsEnabled = true;
-                                    tpic_totimeAd_Su.IsEnabled = true;
-                                    tpic_frmtimeAd_Su.Time = TimeSpan.Parse(value1);
-                                    tpic_totimeAd_Su.Time = TimeSpan.Parse(value2);
-                                }
-                            }
-
-                        }
-                    }
-                }
-            }
-            catch(Exception e)
-            {
-                e.Message.ToString();
-            }
-
-
-        }
-
-        public void GotoView()
-        {
-            IsNavigation = "View";
-            st_addplctme.IsVisible = false;
-            st_viewplctme.IsVisible = true;
-            GetPlaceofPracticeDetailsfromDB();
-            btn_delte.IsVisible = true;
-            btn_edit.IsVisible = true;
-            btn_close.IsVisible = true;
-            lbl_cancel.IsVisible = false;
-            btn_addnew.IsVisible = false;
-
-        }
-
-        public async void SavePracticeDetails()
-        {
-
-
-            try
-            {
-                
-                string APIURL = ApiConstants.SaveDoctorPlaceOfPractice;
-
-                JObject JObj = new JObject();
-
-                ///insert
-                int PlacePracticeID = 0;
-                await SaveDays();
-                if (ApiConstants.LoginDoctorID > 0)
-                {
-
-
-                    if (IsNavigation == "Edit")
-                    {
-                        PlacePracticeID = PoPracticeID;
-                    }
-                    else
-                    {
-                        PoPracticeID = 0;
-                        PlacePracticeID = PoPracticeID;
-                    }
-                    if (cent_mobile.Text == null || cent_mobile.Text == "")
-                    {
-                        cent_mobile.Text = "";
-                    }
-
-                    JObj.Add("DocplaceOfPracticeId", PlacePracticeID);
-                    JObj.Add("DocPracticeTypeId", SelectedPracticeTypeID);
-                    JObj.Add("DoctorId", ApiConstants.LoginDoctorID);
-                    JObj.Add("Location", clab_location.Text.TrimEnd(' '));
-                    JObj.Add("GooglePlaceId", Result_GooglePlaceID);
-
-                    JObj.Add("Fromtime", "");
-                    JObj.Add("Totime", "");
-
-                    JObj.Add("Latitude", Latitude);
-                    JObj.Add("Longitude", Longitude);
-                    JObj.Add("HosptialID", SelectedHospitalNameID);
-                    JObj.Add("HospitalText", cent_hsptlname.Text);
-                    JObj.Add("Createdby", ApiConstants.LoginDoctorID);
-                    JObj.Add("Updatedby", ApiConstants.LoginDoctorID);
-                    JObj.Add("CountryId", SelectedCountryCodeID);
-                    JObj.Add("MobileNumber", cent_mobile.Text);
-                    JObj.Add("objDoctorPlaceofPracticeDaysList", JarrObjDaysList);
-
-                    if (CheckInternet.IsConnecttoNET())
-                    {
-                        try
-                        {
-                            actIndview.IsVisible = true;
-                            st_layer.IsVisible = true;
-                            ai_loader.IsRunning = true;
-                            ai_loader.IsVisible = true;
-                            ai_loader.IsEnabled = true;
-                            lbl_loatext.Text = AppResources.savedatamsg;
-                            btn_addnew.IsEnabled = false;
-                            Response = await DoctorinfoApiServices.SaveDoctorDetails(JObj, APIURL);
-
-
-
-                            if (Response.IsSuccessful == true)
-                            {
-                                deletetimeinDB();
-                                await GetDoctorPracticeDetails();
-
-                                actIndview.IsVisible = false;
-                                st_layer.IsVisible = false;
-                                ai_loader.IsRunning = false;
-                                ai_loader.IsVisible = false;
-                                ai_loader.IsEnabled = false;
-                                btn_addnew.IsEnabled = true;
-                                IsNavigation = "";
-                                if (Response.NewID == 0)
-                                {
-                                    await DisplayAlert(AppResources.success, AppResources.plcprctupdsucalert, AppResources.ok);
-                                }
-                                else
-                                {
-                                    await DisplayAlert(AppResources.success, AppResources.plcprctaddsucalert, AppResources.ok);
-                                }
-                                if (IsNavigation == "Edit")
-                                {
-                                    GotoView();
-                                }
-                                else
-                                {
-                                    GotoDoctorProfile();
-                                }
-                            }
-                            else
-                            {
-                                actIndview.IsVisible = false;
-                                st_layer.IsVisible = false;
-                                ai_loader.IsRunning = false;
-                                ai_loader.IsVisible = false;
-                                ai_loader.IsEnabled = false;
-                                btn_addnew.IsEnabled = true;
-                                await DisplayAlert(AppResources.failed, Response.ErrorMessage.ToString(), AppResources.ok);
-                            }
-
-                        }
-                        catch (Exception e)
-                        {
-                            e.Message.ToString();
-
-                            actIndview.IsVisible = false;
-                            st_layer.IsVisible = false;
-                            ai_loader.IsRunning = false;
-                            ai_loader.IsVisible = false;
-                            ai_loader.IsEnabled = false;
-                            btn_addnew.IsEnabled = true;
-                        }
-                    }
-                    else
-                    {
-                        actIndview.IsVisible = false;
-                        st_layer.IsVisible = false;
-                        ai_loader.IsRunning = false;
-                        ai_loader.IsVisible = false;
-                        ai_loader.IsEnabled = false;
-                        btn_addnew.IsEnabled = true;
-                        await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
-                    }
-                }
-            }
-            catch(Exception e)
-            {
-                e.Message.ToString();
-                await DisplayAlert(AppResources.error, AppResources.plpraddfaialert, AppResources.ok);
-
-
-                actIndview.IsVisible = false;
-                st_layer.IsVisible = false;
-                ai_loader.IsRunning = false;
-                ai_loader.IsVisible = false;
-                ai_loader.IsEnabled = false;
-                btn_addnew.IsEnabled = true;
-            }
-        }
-
-        private void deletetimeinDB()
-        {
-            try
-            {
-                App.Database.DBConnection().ExecuteAsync("delete from doctorplaceofpracticedays where DocplaceOfPracticeId = ?", PoPracticeID);
-            }
-            catch(Exception e)
-            {
-                e.Message.ToString();
-            }
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            lbl_cancel.IsEnabled = true;
-            btn_close.IsEnabled = true;
-            actIndview.IsVisible = true;
-            st_layer.IsVisible = true;
-            ai_loader.IsEnabled = true;
-            ai_loader.IsVisible = true;
-            ai_loader.IsRunning = true; 
-            lbl_loatext.Text = AppResources.fetchdata;
-            if (IsNavigation == "View")
-            {
-                string value = AppResources.placeofpractice;
-                try
-                {
-                    Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(value);
-                }
-                catch (Exception e)
-                {
-                    e.Message.ToString();
-                    Title = value;
-                }
-            }
-            else if (IsNavigation == "Edit")
-            {
-                string value = AppResources.editplaeofpractice;
-                try
-                {
-                  Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(value);
-                }
-                catch (Exception e)
-                {
-                    e.Message.ToString();
-                    Title = value;
-                }
                 
             }
             else
             {
-                string value = AppResources.addplaceofpractice;
-                try
-                {
-                 Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(value);
-                }
-                catch (Exception e)
-                {
-                    e.Message.ToString();
-                    Title = value;
-                }
-            }
+                GetPracticeDetailsFrmDB();
+             
+                GetHospitalNameFrmDB();
+              
 
-            if (ApiConstants.LocNav == true)
+                
+                GetCountryCodeListFromDB();
+            }
+            //for view page
+            if (IsNavigation == "View")
             {
-                Result_GooglePlaceID = ApiConstants.DGooglePlaceID;
-                Latitude = ApiConstants.DLatitude;
-                Longitude = ApiConstants.DLongitude;
-                clab_location.Text = ApiConstants.DoctorLocation;
-                ApiConstants.LocNav = false;
-
-                if (ApiConstants.AddDetailList.Count>0)
-                {
-                    AddDetailsList = ApiConstants.AddDetailList;
-                    AssignStoreTime();
-                }
-
-
-
+                ViewToolbar();
+                st_addplctme.IsVisible = false;
+                st_viewplctme.IsVisible = true;
+                GetPlaceofPracticeDetailsfromDB();
+                btn_delte.IsVisible = true;
+                btn_edit.IsVisible = true;
+                btn_close.IsVisible = true;
+                lbl_cancel.IsVisible = false;
+                btn_addnew.IsVisible = false;
 
             }
-            actIndview.IsVisible = false;
-            st_layer.IsVisible = false;
-            ai_loader.IsEnabled = false;
-            ai_loader.IsVisible = false;
-            ai_loader.IsRunning = false;
+            else
+            {
+                st_viewplctme.IsVisible = false;
+                st_addplctme.IsVisible = true;
+
+                btn_delte.IsVisible = false;
+                btn_edit.IsVisible = false;
+                btn_close.IsVisible = false;
+                lbl_cancel.IsVisible = true;
+                btn_addnew.IsVisible = true;
+            }
+            cpic_docprctype.SelectedIndexChanged += Cpic_docprctype_SelectedIndexChanged;
+            cpic_hsptlmst.SelectedIndexChanged += Cpic_hsptlmst_SelectedIndexChanged;
+            cpic_countrycode.SelectedIndexChanged += Cpic_countrycode_SelectedIndexChanged;
+            CurrentTime = DateTime.Now.TimeOfDay;
+            TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
+            tapGestureRecognizer.Tapped += (s, e) => {
+
+                GetGeoLocation();
+            };
+            clab_location.GestureRecognizers.Add(tapGestureRecognizer);
+            //Tapcancel
+            TapGestureRecognizer tapGestureRecognizer1 = new TapGestureRecognizer();
+            tapGestureRecognizer1.Tapped += (s, e) => {
+
+                GoToBackPage();
+            };
+            lbl_cancel.GestureRecognizers.Add(tapGestureRecognizer1);
+
+
+            //TapGestueDelte
+            TapGestureRecognizer Deletepop = new TapGestureRecognizer();
+            Deletepop.Tapped += (s, e) => {
+
+            DeletePracticeetails();
+            };
+            btn_delte.GestureRecognizers.Add(Deletepop);
+
+
+
+            //edit
+            TapGestureRecognizer editpop = new TapGestureRecognizer();
+            editpop.Tapped += (s, e) => {
+
+                EditClik();
+            };
+            btn_edit.GestureRecognizers.Add(editpop);
+
+            //edit end
+            //show individual days details by default 
+            st_IndiviDays.IsVisible = true;
+            st_ForAllDays.IsVisible = false;
+
+
+            cent_mobile.Focused += (object sender, FocusEventArgs e) => {
+                cent_mobile.TextChanged += (object sendr, TextChangedEventArgs xe) => {
+
+                    if (cent_mobile.Text != null && cent_mobile.Text!="" && cent_mobile.Text.Length==10) { 
+                    cent_mobile.Unfocus();
+                    }
+                };
+            };
+        }
+        #region Toolbar
+      public void ViewToolbar()
+        {
+            this.ToolbarItems.Clear();
+            
+
+            ToolbarItem backItem = new ToolbarItem
+            {
+
+                Text = "Back",
+
+                Priority = 2,
+
+                Order = ToolbarItemOrder.Primary,
+
+            };
+            if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
+            {
+                backItem.Icon = "back_icon.png";
+            }
+
+            if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
+            {
+                backItem.Icon = "Assets/back_icon.png";
+            }
+
+            backItem.Clicked += (s, e) =>
+            {
+                GoToBackPage();
+
+            };
+
+            this.ToolbarItems.Add(backItem);
+        }
+        #endregion
+        void Cpic_countrycode_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cpic_countrycode.SelectedIndex != -1)
+            {
+                int idx = cpic_countrycode.SelectedIndex;
+                string val = cpic_countrycode.Items[idx];
+                foreach (var itemdt in CountryCodeMastersList)
+                {
+                    if (itemdt.Title == val)
+                    {
+                        SelectedCountryCodeID = itemdt.ID;
+                        SelectedCountryCode = itemdt.Title;
+                        break;
+                    }
+                }
+            }
         }
 
 
-        public async Task<bool> GetDoctorPracticeDetails()
+        void Cpic_hsptlmst_SelectedIndexChanged(object sender, EventArgs e)
         {
-            bool InsertStatus = false;
+            if (cpic_hsptlmst.SelectedIndex != -1)
+            {
+                int idx = cpic_hsptlmst.SelectedIndex;
+                string val = cpic_hsptlmst.Items[idx];
+
+                foreach (var itemdt in HospitalNameMastersList)
+                {
+                    if (itemdt.Title == val && itemdt.Title == "Others")
+                    {
+                        cent_hsptlname.IsVisible = true;
+                        cent_hsptlname.IsEnabled = true;
+                        SelectedHospitalNameID = itemdt.ID;
+                        SelectedHospitalName = itemdt.Title;
+                        break;
+                    }
+                    else if (itemdt.Title == val)
+                    {
+                        cent_hsptlname.IsVisible = false;
+                        cent_hsptlname.Text = "";
+                        SelectedHospitalNameID = itemdt.ID;
+                        SelectedHospitalName = itemdt.Title;
+                        break;
+                    }
+
+
+
+                }
+            }
+        }
+
+        void Cpic_docprctype_SelectedIndexChanged(object sender, EventArgs e)
+        {
+
+            if (cpic_docprctype.SelectedIndex != -1)
+            {
+                int idx = cpic_docprctype.SelectedIndex;
+                string val = cpic_docprctype.Items[idx];
+                TypeTitle = val;
+
+                foreach (var itemdt in PracticeTypeMasterList)
+                {
+                    if (itemdt.Title == val)
+                    {
+                        GetHospitalNameFrmDB();
+
+                        SelectedPracticeTypeID = itemdt.ID;
+                        if (SelectedPracticeTypeID == 1)
+                        {
+                            cent_hsptlname.Placeholder = AppResources.enthspname;
+                            cpic_hsptlmst.Title = AppResources.selecthospital;
+                        }
+                        else if (SelectedPracticeTypeID == 2)
+                        {
+                            cent_hsptlname.Placeholder = AppResources.entclininame;
+                            cpic_hsptlmst.Title = AppResources.selclinic;
+                        }
+                        else if (SelectedPracticeTypeID == 3)
+                        {
+                            cent_hsptlname.Placeholder = AppResources.entmediname;
+                            cpic_hsptlmst.Title = AppResources.selmediname;
+                        }
+                        else if (SelectedPracticeTypeID == 4)
+                        {
+                            cent_hsptlname.Placeholder = AppResources.entername;
+                            cpic_hsptlmst.Title = AppResources.selname;
+                        }
+                        break;
+                    }
+                }
+
+
+            }
+        }
+        #region DocPracType api
+        public async void GetPracticeMasters()
+        {
+            List<lastrefreshapi> LastRefresh = await LastRefreshDBServices.SelectWithApiID(133);
+            GetPracticeDetailsFrmDB();
             try
             {
-                List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(135);
-
-                ObjPlcPracticeList = await DoctorinfoDBServices.GetDoctorPlcPracticeDetails(ApiConstants.LoginDoctorID);
-                string APIURL = ApiConstants.GetDoctorPlaceOfPracticeDetails;
-
-                JObject JObj = new JObject();
-                JObj.Add("DoctorID", ApiConstants.LoginDoctorID);
-                JObj.Add("LanguageType", "English");
-                JObj.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
+                string url = ApiConstants.GetDoctorPraticeMasters;
+                JObject objData = new JObject
+                {
+                    {"DoctorPraticeTypeID",0 },
+                    {"LanguageType","English" },
+                    {"RefreshDateTime",LastRefresh[0].RefreshDateTime }
+                };
 
                 if (CheckInternet.IsConnecttoNET())
                 {
-                    objDoctorPracDetails = await DoctorinfoApiServices.GetDoctorDetailsAsyncAPI(JObj, APIURL);
 
+                    PlacofPracticeMastersApi = await  MasterApiServices.GetAllMasterDataApiStatic(objData, url);
                     
-                    if (objDoctorPracDetails.objDoctorPlaceOfPracticeList.Count > 0 || objDoctorPracDetails.objDoctorPlaceOfPracticeDaysList.Count > 0 || objDoctorPracDetails.objPlaceofPracticeDeleteList.Count>0)
+                    try
                     {
-                        lastrefreshapi ObjLastRefreshT = new lastrefreshapi();
-                        ObjLastRefreshT.ID = ObjLastRefresh[0].ID;
-                        ObjLastRefreshT.ApiName = ObjLastRefresh[0].ApiName;
-                        if (objDoctorPracDetails.objDoctorPlaceOfPracticeList.Count>0)
+                        if (PlacofPracticeMastersApi.objDoctorPraticeTypeList.Count > 0)
                         {
-                            ObjLastRefreshT.RefreshDateTime = objDoctorPracDetails.objDoctorPlaceOfPracticeList[0].RefreshDateTime;
-                            await LastRefreshDBServices.UpdateLastRefreshapi(ObjLastRefreshT);
-                        }
-
-
-                        if (objDoctorPracDetails.objDoctorPlaceOfPracticeList.Count > 0)
-                        {
-                            InsertStatus = await DoctorinfoDBServices.InsertDocPractDetailstoDB(objDoctorPracDetails.objDoctorPlaceOfPracticeList);
-                        }
-
-
-
-                        if (objDoctorPracDetails.objDoctorPlaceOfPracticeDaysList.Count > 0)
-                        {
-                            InsertStatus = await DoctorinfoDBServices.InsertDocPractDaystoDB(objDoctorPracDetails.objDoctorPlaceOfPracticeDaysList);
-                        }
-
-                        try
-                        {
-                            if (objDoctorPracDetails.objPlaceofPracticeDeleteList.Count > 0)
+                            lastrefreshapi obj = new lastrefreshapi
                             {
-                                DeletePOPList(objDoctorPracDetails.objPlaceofPracticeDeleteList);
-                            }
+                                ID = LastRefresh[0].ID,
 
+                                ApiName = LastRefresh[0].ApiName,
+
+                                RefreshDateTime = PlacofPracticeMastersApi.objDoctorPraticeTypeList[0].RefreshDateTime
+                            };
+                            await LastRefreshDBServices.UpdateLastRefreshapi(obj);
+                            await MasterDBServices.InsertPracticeMasterAsync(PlacofPracticeMastersApi.objDoctorPraticeTypeList);
+                            GetPracticeDetailsFrmDB();
 
                         }
-                        catch(Exception e)
-                        {
-                            e.Message.ToString();
-                        }
-
-                        ObjPlcPracticeList = await DoctorinfoDBServices.GetDoctorPlcPracticeDetails(ApiConstants.LoginDoctorID);
-                        ObjPlcPracticeDaysList = await DoctorinfoDBServices.GetDoctorPlcPracticeDaysbyID(ObjPlcPracticeList[0].DocplaceOfPracticeId);
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.Message.ToString();
                     }
                 }
                 else
                 {
                     await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
                 }
-                
-
             }
-            catch (Exception e)
+            catch(Exception ex)
             {
-                e.Message.ToString();
+                ex.Message.ToString();
             }
-
-
-
-            return InsertStatus;
         }
 
-
-        public bool DeletePOPList(IList<ObjPlaceofPracticeDeleteList> poplist)
+        public async void GetPracticeDetailsFrmDB()
         {
-            bool retstatus = false;
             try
             {
-                for(int i=0;i< poplist.Count;i++)
+                PracticeListDB = await MasterDBServices.GetPracticeMastersDb();
+
+                ObjPlcPracticeListbyID = await DoctorinfoDBServices.GetDoctorPlcPracticeDetailsbyID(PoPracticeID);
+                if (IsNavigation == "Edit")
                 {
+                    cpic_docprctype.IsEnabled = true;
+                    cpic_docprctype.Title = ObjPlcPracticeListbyID[0].DocPracticeTypeName.ToString();
+                    SelectedPracticeTypeID = ObjPlcPracticeListbyID[0].DocPracticeTypeId;
+                    cent_mobile.Text = ObjPlcPracticeListbyID[0].MobileNumber;
+                }
+                else
+                {
+                    if (PracticeListDB.Count > 0)
+                    {
+                        cpic_docprctype.Items.Clear();
+                        PracticeTypeMasterList.Clear();
+                        foreach (var itemdt in PracticeListDB)
+                        {
+                            cpic_docprctype.IsEnabled = true;
+                            MasterDataModel objmg = new MasterDataModel
+                            {
+                                ID = itemdt.DoctorPraticeTypeID,
+                                Title = itemdt.DoctorPraticeTypeName
+                            };
+                            cpic_docprctype.Items.Add(objmg.Title);
+                            PracticeTypeMasterList.Add(objmg);
+
+                        }
+                    }
+                   
+                }
+                
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+
+        }
+        #endregion
+
+        #region GetHospital name
+        public async void GetHospitalNamesApiList()
+        {
+            List<lastrefreshapi> LastRefresh = await LastRefreshDBServices.SelectWithApiID(107);
+            GetHospitalNameFrmDB();
+            try
+            {
+                string url = ApiConstants.GetHospitalNamesList;
+                JObject objData = new JObject
+                {
+                    {"HospitalID",0 },
+                    {"RefreshDateTime",LastRefresh[0].RefreshDateTime }
+                };
+
+                if (CheckInternet.IsConnecttoNET())
+                {
+                    HospitalNamesApi = await MasterApiServices.GetAllMasterDataApiStatic(objData, url);
                     
-                        App.Database.DBConnection().ExecuteAsync("delete from doctorplaceofpractice where DocplaceOfPracticeId = ?", poplist[i].DocplaceOfPracticeId);
-                        App.Database.DBConnection().ExecuteAsync("delete from doctorplaceofpracticedays where DocplaceOfPracticeId = ?", poplist[i].DocplaceOfPracticeId);
-                        retstatus = true;
-                    
+                    try
+                    {
+                        if (HospitalNamesApi.objHospitalNamesList.Count > 0)
+                        {
+                            lastrefreshapi obj = new lastrefreshapi
+                            {
+                                ID = LastRefresh[0].ID,
+
+                                ApiName = LastRefresh[0].ApiName,
+
+                                RefreshDateTime = HospitalNamesApi.objHospitalNamesList[0].RefreshDateTime
+                            };
+                            await LastRefreshDBServices.UpdateLastRefreshapi(obj);
+                            await MasterDBServices.InsertHospitalNameMasterAsync(HospitalNamesApi.objHospitalNamesList);
+                            GetHospitalNameFrmDB();
+
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.Message.ToString();
+                    }
+                }
+                else
+                {
+                    await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
                 }
             }
-            catch(Exception e)
+            catch (Exception ex)
             {
-                e.Message.ToString();
+                ex.Message.ToString();
             }
-            return retstatus;
         }
+
+        public async void GetHospitalNameFrmDB()
+        {
+            try
+            {
+                HospitalNamesFromDB = await MasterDBServices.GetHospitalNameMastersDb();
+                if (IsNavigation == "Edit")
+                {
+                    if (HospitalNamesFromDB.Count > 0)
+                    {
+                        cpic_hsptlmst.IsEnabled = true;
+                        SelectedHospitalNameID = ObjPlcPracticeListbyID[0].HosptialID;
+                        if (ObjPlcPracticeListbyID[0].HosptialID == 6)
+                        {
+                            cpic_hsptlmst.Title = ObjPlcPracticeListbyID[0].HospitalName.ToString();
+                            cent_hsptlname.IsVisible = true;
+                            cent_hsptlname.IsEnabled = true;
+                            cent_hsptlname.Text = ObjPlcPracticeListbyID[0].HospitalText;
+                            SelectedHospitalName = ObjPlcPracticeListbyID[0].HospitalName.ToString();
+                        }
+                        else
+                        {
+                            cent_hsptlname.IsVisible = false;
+                            cent_hsptlname.IsEnabled = false;
+                            cpic_hsptlmst.Title = ObjPlcPracticeListbyID[0].DoctorHospitalName.ToString();
+                            cent_hsptlname.Text = ObjPlcPracticeListbyID[0].HospitalText;
+                            SelectedHospitalName = ObjPlcPracticeListbyID[0].DoctorHospitalName.ToString();
+                        }
+                      
+                    }
+            
+                }
+                else {
+                   
+                        if (HospitalNamesFromDB.Count > 0)
+                        {
+                         cpic_hsptlmst.Items.Clear();
+                         HospitalNameMastersList.Clear();
+                            foreach (var itemdt in HospitalNamesFromDB)
+                            {
+                                cpic_hsptlmst.IsEnabled = true;
+                                MasterDataModel objmg = new MasterDataModel
+                                {
+                                    ID = itemdt.HospitalID,
+                                    Title = itemdt.HospitalName
+                                };
+                                cpic_hsptlmst.Items.Add(objmg.Title);
+                                HospitalNameMastersList.Add(objmg);
+
+                            }
+                        }
+                    
+                        
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+        }
+
+        
+        #endregion
+
+        #region geolocationpicker
+        public async void GetGeoLocation()
+        {
+            if (CheckInternet.IsConnecttoNET())
+            {
+                try
+                {
+                   var places = await Plugin.CrossPlacePicker.CrossPlacePicker.Current.Display(null);
+
+                    if (places != null)
+                    {
+                        string name = places.Name + places.Address;
+                        string PopUpType = "POP";
+
+
+
+                        StoreTime();
+
+                        await Navigation.PushModalAsync(new NavigationPage(new LocationPopup(name,PopUpType)), false);
+                    }
+                }
+                catch (Exception ex)
+                {
+
+                    await DisplayAlert(AppResources.error, ex.Message.ToString(), AppResources.ok);
+                }
+
+
+            }
+            else
+            {
+                await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
+            }
+
+        }
+        #endregion
+
+        #region Get Country Code
+        public async void GetCountryCodeMasterData()
+        {
+            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(102);
+
+            GetCountryCodeListFromDB();
+
+            try
+            {
+                string url = ApiConstants.GetCountryCodeMaster;
+                JObject jsondata = new JObject
+                {
+                { "CountryID", 0 },
+                {"LanguageType","English" },
+                {"RefreshDateTime",ObjLastRefresh[0].RefreshDateTime }
+                };
+
+                if (CheckInternet.IsConnecttoNET())
+                {
+                  
+                  
+                    CountryCodeMastersApi = await MasterApiServices.GetAllMasterDataAsync(
+                     jsondata, url);
+                    try
+                    {
+                        if (CountryCodeMastersApi.objCountryCodeList.Count > 0)
+                        {
+                            lastrefreshapi obj = new lastrefreshapi
+                            {
+                                ID = ObjLastRefresh[0].ID,
+
+                                ApiName = ObjLastRefresh[0].ApiName,
+
+                                RefreshDateTime = CountryCodeMastersApi.objCountryCodeList[0].RefreshDateTime
+                            };
+                            await LastRefreshDBServices.UpdateLastRefreshapi(obj);
+                            await MasterDBServices.InsertCountryCodeAsync(CountryCodeMastersApi.objCountryCodeList);
+                            GetCountryCodeListFromDB();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.Message.ToString();
+
+                    }
+                }
+                else
+                {
+                    await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+
+        }
+
+
+
+
+        public async void GetCountryCodeListFromDB()
+        {
+
+                
+                    CountryCodeListDb = await MasterDBServices.GetCountryCodeDetails();
+            ObjPlcPracticeListbyID = await DoctorinfoDBServices.GetDoctorPlcPracticeDetailsbyID(PoPracticeID);
+
+            if (IsNavigation == "Edit")
+            {
+                
+                cpic_countrycode.IsEnabled = true;
+                cpic_countrycode.Title = ObjPlcPracticeListbyID[0].CountryCode.ToString();
+                cent_mobile.Text = ObjPlcPracticeListbyID[0].MobileNumber;
+                SelectedCountryCodeID = ObjPlcPracticeListbyID[0].CountryID;
+                SelectedCountryCode = ObjPlcPracticeListbyID[0].CountryCode;
+
+            }
+            else
+            {
+                cpic_countrycode.Items.Clear();
+                CountryCodeMastersList.Clear();
+                for (int i = 0; i < CountryCodeListDb.Count; i++)
+                {
+                    cpic_countrycode.IsEnabled = true;
+                    MasterDataModel objmg = new MasterDataModel
+                    {
+                        ID = CountryCodeListDb[i].CountryID,
+                        Title = CountryCodeListDb[i].CountryCodes
+                    };
+                    if (i == 0)
+                    {
+                        SelectedCountryCodeID = CountryCodeListDb[0].CountryID;
+                        SelectedCountryCode = CountryCodeListDb[0].CountryCodes;
+                        cpic_countrycode.Title = CountryCodeListDb[0].CountryCodes;
+                    }
+                    cpic_countrycode.Items.Add(objmg.Title);
+                    CountryCodeMastersList.Add(objmg);
+
+                }
+            }
+        }
+
+        #endregion
     }
-
-
 }

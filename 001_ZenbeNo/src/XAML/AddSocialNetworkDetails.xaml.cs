@@ -1,296 +1,219 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
-
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-using ZenbeNo.Resx;
-using ZenbeNo.Services.DataBase.DBServices;
-using ZenbeNo.Services.DataBase.Tables;
-using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Models;
 using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;
+using ZenbeNo.Resx;
+using ZenbeNo.Services.DataBase.DBServices;
+using ZenbeNo.Services.DataBase.MasterTables;
+using ZenbeNo.Services.DataBase.Tables;
+using ZenbeNo.Services.WebAPI.WebApiServices;
 using ZenbeNo.Utils;
-
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddSocialNetworkDetails : ContentPage
     {
-        public async void SaveSocialNetworkDetails()
+        public int LinkID;
+        public int TwitID;
+        public int FBID;
+
+        public ObservableCollection<MasterDataModel> SocialNetMastersList { get; set; }
+
+        public List<socialnetworkmasters> SocailNetFromDb = new List<socialnetworkmasters>();
+        public List<doctorlogindetails> LoginDetails = new List<doctorlogindetails>();
+        private List<doctorprofiledetails> ProfileDetails = new List<doctorprofiledetails>();
+        private WebAPICommonResponse Response = new WebAPICommonResponse();
+        private List<doctorsocialnetworks> DoctorSocialNetwork = new List<doctorsocialnetworks>();
+        private DoctorDetailsModel objDoctorDetails = new DoctorDetailsModel();
+
+        public string FBURL = "";
+        public string LinkURL = "";
+        public string TwitterURL = "";
+
+        public JArray JarrSocialConnects = new JArray();
+        public JObject Jobjfacebook = new JObject();
+        public JObject Jobjlinkedin = new JObject();
+        public JObject Jobjtwitter = new JObject();
+
+        public AddSocialNetworkDetails(string name)
         {
-            try
-            {
-                string APIURL = ZenbeNo.PCLUtils.ApiConstants.SaveDoctorSocialNetworksDetails;
-
-                JObject JObj = new JObject();
-
-                if (ZenbeNo.PCLUtils.ApiConstants.LoginDoctorID > 0)
-                {
-                    if (cent_fburl.Text == null || cent_fburl.Text == "")
-                    {
-                        cent_fburl.Text = "";                        
-                    }
-                  
-                    if (cent_linkurl.Text == null || cent_linkurl.Text == "")
-                    {
-                        cent_linkurl.Text = "";                       
-                    }
-                  
-                    if (cent_twiurl.Text == null || cent_twiurl.Text == "")
-                    {
-                        cent_twiurl.Text = "";                       
-                    }     
-
-                    await SaveSocialNetworks();
-
-                    JObj.Add("objDoctorSocialConnectsList", JarrSocialConnects);
-
-                    if (CheckInternet.IsConnecttoNET())
-                    {
-                        try
-                        {
-                            actIndview.IsVisible = true;
-                            st_layer.IsVisible = true;
-                            ai_loader.IsRunning = true;
-                            ai_loader.IsVisible = true;
-                            ai_loader.IsEnabled = true;
-                            lbl_loatext.Text = AppResources.savedatamsg;
-
-                            btn_addnew.IsEnabled = false;
-                                              
-                            Response = await DoctorinfoApiServices.SaveDoctorDetails(JObj,APIURL);
-
-                            if (Response.IsSuccessful == true)
-                            {
-                                await GetDoctorProfile();
-                                await GetDocSocialNetworkDetails();
-
-                                actIndview.IsVisible = false;
-                                st_layer.IsVisible = false;
-                                ai_loader.IsRunning = false;
-                                ai_loader.IsVisible = false;
-                                ai_loader.IsEnabled = false;
-
-                                btn_addnew.IsEnabled = true;
-                                IsNavigation = "";  
-
-                                await DisplayAlert(AppResources.success, AppResources.socntkupdsucalert, AppResources.ok);
-                                GotoDoctorPage();
-                            }
-                            else
-                            {
-                                actIndview.IsVisible = false;
-                                st_layer.IsVisible = false;
-                                ai_loader.IsRunning = false;
-                                ai_loader.IsVisible = false;
-                                ai_loader.IsEnabled = false;
-
-                                btn_addnew.IsEnabled = true;
-
-                                await DisplayAlert(AppResources.failed, Response.ErrorMessage.ToString(), AppResources.ok);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
-                            actIndview.IsVisible = false;
-                            st_layer.IsVisible = false;
-                            ai_loader.IsRunning = false;
-                            ai_loader.IsVisible = false;
-                            ai_loader.IsEnabled = false;
-
-                            btn_addnew.IsEnabled = true;
-                        }
-                    }
-                    else
-                    {
-                        actIndview.IsVisible = false;
-                        st_layer.IsVisible = false;
-                        ai_loader.IsRunning = false;
-                        ai_loader.IsVisible = false;
-                        ai_loader.IsEnabled = false;
-
-                        btn_addnew.IsEnabled = true;
-
-                        await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
-                    }
-
-                }
-
-            }
-            catch (Exception ex)
-            {
-                System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
-                await DisplayAlert(AppResources.error, AppResources.socntkupdfailalert, AppResources.ok);
-
-                actIndview.IsVisible = false;
-                st_layer.IsVisible = false;
-                ai_loader.IsRunning = false;
-                ai_loader.IsVisible = false;
-                ai_loader.IsEnabled = false;
-
-                btn_addnew.IsEnabled = true;
-            }
-        }
-
-        public static async Task<bool> GetDoctorProfile()
-        {
-            bool InsertStatus = false;
-            try
-            {             
-                List<lastrefreshapi> ObjLastRefresh = new List<lastrefreshapi>();
-                ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(158);
-
-                string APIURL = ApiConstants.GetDoctorProfile;
-
-                JObject JObj = new JObject();
-                JObj.Add("DoctorID", ApiConstants.LoginDoctorID);
-                JObj.Add("LanguageType", "English");
-                JObj.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
-
-                if (CheckInternet.IsConnecttoNET())
-                {                  
-                    DoctorDetailsModel ObjDoctorDetails = await DoctorinfoApiServices.GetDoctorDetailsFromAPI(JObj, APIURL);
-                   
-                    if (ObjDoctorDetails.IsSuccessful == true)
-                    {
-                        if (ObjDoctorDetails.objDoctorProfileList.Count > 0)
-                        {
-                            var Ifolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("DoctorPhoto");
-
-                            await LastRefreshDBServices.UpdateLastRefreshapi(new lastrefreshapi
-                            {
-                                ID = ObjLastRefresh[0].ID,
-                                ApiName = ObjLastRefresh[0].ApiName,
-                                RefreshDateTime = ObjDoctorDetails.objDoctorProfileList[0].RefreshDateTime
-                            });
-                            
-                            InsertStatus = await DoctorinfoDBServices.InsertDoctorDetailstoDB(ObjDoctorDetails.objDoctorProfileList, Ifolder);
-                        }
-                    }
-                }
-
-            }
-            catch (Exception ex)
-            {
-                System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
-            }
-            return InsertStatus;
-        }
-
-        protected override async void OnAppearing()
-        {
-            base.OnAppearing();
-
-            lbl_cancel.IsEnabled = true;
-            btn_close.IsEnabled = true;
-
-            actIndview.IsVisible = true;
-            st_layer.IsVisible = true;
-            ai_loader.IsEnabled = true;
-            ai_loader.IsVisible = true;
-            ai_loader.IsRunning = true;
-            lbl_loatext.Text = AppResources.fetchdata;
+            InitializeComponent();
+            BindingContext = this;
+            IsNavigation = name;
+            SocialNetMastersList = new ObservableCollection<MasterDataModel>();
 
             if (IsNavigation == "View")
             {
-                st_main.VerticalOptions = LayoutOptions.FillAndExpand;
-
-                string ptitle = AppResources.viewnetwork;
-
-                try
-                {
-                    this.Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(ptitle);
-                }
-                catch (Exception ex)
-                {
-                    System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
-                    this.Title = ptitle;
-                }
+                st_viewnetwork.IsVisible = true;
+                st_addnetwork.IsVisible = false;
+                GetDoctorNetworkDetailsDb();
+                btn_delte.IsVisible = true;
+                btn_edit.IsVisible = true;
+                btn_close.IsVisible = true;
+                lbl_cancel.IsVisible = false;
+                btn_addnew.IsVisible = false;
             }
             else if (IsNavigation == "Edit")
             {
-                st_main.VerticalOptions = LayoutOptions.CenterAndExpand;
+                st_viewnetwork.IsVisible = false;
+                st_addnetwork.IsVisible = true;
+                GetDoctorNetworkDetails();
+                btn_delte.IsVisible = false;
+                btn_edit.IsVisible = false;
+                btn_close.IsVisible = false;
+                lbl_cancel.IsVisible = true;
+                btn_addnew.IsVisible = true;
+            }
 
-                string ptitle = AppResources.editnetwork;
+            var cancelTap = new TapGestureRecognizer();
+            cancelTap.Tapped += (s, e) =>
+            {
+                GoToBackPage();
+            };
+            lbl_cancel.GestureRecognizers.Add(cancelTap);
+        }
 
-                try
+        public async void GetDoctorNetworkDetailsDb()
+        {
+            ProfileDetails = await DoctorinfoDBServices.GetDoctorProfileDetails();
+            if (ApiConstants.LoginDoctorID > 0)
+            {
+                DoctorSocialNetwork = await DoctorinfoDBServices.GetDocSociDetails(ApiConstants.LoginDoctorID);
+                if (DoctorSocialNetwork.Count > 0)
                 {
-                    this.Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(ptitle);
+                    var facebookLinks = DoctorSocialNetwork.Where(x => ProfileDetails.Any(y => y.FacebookUrl == x.Url)).ToList();
+                    if (facebookLinks.Count > 0)
+                    {
+                        view_fburlname.Text = facebookLinks[0].Url;
+                    }
+
+                    var linkedinLinks = DoctorSocialNetwork.Where(x => ProfileDetails.Any(y => y.LinkedinUrl == x.Url)).ToList();
+                    if (linkedinLinks.Count > 0)
+                    {
+                        view_linkurlname.Text = linkedinLinks[0].Url;
+                    }
+
+                    var twitterLinks = DoctorSocialNetwork.Where(x => ProfileDetails.Any(y => y.TwitterUrl == x.Url)).ToList();
+                    if (twitterLinks.Count > 0)
+                    {
+                        view_twiurlname.Text = twitterLinks[0].Url;
+                    }
                 }
-                catch (Exception ex)
+            }
+        }
+
+        public async void GetDoctorNetworkDetails()
+        {
+            ProfileDetails = await DoctorinfoDBServices.GetDoctorProfileDetails();
+            if (ApiConstants.LoginDoctorID > 0)
+            {
+                DoctorSocialNetwork = await DoctorinfoDBServices.GetDocSociDetails(ApiConstants.LoginDoctorID);
+                for (int i = 0; i < DoctorSocialNetwork.Count; i++)
                 {
-                    System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
-                    this.Title = ptitle;
+                    var facebookLinks = DoctorSocialNetwork.Where(x => ProfileDetails.Any(y => y.FacebookUrl == x.Url)).ToList();
+                    if (facebookLinks.Count > 0)
+                    {
+                        cent_fburl.Text = facebookLinks[0].Url;
+                        FBURL = facebookLinks[0].Url;
+                        FBID = facebookLinks[0].DoctorSocialConnectsID;
+                    }
+
+                    var linkedinLinks = DoctorSocialNetwork.Where(x => ProfileDetails.Any(y => y.LinkedinUrl == x.Url)).ToList();
+                    if (linkedinLinks.Count > 0)
+                    {
+                        cent_linkurl.Text = linkedinLinks[0].Url;
+                        LinkID = linkedinLinks[0].DoctorSocialConnectsID;
+                        LinkURL = linkedinLinks[0].Url;
+                    }
+
+                    var twitterLinks = DoctorSocialNetwork.Where(x => ProfileDetails.Any(y => y.TwitterUrl == x.Url)).ToList();
+                    if (twitterLinks.Count > 0)
+                    {
+                        cent_twiurl.Text = twitterLinks[0].Url;
+                        TwitID = twitterLinks[0].DoctorSocialConnectsID;
+                        TwitterURL = twitterLinks[0].Url;
+                    }
+                }
+            }
+        }
+
+        public async void GoToBackPage()
+        {
+            lbl_cancel.IsEnabled = false;
+            if (!string.IsNullOrEmpty(cent_fburl.Text) || !string.IsNullOrEmpty(cent_linkurl.Text) || !string.IsNullOrEmpty(cent_twiurl.Text))
+            {
+                if (await DisplayAlert(AppResources.alert, AppResources.donyouclosealert, AppResources.yes, AppResources.no))
+                {
+                    GotoDoctorPage();
+                }
+                else
+                {
+                    lbl_cancel.IsEnabled = true;
                 }
             }
             else
             {
-                st_main.VerticalOptions = LayoutOptions.CenterAndExpand;
-
-                string ptitle = AppResources.addnetwork;
-
-                try
-                {
-                    this.Title = CultureInfo.CurrentCulture.TextInfo.ToUpper(ptitle);
-                }
-                catch (Exception ex)
-                {
-                    System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
-                    this.Title = ptitle;
-                }
+                GotoDoctorPage();
             }
-
-            await GetSocialNetworkMasters();
-
-            actIndview.IsVisible = false;
-            ai_loader.IsEnabled = false;
-            ai_loader.IsRunning = false;
-            ai_loader.IsVisible = false;
-            st_layer.IsVisible = false;
         }
 
-        public async Task<bool> GetDocSocialNetworkDetails()
+        private void OnCancelClicked(object sender, EventArgs e)
         {
+            GoToBackPage();
+        }
+
+        public async void GetSocialNetMasterFromDB()
+        {
+            SocailNetFromDb = await MasterDBServices.GetSocialNetworkDetails();
+            foreach (var network in SocailNetFromDb)
+            {
+                var item = new MasterDataModel();
+                item.ID = network.SocialNetworkID;
+                item.Title = network.SocialNetworkName;
+                SocialNetMastersList.Add(item);
+            }
+        }
+
+        public async Task<bool> GetSocialNetworkMasters()
+        {
+            List<lastrefreshapi> ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(114);
             bool InsertStatus = false;
+            GetSocialNetMasterFromDB();
             try
-            {               
-                List<lastrefreshapi> ObjLastRefresh = new List<lastrefreshapi>();
-                ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(132);
-
-                DoctorSocialNetwork = await DoctorinfoDBServices.GetDocSociDetails(ApiConstants.LoginDoctorID);
-
-                string APIURL = ApiConstants.GetDoctorSocialNetworks;
-
-                JObject JObj = new JObject();
-                JObj.Add("DoctorID", ApiConstants.LoginDoctorID);
-                JObj.Add("LanguageType", "English");
-                JObj.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
+            {
+                string url = ApiConstants.GetSocialNetworkMaster;
+                var request = new JObject();
+                request.Add("SocialNetworkID", 0);
+                request.Add("LanguageType", "English");
+                request.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
 
                 if (CheckInternet.IsConnecttoNET())
-                {                   
-                    objDoctorDetails = await DoctorinfoApiServices.GetDoctorDetailsAsyncAPI(JObj, APIURL);
-
-                    if (objDoctorDetails.objDoctorSocialConnectsList.Count > 0)
+                {
+                    AllMasterDataModel SocialDetailsApi = await MasterApiServices.GetAllMasterDataAsyncSta(request, url);
+                    try
                     {
-                        await LastRefreshDBServices.UpdateLastRefreshapi(new lastrefreshapi
+                        if (SocialDetailsApi.objSocialNetworkMasterList.Count > 0)
                         {
-                            ID = ObjLastRefresh[0].ID,
-                            ApiName = ObjLastRefresh[0].ApiName,
-                            RefreshDateTime = objDoctorDetails.objDoctorSocialConnectsList[0].RefreshDateTime
-                        });
-
-                        if (objDoctorDetails.objDoctorSocialConnectsList.Count > 0)
-                        {                           
-                            InsertStatus = await DoctorinfoDBServices.InsertDocSocconnDetailstoDB(objDoctorDetails.objDoctorSocialConnectsList);
-                            DoctorSocialNetwork = await DoctorinfoDBServices.GetDocSociDetails(ApiConstants.LoginDoctorID);
+                            await LastRefreshDBServices.UpdateLastRefreshapi(new lastrefreshapi
+                            {
+                                ID = ObjLastRefresh[0].ID,
+                                ApiName = ObjLastRefresh[0].ApiName,
+                                RefreshDateTime = SocialDetailsApi.objSocialNetworkMasterList[0].RefreshDatetime
+                            });
+                            InsertStatus = await MasterDBServices.InsertSocialNetworkAsync(SocialDetailsApi.objSocialNetworkMasterList);
+                            GetSocialNetMasterFromDB();
                         }
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
                 else
@@ -298,33 +221,37 @@ namespace ZenbeNo.XAML
                     await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
             }
-
             return InsertStatus;
         }
 
-        protected override bool OnBackButtonPressed()
+        private void OnEditClicked(object sender, EventArgs e)
         {
-            Device.BeginInvokeOnMainThread(() => {
-                GoToBackPage();
-            });
-            return true;
+            IsNavigation = "Edit";
+            st_addnetwork.IsVisible = true;
+            btn_addnew.IsVisible = true;
+            lbl_cancel.IsVisible = true;
+            btn_edit.IsVisible = false;
+            btn_close.IsVisible = false;
+            st_viewnetwork.IsVisible = false;
         }
 
-        public void GotoDoctorPage()
+        private void OnSaveClicked(object sender, EventArgs args)
         {
-            ApiConstants.DoctorProfileRefresh = 5;
-            Navigation.PopModalAsync();
-        }
+            bool hasFacebook = !string.IsNullOrEmpty(cent_fburl.Text) && cent_fburl.Text != "null";
+            bool hasLinkedin = !string.IsNullOrEmpty(cent_linkurl.Text) && cent_linkurl.Text != "null";
+            bool hasTwitter = !string.IsNullOrEmpty(cent_twiurl.Text) && cent_twiurl.Text != "null";
 
-        void OnDeleteClicked(object sender, EventArgs e) {}
-
-        void OnCloseClicked(object sender, EventArgs e)
-        {
-            Navigation.PopModalAsync();
+            if (hasFacebook || hasLinkedin || hasTwitter)
+            {
+                SaveSocialNetworkDetails();
+            }
+            else
+            {
+                DisplayAlert(AppResources.alert, AppResources.plsadayonurlalert, AppResources.ok);
+            }
         }
     }
 }

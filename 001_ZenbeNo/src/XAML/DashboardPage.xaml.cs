@@ -1,412 +1,397 @@
-using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Linq;
-using System.Runtime.CompilerServices;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using ZenbeNo.Models.WebAPIModelsAsync;
 using ZenbeNo.PCLUtils;
 using ZenbeNo.Resx;
 using ZenbeNo.Services;
+using ZenbeNo.Services.DataBase;
+using ZenbeNo.Services.DataBase.MasterTables;
 using ZenbeNo.Services.DataBase.Tables;
+using ZenbeNo.Utils;
+using Newtonsoft.Json.Linq;
+using Plugin.Connectivity;
+using Plugin.CrossPlacePicker;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
-        public async void GoReportsViewRefresh()
-        {
-            ai_repviewloader.IsVisible = true;
-            ai_repviewloader.IsRunning = true;
-            ai_repviewloader.IsEnabled = true;
-            if (ApiConstants.ReportID > 0)
-            {
-                await GetReportPhotos(ApiConstants.ReportID);
-            }
-            ai_repviewloader.IsRunning = false;
-            ai_repviewloader.IsEnabled = false;
-            ai_repviewloader.IsVisible = false;
-        }
+        List<patientslist> PatientsListDB = new List<patientslist>();
+        List<patientslist> PatientsListByUser = new List<patientslist>();
+        List<patientprofiledetails> PatientProfile = new List<patientprofiledetails>();
+        List<doctorlogindetails> LoginDetails = new List<doctorlogindetails>();
+        WebAPICommonResponse Response = new WebAPICommonResponse();
+        PatientDetailsModel PatientDetailsApi = new PatientDetailsModel();
 
-        public async void GoFAIRefresh()
+        #region PatientHealthDetailsApi and Objects
+        //API
+        PatientHealthDetailModel PatientBMIDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientBPDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientCholesterolDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientDiabeticDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientPrescriptionDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientReportDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientMedicinesDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientDiscussionDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientAllergiesDetailsApi = new PatientHealthDetailModel();
+        PatientHealthDetailModel PatientHabitsDetailsApi = new PatientHealthDetailModel();
+
+        //Database
+        List<patienthealthdetails> UserBMIDetails = new List<patienthealthdetails>();
+        List<userbpdetails> UserBPDetails = new List<userbpdetails>();
+        List<usercholesteroldetails> UserCholesterolDetails = new List<usercholesteroldetails>();
+        List<userdiabeticdetails> UserDiabeticDetails = new List<userdiabeticdetails>();
+        List<userallergiesdetails> UserAllergiesDetails = new List<userallergiesdetails>();
+        List<userhabitsdetails> UserHabitsDetails = new List<userhabitsdetails>();
+        List<patientprescriptionlist> UserPrescriptionDetails = new List<patientprescriptionlist>();
+        List<patientreportslist> UserReportsDetails = new List<patientreportslist>();
+        List<patientmedicineslist> UserMedicineDetails = new List<patientmedicineslist>();
+        List<patientmedicinetimings> UserMedicineTimings = new List<patientmedicinetimings>();
+
+        List<patientfinindetails> UserFAIDetails = new List<patientfinindetails>();
+        List<patientfinindetails> ActiveFAIDetails = new List<patientfinindetails>();
+        List<patientfinindetails> InActiveFAIDetails = new List<patientfinindetails>();
+        List<patientfinindetails> FAIListByID = new List<patientfinindetails>();
+        public List<pafaireportdetails> FAIReportDetails = new List<pafaireportdetails>();
+        public List<pafaiprescriptiondetails> FAIPrescDetails = new List<pafaiprescriptiondetails>();
+        public List<pafaimedicinedetails> FAIMedicineDetails = new List<pafaimedicinedetails>();
+        #endregion
+
+        bool isPullToRefreshEnabled;
+        public bool IsPullToRefreshEnabled
         {
-            ai_faitabloa.IsVisible = true;
-            ai_faitabloa.IsRunning = true;
-            ai_faitabloa.IsEnabled = true;
-            if (bv_activefai.IsVisible)
+            get { return isPullToRefreshEnabled; }
+            set
             {
-                lv_inactfai.IsVisible = false;
-                lv_actifai.IsVisible = true;
-                if (UserID > 0)
+                if (isPullToRefreshEnabled != value)
                 {
-                    await GetActiveFAIRefList(UserID);
+                    isPullToRefreshEnabled = value;
+                    OnPropertyChanged("IsPullToRefreshEnabled");
                 }
             }
-            else if (bv_inactfai.IsVisible)
+        }
+
+        bool isRefreshing;
+        public bool IsRefreshing
+        {
+            get { return isRefreshing; }
+            set
             {
-                lv_actifai.IsVisible = false;
-                lv_inactfai.IsVisible = true;
-                if (UserID > 0)
+                if (isRefreshing != value)
                 {
-                    await GetInActiveFAIRefList(UserID);
-                }
-            }
-            ai_faitabloa.IsRunning = false;
-            ai_faitabloa.IsEnabled = false;
-            ai_faitabloa.IsVisible = false;
-        }
+                    isRefreshing = value;
+                    OnPropertyChanged("IsRefreshing");
 
-        public async void GoFAIViewRefresh()
-        {
-            ai_faiviewloader.IsVisible = true;
-            ai_faiviewloader.IsRunning = true;
-            ai_faiviewloader.IsEnabled = true;
-            if (ApiConstants.FIANINID > 0)
-            {
-                await GetFAIRPMAPI(ApiConstants.FIANINID);
-            }
-            ai_faiviewloader.IsRunning = false;
-            ai_faiviewloader.IsEnabled = false;
-            ai_faiviewloader.IsVisible = false;
-        }
-
-        public async void GoPresViewRefresh()
-        {
-            ai_presviewloader.IsVisible = true;
-            ai_presviewloader.IsRunning = true;
-            ai_presviewloader.IsEnabled = true;
-            if (ApiConstants.PrescriptionID > 0)
-            {
-                await GetPrescriptionPhotos(ApiConstants.PrescriptionID);
-            }
-            ai_presviewloader.IsRunning = false;
-            ai_presviewloader.IsEnabled = false;
-            ai_presviewloader.IsVisible = false;
-        }
-
-        public async void GoPrescripRefresh()
-        {
-            ai_pretabloa.IsVisible = true;
-            ai_pretabloa.IsRunning = true;
-            ai_pretabloa.IsEnabled = true;
-            if (bv_active.IsVisible)
-            {
-                lv_inactivepres.IsVisible = false;
-                lv_activepres.IsVisible = true;
-                if (UserID > 0)
-                {
-                    PrescriptionID = 0;
-                    await GetActivePrescrRefList(UserID);
-                }
-            }
-            else if (bv_inactive.IsVisible)
-            {
-                lv_activepres.IsVisible = false;
-                lv_inactivepres.IsVisible = true;
-                if (UserID > 0)
-                {
-                    PrescriptionID = 0;
-                    await GetInActivePresRefList(UserID);
-                }
-            }
-            ai_pretabloa.IsRunning = false;
-            ai_pretabloa.IsEnabled = false;
-            ai_pretabloa.IsVisible = false;
-        }
-
-        public async void GoMedicineRefresh()
-        {
-            ai_medtabloa.IsVisible = true;
-            ai_medtabloa.IsRunning = true;
-            ai_medtabloa.IsEnabled = true;
-            if (bv_medactive.IsVisible)
-            {
-                lv_medinactList.IsVisible = false;
-                lv_mediList.IsVisible = true;
-                if (UserID > 0)
-                {
-                    MedicineRxID = 0;
-                    MedicineSosID = 0;
-                    await GetMedicRefAsync(UserID);
-                }
-            }
-            else if (bv_medinactive.IsVisible)
-            {
-                lv_mediList.IsVisible = false;
-                lv_medinactList.IsVisible = true;
-                if (UserID > 0)
-                {
-                    MedicineRxID = 0;
-                    MedicineSosID = 0;
-                    await GetInActMedRefAsync(UserID);
-                }
-            }
-            ai_medtabloa.IsRunning = false;
-            ai_medtabloa.IsEnabled = false;
-            ai_medtabloa.IsVisible = false;
-        }
-
-        public async void GoDiscussRefresh()
-        {
-            ai_distabloa.IsVisible = true;
-            ai_distabloa.IsRunning = true;
-            ai_distabloa.IsEnabled = true;
-            if (bv_activedisc.IsVisible)
-            {
-                lv_inactdiscussionList.IsVisible = false;
-                lv_actdiscussionList.IsVisible = true;
-                if (UserID > 0)
-                {
-                    await GetActiveDiscuRefList(UserID);
-                }
-            }
-            else if (bv_inactivedis.IsVisible)
-            {
-                lv_actdiscussionList.IsVisible = false;
-                lv_inactdiscussionList.IsVisible = true;
-                if (UserID > 0)
-                {
-                    await GetInActiveDisRefList(UserID);
-                }
-            }
-            ai_distabloa.IsRunning = false;
-            ai_distabloa.IsEnabled = false;
-            ai_distabloa.IsVisible = false;
-        }
-
-        public async void GoHealthProfileRefresh()
-        {
-            ai_healtabloa.IsVisible = true;
-            ai_healtabloa.IsRunning = true;
-            ai_healtabloa.IsEnabled = true;
-            if (UserID > 0)
-            {
-                await GetPatientProfileByID(UserID);
-                await GetUserBMIDetails(UserID);
-                await GetUserBPDetails(UserID);
-                await GetUserCholesterolDetails(UserID);
-                await GetUserDiabeticDetails(UserID);
-                await GetUserHabitsDetailsAsync(UserID);
-                await GetUserAllergiesDetails(UserID);
-            }
-            ai_healtabloa.IsRunning = false;
-            ai_healtabloa.IsEnabled = false;
-            ai_healtabloa.IsVisible = false;
-        }
-
-        public async void MyPatientRefreshList()
-        {
-            ai_mainpatloa.IsVisible = true;
-            ai_mainpatloa.IsRunning = true;
-            ai_mainpatloa.IsEnabled = true;
-            List<patientslist> myPatientList = new List<patientslist>();
-            lv_patientsList.ItemsSource = myPatientList;
-            List<patientslist> SearchList = new List<patientslist>();
-            lv_patdetaiList.ItemsSource = myPatientList;
-            lv_patdetaiList.IsVisible = false;
-            lv_checkpatienList.ItemsSource = SearchList;
-            lv_checkpatienList.IsVisible = false;
-            lv_patdetaiList.IsVisible = false;
-            lv_patientsList.IsVisible = true;
-            ent_search.Text = "";
-            lv_searchpatiList.ItemsSource = myPatientList;
-            lv_searchpatiList.IsVisible = false;
-            await GetPatientList();
-            ai_mainpatloa.IsRunning = false;
-            ai_mainpatloa.IsEnabled = false;
-            ai_mainpatloa.IsVisible = false;
-        }
-
-        public bool UpdateReadstatus(int threadid)
-        {
-            bool UpdateRStatus = false;
-            try
-            {
-                App.Database.DBConnection().ExecuteAsync("update patientthreadslist set Readstatus = ? where ThreadID = ? ", Convert.ToInt32(2), threadid);
-                UpdateRStatus = true;
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-                UpdateRStatus = false;
-            }
-            return UpdateRStatus;
-        }
-
-        public bool UpdateDoctorReadstatus(int threadid)
-        {
-            bool UpdateRStatus = false;
-            try
-            {
-                App.Database.DBConnection().ExecuteAsync("update threadslist set Readstatus = ? where ThreadID = ? ", Convert.ToInt32(2), threadid);
-                UpdateRStatus = true;
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-                UpdateRStatus = false;
-            }
-            return UpdateRStatus;
-        }
-
-        public void CheckPatientsfromDB(List<patientslist> SearchList)
-        {
-            try
-            {
-                isBusy = true;
-                OnPropertyChanged("IsBusy");
-                if (SearchList.Count > 0)
-                {
-                    lv_searchpatiList.IsVisible = false;
-                    lv_patdetaiList.IsVisible = false;
-                    lv_patientsList.IsVisible = false;
-                    lv_checkpatienList.IsVisible = true;
-                    foreach (patientslist item in SearchList)
+                    if (isRefreshing)
                     {
-                        if (item.PatientStatus)
-                        {
-                            item.StatusVisible = false;
-                            item.StatusName = "";
-                            if (item.ConnectionStatusID == 1)
-                            {
-                                item.PatientStatusvisible = true;
-                                item.Buttonvisible = (false);
-                                if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
-                                {
-                                    string ArchiveImage = "archive_thread.png";
-                                    item.ArchiveImage = ArchiveImage;
-                                    item.ArchiveText = AppResources.archive;
-                                }
-                                if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
-                                {
-                                    string ArchiveImage = "Assets/archive_thread.png";
-                                    item.ArchiveImage = ArchiveImage;
-                                    item.ArchiveText = AppResources.archive;
-                                }
-                            }
-                            else if (item.ConnectionStatusID == 8)
-                            {
-                                item.PatientStatusvisible = true;
-                                item.Buttonvisible = (true);
-                                if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
-                                {
-                                    string ArchiveImage = "cancel_icon.png";
-                                    string ButtonImage = "reconnect_green.png";
-                                    item.ButtonImage = ButtonImage;
-                                    item.ArchiveImage = ArchiveImage;
-                                    item.ButtonText = AppResources.reconnect;
-                                    item.ArchiveText = AppResources.remove;
-                                }
-                                if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
-                                {
-                                    string ArchiveImage = "Assets/cancel_icon.png";
-                                    string ButtonImage = "Assets/reconnect_green.png";
-                                    item.ButtonImage = ButtonImage;
-                                    item.ArchiveImage = ArchiveImage;
-                                    item.ButtonText = AppResources.reconnect;
-                                    item.ArchiveText = AppResources.remove;
-                                }
-                            }
-                            else if (item.ConnectionStatusID == 2)
-                            {
-                                item.PatientStatusvisible = true;
-                                item.Buttonvisible = (true);
-                                if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
-                                {
-                                    string ArchiveImage = "reject_red.png";
-                                    string ButtonImage = "connect_green.png";
-                                    item.ButtonImage = ButtonImage;
-                                    item.ArchiveImage = ArchiveImage;
-                                    item.ButtonText = AppResources.connect;
-                                    item.ArchiveText = AppResources.reject;
-                                }
-                                if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
-                                {
-                                    string ArchiveImage = "Assets/reject_red.png";
-                                    string ButtonImage = "Assets/connect_green.png";
-                                    item.ButtonImage = ButtonImage;
-                                    item.ArchiveImage = ArchiveImage;
-                                    item.ButtonText = AppResources.connect;
-                                    item.ArchiveText = AppResources.reject;
-                                }
-                            }
-                            else if (item.ConnectionStatusID == 7)
-                            {
-                                item.PatientStatusvisible = false;
-                                item.Buttonvisible = (false);
-                                item.StatusVisible = true;
-                                if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
-                                {
-                                    string ArchiveImage = "rejected_redicon.png";
-                                    item.ArchivedImage = ArchiveImage;
-                                    item.ArchivedText = AppResources.rejected;
-                                }
-                                if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
-                                {
-                                    string ArchiveImage = "Assets/rejected_redicon.png";
-                                    item.ArchivedImage = ArchiveImage;
-                                    item.ArchivedText = AppResources.rejected;
-                                }
-                            }
-                        }
-                        else
-                        {
-                            item.PatientStatusName = "";
-                            item.PatientStatusvisible = false;
-                            if (item.ConnectionStatusID == 1)
-                            {
-                                item.StatusVisible = true;
-                                item.Buttonvisible = (false);
-                                if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
-                                {
-                                    string ArchiveImage = "archived.png";
-                                    item.ArchivedImage = ArchiveImage;
-                                    item.ArchivedText = AppResources.archived;
-                                }
-                                if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
-                                {
-                                    string ArchiveImage = "Assets/archived.png";
-                                    item.ArchivedImage = ArchiveImage;
-                                    item.ArchivedText = AppResources.archived;
-                                }
-                            }
-                            else if (item.ConnectionStatusID == 7)
-                            {
-                                item.StatusVisible = true;
-                                item.Buttonvisible = (false);
-                                if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
-                                {
-                                    string ArchiveImage = "rejected_redicon.png";
-                                    item.ArchivedImage = ArchiveImage;
-                                    item.ArchivedText = AppResources.rejected;
-                                }
-                                if (Device.RuntimePlatform == "WPF" || Device.RuntimePlatform == "UWP")
-                                {
-                                    string ArchiveImage = "Assets/rejected_redicon.png";
-                                    item.ArchivedImage = ArchiveImage;
-                                    item.ArchivedText = AppResources.rejected;
-                                }
-                            }
-                        }
+                        //Task open when we refresh the page
+                        Task.Run(() => RefreshView());
                     }
-                    SearchList = SearchList.OrderBy(x => x.UserName).ToList();
-                    lv_checkpatienList.ItemsSource = SearchList;
-                    lv_checkpatienList.ItemSelected -= CheckPatient_ItemSelected;
-                    lv_checkpatienList.ItemSelected += CheckPatient_ItemSelected;
                 }
-                else
-                {
-                    SearchList = new List<patientslist>();
-                    lv_checkpatienList.ItemsSource = SearchList;
-                }
-                isBusy = false;
-                OnPropertyChanged("IsBusy");
-            }
-            catch (Exception ex)
-            {
-                ex.Message.ToString();
-                isBusy = false;
-                OnPropertyChanged("IsBusy");
             }
         }
+
+        ICommand refreshCommand;
+        public ICommand RefreshCommand
+        {
+            get
+            {
+                return refreshCommand;
+            }
+            set
+            {
+                refreshCommand = value;
+            }
+        }
+
+        #region ..Report..
+        List<patientreportslist> LatestReportsDetails = new List<patientreportslist>();
+        List<patientreportslist> PastReportsDetails = new List<patientreportslist>();
+        List<patientreportslist> ReportListByID = new List<patientreportslist>();
+        public List<patientreportphotos> ReportPhotos = new List<patientreportphotos>();
+        PatientHealthDetailModel ReportPhotosApi = new PatientHealthDetailModel();
+        ObservableCollection<patientreportphotos> ReImages = new ObservableCollection<patientreportphotos>();
+        #endregion
+
+        #region ..Prescriptions..
+        List<patientprescriptionlist> ActivePrescriptions = new List<patientprescriptionlist>();
+        List<patientprescriptionlist> InActivePrescriptions = new List<patientprescriptionlist>();
+        List<patientprescriptionlist> PrescriptionsListByID = new List<patientprescriptionlist>();
+        public List<patientprescriptionimages> PrescriptionsPhotos = new List<patientprescriptionimages>();
+        PatientHealthDetailModel PrescriptionPhotosApi = new PatientHealthDetailModel();
+        ObservableCollection<patientprescriptionimages> PrescImages = new ObservableCollection<patientprescriptionimages>();
+        #endregion
+
+        #region ..Medicines..
+        List<patientmedicineslist> MedicineDetails = new List<patientmedicineslist>();
+        List<patientmedicineslist> MedicineDetailsByID = new List<patientmedicineslist>();
+        List<patientmedicinetimings> MedicineTimings = new List<patientmedicinetimings>();
+        List<patientmedicinetimings> MedicineTimingsByID = new List<patientmedicinetimings>();
+        PatientHealthDetailModel MedicinesApi = new PatientHealthDetailModel();
+
+        List<patientoldmedicineslist> OldMedicineDetails = new List<patientoldmedicineslist>();
+        List<patientoldmedicineslist> OldMedicineDetailsByID = new List<patientoldmedicineslist>();
+        #endregion
+
+        #region ..MasterData..
+        AllMasterDataModel MasterDetailsApi = new AllMasterDataModel();
+        List<medifrequencymasters> FrequencyMasterDb = new List<medifrequencymasters>();
+        #endregion
+
+        #region ..Threads..
+        public List<patientthreadslist> ThreadList = new List<patientthreadslist>();
+        public List<patientthreadslist> ThreadDetailsBYID = new List<patientthreadslist>();
+        public List<patientthreadslist> ActiveThreadList = new List<patientthreadslist>();
+        public List<patientthreadslist> InActiveThreadList = new List<patientthreadslist>();
+        public List<threadslist> DoctorThreadList = new List<threadslist>();
+        ThreadDetailsModel ThreadDetails = new ThreadDetailsModel();
+
+        public List<patientthreadaudiopostlist> ThreadAudioDetailsDB = new List<patientthreadaudiopostlist>();
+        public List<patientthreadphotopostlist> ThreadPhotoDetaisDB = new List<patientthreadphotopostlist>();
+        public List<patientthreadprescriptionslist> ThreadPrescriDetailsDB = new List<patientthreadprescriptionslist>();
+        public List<patientthreadreportlist> ThreadReportDetailsDB = new List<patientthreadreportlist>();
+        public List<patientthreadtextpostlist> ThreadTextDetailsDB = new List<patientthreadtextpostlist>();
+        public List<patientthreadvideopostlist> ThreadVideoDetailsDB = new List<patientthreadvideopostlist>();
+
+        public List<patientthreaddetails> ThreadDetailsDB = new List<patientthreaddetails>();
+        public List<patientthreadphotopostlist> ThreadPhotoBYID = new List<patientthreadphotopostlist>();
+        public ObservableCollection<patientthreaddetails> PostDetails = new ObservableCollection<patientthreaddetails>();
+        public string NavigationName = "";
+        public string Ttitlename = "";
+
+        JArray JArrTextList = new JArray();
+        JArray JArrAudioList = new JArray();
+        JArray JArrVideoList = new JArray();
+        JArray JArrPhotoList = new JArray();
+        JArray JArrReportsList = new JArray();
+        JArray JArrPrescriptionList = new JArray();
+        JObject JObjReplyPostThread = new JObject();
+        List<string> PhotoPathList = new List<string>();
+        List<string> AudioPathList = new List<string>();
+        List<string> VideoPathList = new List<string>();
+        List<int> ReportsList = new List<int>();
+        List<int> PrescriptionsList = new List<int>();
+        #endregion
+
+
+        public DashboardPage(int id, string name)
+        {
+            InitializeComponent();
+            BindingContext = this;
+            UserID = id;
+            NavigationName = name;
+
+            //Adding images bynding in List
+            ReImages = new ObservableCollection<patientreportphotos>();
+
+            //Adding images bynding in PrescList
+            PrescImages = new ObservableCollection<patientprescriptionimages>();
+
+            //check screen size we print
+            if (Device.Idiom == TargetIdiom.Phone)
+            {
+                //Grids Row And Column Defnitions according to screen size that we print
+                PhoneGrid();
+
+                st_bmibplay.Orientation = StackOrientation.Vertical;
+                st_diachollay.Orientation = StackOrientation.Vertical;
+                st_haballelay.Orientation = StackOrientation.Vertical;
+            }
+            else
+            {
+                //Grids Row And Column Defnitions according to screen size that we print
+                LargeScreenGrid();
+
+                st_bmibplay.Orientation = StackOrientation.Horizontal;
+                st_diachollay.Orientation = StackOrientation.Horizontal;
+                st_haballelay.Orientation = StackOrientation.Horizontal;
+            }
+
+            lbl_loatext.Text = AppResources.fetchdata;
+            GotoExpandGrid();
+
+            ImagesBinding();
+            InitializeLabels();
+            GetPatientLDB();
+
+            TapGestureRecognizer tap2 = new TapGestureRecognizer();
+            tap2.Tapped += (s, e) => {
+                ProfileImageView(UserID);
+            };
+            imv_patientphoto.GestureRecognizers.Add(tap2);
+
+            TapGestureRecognizer tap3 = new TapGestureRecognizer();
+            tap3.Tapped += (s, e) => {
+                if (MedicineRxID > 0)
+                {
+                    MedicineRegImage(MedicineRxID);
+                }
+                if (MedicineSosID > 0)
+                {
+                    MedicineSOSImage(MedicineSosID);
+                }
+                if (OldMedicineRxID > 0)
+                {
+                    OldMedicineRegImage(OldMedicineRxID);
+                }
+                if (OldMedicineSosID > 0)
+                {
+                    OldMedicineSOSImage(OldMedicineSosID);
+                }
+            };
+            imv_medicineimage.GestureRecognizers.Add(tap3);
+        }
+
+        public void ImagesBinding()
+        {
+            //Get Image Binding
+            if (ApiConstants.ReportImages.Count > 0)
+            {
+                ReImages = ApiConstants.ReportImages;
+            }
+        }
+
+        #region ..Grid Assign Rows According to LargeScreen..
+        public void LargeScreenGrid()
+        {
+            //Remove all Column
+            gri_tabs.ColumnDefinitions.Clear();
+
+            gri_home = new ColumnDefinition();
+            gri_home.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_linehome = new ColumnDefinition();
+            gri_linehome.Width = GridLength.Auto;
+
+            gri_findin = new ColumnDefinition();
+            gri_findin.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_linefindin = new ColumnDefinition();
+            gri_linefindin.Width = GridLength.Auto;
+
+            gri_rep = new ColumnDefinition();
+            gri_rep.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_linerep = new ColumnDefinition();
+            gri_linerep.Width = GridLength.Auto;
+
+            gri_pres = new ColumnDefinition();
+            gri_pres.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_linepres = new ColumnDefinition();
+            gri_linepres.Width = GridLength.Auto;
+
+            gri_discussion = new ColumnDefinition();
+            gri_discussion.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_linediscussion = new ColumnDefinition();
+            gri_linediscussion.Width = GridLength.Auto;
+
+            gri_medicine = new ColumnDefinition();
+            gri_medicine.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_linemedicine = new ColumnDefinition();
+            gri_linemedicine.Width = GridLength.Auto;
+
+            gri_myheal = new ColumnDefinition();
+            gri_myheal.Width = new GridLength(1, GridUnitType.Star);
+
+            gri_tabs.ColumnDefinitions.Add(gri_home);
+            gri_tabs.ColumnDefinitions.Add(gri_linehome);
+
+            gri_tabs.ColumnDefinitions.Add(gri_findin);
+            gri_tabs.ColumnDefinitions.Add(gri_linefindin);
+
+            gri_tabs.ColumnDefinitions.Add(gri_rep);
+            gri_tabs.ColumnDefinitions.Add(gri_linerep);
+
+            gri_tabs.ColumnDefinitions.Add(gri_pres);
+            gri_tabs.ColumnDefinitions.Add(gri_linepres);
+
+            gri_tabs.ColumnDefinitions.Add(gri_discussion);
+            gri_tabs.ColumnDefinitions.Add(gri_linediscussion);
+
+            gri_tabs.ColumnDefinitions.Add(gri_medicine);
+            gri_tabs.ColumnDefinitions.Add(gri_linemedicine);
+
+            gri_tabs.ColumnDefinitions.Add(gri_myheal);
+        }
+        #endregion
+
+        #region ..Grid Assign Rows According to Phone..
+        public void PhoneGrid()
+        {
+            //Remove all Column
+            gri_tabs.ColumnDefinitions.Clear();
+
+            gri_home = new ColumnDefinition();
+            gri_home.Width = GridLength.Auto;
+
+            gri_linehome = new ColumnDefinition();
+            gri_linehome.Width = GridLength.Auto;
+
+            gri_findin = new ColumnDefinition();
+            gri_findin.Width = GridLength.Auto;
+
+            gri_linefindin = new ColumnDefinition();
+            gri_linefindin.Width = GridLength.Auto;
+
+            gri_rep = new ColumnDefinition();
+            gri_rep.Width = GridLength.Auto;
+
+            gri_linerep = new ColumnDefinition();
+            gri_linerep.Width = GridLength.Auto;
+
+            gri_pres = new ColumnDefinition();
+            gri_pres.Width = GridLength.Auto;
+
+            gri_linepres = new ColumnDefinition();
+            gri_linepres.Width = GridLength.Auto;
+
+            gri_discussion = new ColumnDefinition();
+            gri_discussion.Width = GridLength.Auto;
+
+            gri_linediscussion = new ColumnDefinition();
+            gri_linediscussion.Width = GridLength.Auto;
+
+            gri_medicine = new ColumnDefinition();
+            gri_medicine.Width = GridLength.Auto;
+
+            gri_linemedicine = new ColumnDefinition();
+            gri_linemedicine.Width = GridLength.Auto;
+
+            gri_myheal = new ColumnDefinition();
+            gri_myheal.Width = GridLength.Auto;
+
+            gri_tabs.ColumnDefinitions.Add(gri_home);
+            gri_tabs.ColumnDefinitions.Add(gri_linehome);
+
+            gri_tabs.ColumnDefinitions.Add(gri_findin);
+            gri_tabs.ColumnDefinitions.Add(gri_linefindin);
+
+            gri_tabs.ColumnDefinitions.Add(gri_rep);
+            gri_tabs.ColumnDefinitions.Add(gri_linerep);
+
+            gri_tabs.ColumnDefinitions.Add(gri_pres);
+            gri_tabs.ColumnDefinitions.Add(gri_linepres);
+
+            gri_tabs.ColumnDefinitions.Add(gri_discussion);
+            gri_tabs.ColumnDefinitions.Add(gri_linediscussion);
+
+            gri_tabs.ColumnDefinitions.Add(gri_medicine);
+            gri_tabs.ColumnDefinitions.Add(gri_linemedicine);
+
+            gri_tabs.ColumnDefinitions.Add(gri_myheal);
+        }
+        #endregion
     }
 }

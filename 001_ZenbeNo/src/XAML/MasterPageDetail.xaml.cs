@@ -1,392 +1,412 @@
 using System;
-using System.ComponentModel;
 using System.Collections.Generic;
-using ZenbeNo.Models;
-using System.Linq;
+using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Collections.ObjectModel;
+using ZenbeNo.Models;
+using System.Net.Http;
 using PCLStorage;
-using System.Threading.Tasks;
-using ZenbeNo.Models.WebAPIModelsAsync;
-using ZenbeNo.PCLUtils;
-using System.Security.Cryptography;
-using ZenbeNo.Services.WebAPI;
-using ZenbeNo.Services.WebAPI.WebApiServices;
-using ZenbeNo.Utils;
-using ZenbeNo.Services.DataBase;
+using Plugin.Messaging;
 using ZenbeNo.Services.DataBase.Tables;
-using Newtonsoft.Json.Linq;
-using ZenbeNo.Services.DataBase.DBServices;
-using ZenbeNo.Resx;
-
+using Newtonsoft.Json;
+using System.Globalization;
+using System.Windows.Input;
+using System.Net.Http.Headers;
+using ZenbeNo.Models.WebAPIModelsAsync;
+using Plugin.Connectivity;
+using ZenbeNo.Services.DataBase.MasterTables;
+using ImageCircle.Forms.Plugin.Abstractions;
 namespace ZenbeNo.XAML
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MasterPageDetail : ContentPage, INotifyPropertyChanged
     {
-        public async void GetPatientLisfromDB() // Get PatientsList from SQLLite
+
+        public List<patientslist> PatientsList = new List<patientslist>();
+        List<patientslist> PatientsListO = new List<patientslist>();
+       
+        public List<threadslist> ThreadList = new List<threadslist>();
+
+        ThreadDetailsModel ThreadDetails= new ThreadDetailsModel();
+                
+        AllMasterDataModel SocialDetailsApi = new AllMasterDataModel();
+        PatientDetailsModel PatientDetailsApi = new PatientDetailsModel();
+        WebAPICommonResponse Response = new WebAPICommonResponse();
+
+        public ObservableCollection<MasterDataModel> SocialNetMastersList { get; set; }
+
+        List<patientslist> PatientsListDB = new List<patientslist>();
+
+        GetNotifyListresponse NotifyListResponseApi= new GetNotifyListresponse();
+
+        public static readonly Easing SpringIn = Easing.SpringIn;
+
+        public bool isBusy = false;
+
+        private bool isStatus = false;
+
+        public List<socialnetworkmasters> SocailNetFromDb = new List<socialnetworkmasters>();
+
+        private Command loadTweetsCommand;
+
+        public MasterPageDetail()
         {
-            try
+            InitializeComponent();
+            BindingContext = this;
+            SocialNetMastersList = new ObservableCollection<MasterDataModel>();
+            InitializeLabels();
+
+            if (Device.Idiom == TargetIdiom.Tablet)
             {
-                isBusy = true;
-                OnPropertyChanged("IsBusy");
-                isStatus = true;
-                OnPropertyChanged("IsBusy");
-
-                if (ZenbeNo.PCLUtils.ApiConstants.LoginDoctorID > 0)
+               Content = new ScrollView
                 {
-                    lv_patientsList.IsVisible = true; lv_checkpatList.IsVisible = false; lbl_nopatients.IsVisible = false;
-                    lv_InActPatientList.IsVisible = false;
-                    PatientsList = await PatientsinfoDBServices.GetPatientDetails(ApiConstants.LoginDoctorID);
-                    if (PatientsList.Count > 0)
-                    {
-                        foreach (var s in PatientsList)
-                        {
-                            if (s.PatientStatus)
-                            {
-                                s.StatusVisible = false; s.StatusName = "";
-                                if (s.ConnectionStatusID == 1)
-                                {
-                                    s.PatientStatusvisible = true; s.Buttonvisible = false;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchiveImage = "archive_thread.png"; s.ArchiveText = "Archive";
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchiveImage = "Assets/archive_thread.png"; s.ArchiveText = "Archive";
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 8)
-                                {
-                                    s.PatientStatusvisible = true; s.Buttonvisible = true;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ButtonImage = "reconnect_green.png"; s.ArchiveImage = "cancel_icon.png";
-                                        s.ButtonText = AppResources.reconnect; s.ArchiveText = AppResources.remove;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ButtonImage = "Assets/reconnect_green.png"; s.ArchiveImage = "Assets/cancel_icon.png";
-                                        s.ButtonText = AppResources.reconnect; s.ArchiveText = AppResources.remove;
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 2)
-                                {
-                                    s.PatientStatusvisible = true; s.Buttonvisible = true;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ButtonImage = "connect_green.png"; s.ArchiveImage = "reject_red.png";
-                                        s.ButtonText = AppResources.connect;
-                                        s.ArchiveText = AppResources.reject;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ButtonImage = "Assets/connect_green.png"; s.ArchiveImage = "Assets/reject_red.png";
-                                        s.ButtonText = AppResources.connect;
-                                        s.ArchiveText = AppResources.reject;
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 7)
-                                {
-                                    s.PatientStatusvisible = false; s.Buttonvisible = false; s.StatusVisible = true;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchivedImage = "rejected_redicon.png"; s.ArchivedText = "Rejected";
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchivedImage = "Assets/rejected_redicon.png"; s.ArchivedText = "Rejected";
-                                    }
-                                }
-                            }
-                            else
-                            {
-
-                                s.PatientStatusName = ""; s.PatientStatusvisible = false;
-                                if (s.ConnectionStatusID == 1)
-                                {
-                                    s.StatusVisible = true; s.Buttonvisible = false;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchivedImage = "archived.png"; s.ArchivedText = "Archived";
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchivedImage = "Assets/archived.png"; s.ArchivedText = "Archived";
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 7)
-                                {
-                                    s.StatusVisible = true; s.Buttonvisible = false;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchivedImage = "rejected_redicon.png"; s.ArchivedText = "Rejected";
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchivedImage = "Assets/rejected_redicon.png"; s.ArchivedText = "Rejected";
-                                    }
-                                }
-                            }
-                        }
-
-                        PatientsList = PatientsList.OrderBy(x => x.UserName).ToList();
-                        PatientsList = PatientsList.Where(x => x.ConnectionStatusID != 7).ToList();
-                        PatientsListO = PatientsList.Where(x => x.ConnectionStatusID == 1).ToList();
-                        if (PatientsListO.Count > 0)
-                        {
-                            lbl_mypatients.Text = AppResources.mypatients + "  (" + PatientsListO.Count + " Active Connections) ";
-                        }
-                        if (Device.Idiom == TargetIdiom.Phone)
-                        {
-                            lv_patientsList.HeightRequest = (PatientsList.Count * 105) + (PatientsList.Count * 10);
-                        }
-                        lv_patientsList.ItemsSource = PatientsList;
-                        lv_patientsList.ScrollTo(PatientsList?.FirstOrDefault(), ScrollToPosition.Start, false);
-                        lv_patientsList.ItemSelected -= PatientList_ItemSelected;
-                        lv_patientsList.ItemSelected += PatientList_ItemSelected;
-                    }
-                    isBusy = false;
-                    OnPropertyChanged("IsBusy");
-                    isStatus = false;
-                    OnPropertyChanged("IsBusy");
-                }
-                else
-                {
-                    lv_checkpatList.IsVisible = false; lv_InActPatientList.IsVisible = false;
-                    isBusy = false;
-                    OnPropertyChanged("IsBusy");
-                    isStatus = false;
-                    OnPropertyChanged("IsBusy");
-                }
+                    Content = st_mainstack,
+                    VerticalScrollBarVisibility = ScrollBarVisibility.Never,
+                    HorizontalScrollBarVisibility = ScrollBarVisibility.Never
+                };
             }
-            catch (Exception ex)
+            
+            if (Device.Idiom == TargetIdiom.Tablet)
             {
-                string m = ex.Message.ToString();
-                isBusy = false;
-                OnPropertyChanged("IsBusy");
-                isStatus = false;
-                OnPropertyChanged("IsBusy");
+                st_listdetails.Orientation = StackOrientation.Horizontal;
             }
+            else
+            {
+                st_listdetails.Orientation = StackOrientation.Vertical;
+                st_listdetails.VerticalOptions = LayoutOptions.FillAndExpand;
+
+                fra_patientlist1.VerticalOptions = LayoutOptions.FillAndExpand;
+                lv_patientsList.VerticalOptions = LayoutOptions.FillAndExpand;
+                lv_InActPatientList.VerticalOptions = LayoutOptions.FillAndExpand;
+                lv_searchpatiList.VerticalOptions = LayoutOptions.FillAndExpand;
+
+                lv_ActiveList.VerticalOptions = LayoutOptions.FillAndExpand;
+                lv_InActiveList.VerticalOptions = LayoutOptions.FillAndExpand;
+                fra_DiscussionlistAc.VerticalOptions = LayoutOptions.FillAndExpand;
+
+            }
+
+            GotoMasterPage();
+
         }
 
-        public async void GetPatientListfromDB() // Get PatientsList from SQLLite
+        public async void PhoneToolbarV(doctorprofiledetails objprofile)
         {
-            try
+            ToolbarItems.Clear();
+            ToolbarItem objProfile = new ToolbarItem()
             {
-                isBusy = true;
-                OnPropertyChanged("IsBusy");
-                isStatus = true;
-                OnPropertyChanged("IsBusy");
-                if (ZenbeNo.PCLUtils.ApiConstants.LoginDoctorID > 0)
-                {
-                    lv_patientsList.IsVisible = true; lbl_nopatients.IsVisible = false;
-                    lv_InActPatientList.IsVisible = false; lv_checkpatList.IsVisible = false;
-                    PatientsList = await PatientsinfoDBServices.GetPatientDetails(ApiConstants.LoginDoctorID);
-                    if (PatientsList.Count > 0)
-                    {
-                        foreach (var s in PatientsList)
-                        {
-                            if (s.PatientStatus)
-                            {
-                                s.StatusVisible = false; s.StatusName = "";
-                                if (s.ConnectionStatusID == 1)
-                                {
-                                    s.PatientStatusvisible = true; s.Buttonvisible = false;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchiveImage = "archive_thread.png"; s.ArchiveText = AppResources.archive;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchiveImage = "Assets/archive_thread.png"; s.ArchiveText = AppResources.archive;
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 8)
-                                {
-                                    s.PatientStatusvisible = true; s.Buttonvisible = true;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ButtonImage = "reconnect_green.png"; s.ArchiveImage = "cancel_icon.png";
-                                        s.ButtonText = AppResources.reconnect; s.ArchiveText = AppResources.remove;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ButtonImage = "Assets/reconnect_green.png"; s.ArchiveImage = "Assets/cancel_icon.png";
-                                        s.ButtonText = AppResources.reconnect; s.ArchiveText = AppResources.remove;
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 2)
-                                {
-                                    s.PatientStatusvisible = true; s.Buttonvisible = true;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ButtonImage = "connect_green.png"; s.ArchiveImage = "reject_red.png";
-                                        s.ButtonText = AppResources.connect; s.ArchiveText = AppResources.reject;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ButtonImage = "Assets/connect_green.png"; s.ArchiveImage = "Assets/reject_red.png";
-                                        s.ButtonText = AppResources.connect; s.ArchiveText = AppResources.reject;
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 7)
-                                {
-                                    s.PatientStatusvisible = false; s.Buttonvisible = false; s.StatusVisible = true;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchivedImage = "rejected_redicon.png"; s.ArchivedText = AppResources.rejected;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchivedImage = "Assets/rejected_redicon.png"; s.ArchivedText = AppResources.rejected;
-                                    }
-                                }
-                            }
-                            else
-                            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
 
-                                s.PatientStatusName = ""; s.PatientStatusvisible = false;
-                                if (s.ConnectionStatusID == 1)
-                                {
-                                    s.StatusVisible = true; s.Buttonvisible = false;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchivedImage = "archived.png"; s.ArchivedText = AppResources.archived;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchivedImage = "Assets/archived.png"; s.ArchivedText = AppResources.archived;
-                                    }
-                                }
-                                else if (s.ConnectionStatusID == 7)
-                                {
-                                    s.StatusVisible = true; s.Buttonvisible = false;
-                                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
-                                    {
-                                        s.ArchivedImage = "rejected_redicon.png"; s.ArchivedText = AppResources.rejected;
-                                    }
-                                    if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "WPF")
-                                    {
-                                        s.ArchivedImage = "Assets/rejected_redicon.png"; s.ArchivedText = AppResources.rejected;
-                                    }
-                                }
-                            }
-                        }
-                        PatientsList = PatientsList.OrderBy(x => x.UserName).ToList();
-                        PatientsListO = PatientsList.Where(x => x.ConnectionStatusID == 1).ToList();
-                        if (PatientsListO.Count > 0)
-                        {
-                            lbl_mypatients.Text = AppResources.mypatients + "  (" + PatientsListO.Count + " Active Connections) ";
-                        }
-                        if (Device.Idiom == TargetIdiom.Phone)
-                        {
-                            lv_patientsList.HeightRequest = (PatientsList.Count * 105) + (PatientsList.Count * 10);
-                        }
-                        lv_patientsList.ItemsSource = PatientsList;
-                        lv_patientsList.ScrollTo(PatientsList?.FirstOrDefault(), ScrollToPosition.Start, false);
-                        lv_patientsList.ItemSelected -= PatientList_ItemSelected;
-                        lv_patientsList.ItemSelected += PatientList_ItemSelected;
-                    }
-                    else
-                    {
-                        PatientsList = new List<patientslist>();
-                        lv_InActPatientList.IsVisible = false;
-                        lv_checkpatList.IsVisible = false;
-                        lv_patientsList.IsVisible = true;
-                        lv_patientsList.ItemsSource = PatientsList;
-                        lv_searchpatiList.IsVisible = false;
-                        lbl_nopatients.IsVisible = true;
-                    }
-                    isBusy = false;
-                    OnPropertyChanged("IsBusy");
-                    isStatus = false;
-                    OnPropertyChanged("IsBusy");
-                }
-                else
-                {
-                    isBusy = false;
-                    OnPropertyChanged("IsBusy");
-                    isStatus = false;
-                    OnPropertyChanged("IsBusy");
-                }
-            }
-            catch (Exception ex)
+
+            };
+
+            ToolbarItem objPagetitle = new ToolbarItem()
             {
-                string m = ex.Message.ToString();
-                isBusy = false;
-                OnPropertyChanged("IsBusy");
-                isStatus = false;
-                OnPropertyChanged("IsBusy");
+                Priority = 1,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objlogout = new ToolbarItem()
+            {
+                Priority = 2,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+
+
+            if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
+            {
+                string defimageResourcName = "default_white.png";
+                string logoutResourcName = "logout_white.png";
+
+                objlogout.Icon = (FileImageSource)logoutResourcName;
+                objPagetitle.Icon = (FileImageSource)defimageResourcName;
+
             }
+
+            if (Device.RuntimePlatform == Device.WPF || Device.RuntimePlatform == Device.UWP)
+            {
+                string defimageResourcName = "Assets/default_white.png";
+                string logoutResourcName = "Assets/logout_white.png";
+
+                objlogout.Icon = (FileImageSource)logoutResourcName;
+                objPagetitle.Icon = (FileImageSource)defimageResourcName;
+
+            }
+
+            objPagetitle.Clicked += (s, e) =>
+            {
+
+                GotoPatientDashboard();
+
+            };
+           
+
+            objlogout.Clicked += (s, e) =>
+            {
+                OnLogout();
+            };
+
+
+            objProfile.Text = CultureInfo.CurrentCulture.TextInfo.ToUpper(objprofile.DoctorFullName);
+
+            objProfile.Clicked += (s, e) =>
+            {
+                GotoProfile();
+            };
+
+
+
+            ToolbarItems.Add(objProfile);
+            ToolbarItems.Add(objPagetitle);
+            ToolbarItems.Add(objlogout);
         }
 
-        public async Task<bool> GetPatientRefList() // Get PatientList from Server to Local SQLLite
+        public void PhoneToolbarH(doctorprofiledetails objprofile)
         {
-            bool InsertStatus = false;
-            ApiConstants.IsFromPatInActTab = false;
-            try
+            ToolbarItems.Clear();
+            ToolbarItem objProfile = new ToolbarItem()
             {
-                var ObjLastRefresh = await LastRefreshDBServices.SelectWithApiID(113);
-                string URL = ApiConstants.GetMyPatients;
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
 
-                JObject Parameters = new JObject();
-                Parameters.Add("DoctorID", ApiConstants.LoginDoctorID);
-                Parameters.Add("LanguageType", "English");
-                Parameters.Add("RefreshDateTime", ObjLastRefresh[0].RefreshDateTime);
-                if (CheckInternet.IsConnecttoNET())
-                {
 
-                    PatientDetailsApi = await PatientsinfoApiServices.GetPatientDetailsFromAPI(Parameters, URL);
-                    if ((PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0) || (PatientDetailsApi.ObjDeleteDoctorList != null && PatientDetailsApi.ObjDeleteDoctorList.Count > 0))
-                    {
-                        lastrefreshapi UpdateLastRefresh = new lastrefreshapi();
-                        UpdateLastRefresh.ID = ObjLastRefresh[0].ID;
-                        UpdateLastRefresh.ApiName = ObjLastRefresh[0].ApiName;
-                        if (PatientDetailsApi.ObjUsersProfileList != null && PatientDetailsApi.ObjUsersProfileList.Count > 0)
-                        {
-                            UpdateLastRefresh.RefreshDateTime = PatientDetailsApi.ObjUsersProfileList[0].RefreshDateTime;
-                            await LastRefreshDBServices.UpdateLastRefreshapi(UpdateLastRefresh);
-                        }
+            };
 
-                        IFolder PatientPhotoFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("PatientPhoto");
-                        InsertStatus = await PatientsinfoDBServices.InsertPatientDetailstoDB(PatientDetailsApi.ObjUsersProfileList, PatientPhotoFolder);
-                        try
-                        {
-                            if (PatientDetailsApi.ObjDeleteDoctorList != null && PatientDetailsApi.ObjDeleteDoctorList.Count > 0)
-                            {
-                                await DeleteDoctorList(PatientDetailsApi.ObjDeleteDoctorList);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            string m = ex.Message.ToString();
-                        }
-                        GetPatientListfromDB();
-                        ai_patloader.IsRunning = false; ai_patloader.IsEnabled = false; ai_patloader.IsVisible = false;
-                        actInd.IsEnabled = false; actInd.IsVisible = false; actInd.IsRunning = false; st_layer.IsVisible = false;
-                        actIndBackground.IsVisible = false;
-                    }
-                    else
-                    {
-                        GetPatientListfromDB();
-                        ai_patloader.IsRunning = false; ai_patloader.IsEnabled = false; ai_patloader.IsVisible = false;
-                        actInd.IsEnabled = false; actInd.IsVisible = false; actInd.IsRunning = false; st_layer.IsVisible = false;
-                        actIndBackground.IsVisible = false;
-                    }
-                }
-                else
-                {
-                    await DisplayAlert(AppResources.alert, AppResources.plscheckinter, AppResources.ok);
-                    InsertStatus = false;
-                }
-            }
-            catch (Exception ex)
+            ToolbarItem objBell = new ToolbarItem()
             {
-                string m = ex.Message.ToString();
-                InsertStatus = false;
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objPagetitle = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objback = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objidentity = new ToolbarItem()
+            {
+                Priority = 1,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objRefresh = new ToolbarItem()
+            {
+                Priority = 1,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+       
+
+            ToolbarItem objlogout = new ToolbarItem()
+            {
+                Priority = 2,
+                Order = ToolbarItemOrder.Secondary,
+                Text = "logout"
+            };
+
+            if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
+            {
+                string defimageResourcName = "default_white.png";
+                string logoutResourcName = "logout_white.png";
+                string ideResourcName = "notifybell.png";
+
+                objlogout.Icon = (FileImageSource)logoutResourcName;
+                objPagetitle.Icon = (FileImageSource)defimageResourcName;
+                objidentity.Icon = (FileImageSource)ideResourcName;
             }
-            return InsertStatus;
+
+            if (Device.RuntimePlatform == Device.WPF || Device.RuntimePlatform == Device.UWP)
+            {
+                string defimageResourcName = "Assets/default_white.png";
+                string logoutResourcName = "Assets/logout_white.png";
+                string ideResourcName = "Assets/notifybell.png";
+
+                objlogout.Icon = (FileImageSource)logoutResourcName;
+                objPagetitle.Icon = (FileImageSource)defimageResourcName;
+                objidentity.Icon = (FileImageSource)ideResourcName;
+            }
+
+
+            objPagetitle.Clicked += (s, e) =>
+            {
+                GotoPatientDashboard();
+            };
+
+            objlogout.Clicked += (s, e) =>
+            {
+                OnLogout();
+            };
+
+
+            objProfile.Text = CultureInfo.CurrentCulture.TextInfo.ToUpper(objprofile.DoctorFullName);
+
+            objProfile.Clicked += (s, e) =>
+            {
+                GotoProfile();
+            };
+
+
+
+            ToolbarItems.Add(objProfile);
+            ToolbarItems.Add(objBell);
+            ToolbarItems.Add(objback);
+            ToolbarItems.Add(objPagetitle);
+            ToolbarItems.Add(objlogout);
         }
+
+        public void TabToolbarV(doctorprofiledetails objprofile)
+        {
+            ToolbarItems.Clear();
+            ToolbarItem objProfile = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+
+
+            };
+
+            ToolbarItem objPagetitle = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objback = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objidentity = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+            ToolbarItem objRefresh = new ToolbarItem()
+            {
+                Priority = 0,
+                Order = ToolbarItemOrder.Secondary,
+                Text = ""
+            };
+
+
+
+            ToolbarItem objNotify = new ToolbarItem()
+            {
+                Priority = 2,
+                Text = "Bell"
+            };
+
+            RelativeLayout objView = new RelativeLayout();
+
+
+
+
+
+
+            ToolbarItem objBadgecount = new ToolbarItem()
+            {
+                Priority = 2,
+                Text = ""
+            };
+
+
+            ToolbarItem objlogout = new ToolbarItem()
+            {
+                Priority = 3,
+                Order = ToolbarItemOrder.Secondary,
+                Text = "logout"
+            };
+
+            if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
+            {
+                string defimageResourcName = "default_white.png";
+                string logoutResourcName = "logout_white.png";
+                string notificationResourcName = "notifybell.png";
+
+                objlogout.Icon = (FileImageSource)logoutResourcName;
+                objPagetitle.Icon = (FileImageSource)defimageResourcName;
+                objNotify.Icon = (FileImageSource)notificationResourcName;
+           
+            }
+
+            if (Device.RuntimePlatform == Device.WPF || Device.RuntimePlatform == Device.UWP)
+            {
+                string defimageResourcName = "Assets/default_white.png";
+                string logoutResourcName = "Assets/logout_white.png";
+                string notificationResourcName = "Assets/notifybell.png";
+
+                objlogout.Icon = (FileImageSource)logoutResourcName;
+                objPagetitle.Icon = (FileImageSource)defimageResourcName;
+                objNotify.Icon = (FileImageSource)notificationResourcName;
+
+            }
+
+
+            objPagetitle.Clicked += (s, e) =>
+            {
+                GotoPatientDashboard();
+            };
+
+            objlogout.Clicked += (s, e) =>
+            {
+                OnLogout();
+            };
+
+
+            objNotify.Clicked += (s, e) =>
+            {
+                GotoNotifyList();
+            };
+
+            objProfile.Text = CultureInfo.CurrentCulture.TextInfo.ToUpper(objprofile.DoctorFullName);
+
+            objBadgecount.Text = Count;
+
+            objProfile.Clicked += (s, e) =>
+            {
+                GotoProfile();
+            };
+
+
+  
+            ToolbarItems.Add(objProfile);
+            ToolbarItems.Add(objback);
+            ToolbarItems.Add(objidentity);
+            ToolbarItems.Add(objRefresh);
+            ToolbarItems.Add(objPagetitle);
+            ToolbarItems.Add(objlogout);
+            ToolbarItems.Add(objNotify);
+            ToolbarItems.Add(objBadgecount);
+        }
+
+        void GotoNotifyList()
+        {
+            Count = "";
+            Navigation.PushModalAsync(new NavigationPage(new NotificationsListPage()), false);
+        }
+        
     }
+
 }

@@ -1,701 +1,864 @@
+using ZenbeNo.Models.WebAPIModelsAsync;
+using ZenbeNo.Services.DataBase.Tables;
+using ZenbeNo.Utils;
+using PCLStorage;
 using System;
+using Xamarin.Forms;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ZenbeNo.Models.WebAPIModelsAsync;
-using ZenbeNo.Services.DataBase;
-using System.Linq;
-using ZenbeNo.Services.DataBase.Tables;
 
 namespace ZenbeNo.Services.DataBase.DBServices
 {
     public partial class PatientsinfoDBServices
     {
-        public static async Task<bool> InsertFAIMedicinesAsync(IList<ObjFaIMedicineList> MedicineListsaveDb, PCLStorage.IFolder Folder)
+        public static async Task<Boolean> InsertPatientDetailstoDB(IList<ObjUsersProfileList> ObjPatientProfile,IFolder Folder)
         {
-            var IsInserts = false;
-            if (MedicineListsaveDb.Count > 0)
+            Boolean InsertStatus = false;
+
+            try
             {
-                for (int i = 0; i < MedicineListsaveDb.Count; i++)
+                patientslist ObjProfile = new patientslist();
+
+                if (ObjPatientProfile.Count > 0)
                 {
-                    pafaimedicinedetails Objmedicines = new pafaimedicinedetails();
-                    Objmedicines.FAIRepPresMedId = MedicineListsaveDb[i].FAIRepPresMedId;
-                    Objmedicines.FAIID = MedicineListsaveDb[i].FAIID;
-                    Objmedicines.IsReport = MedicineListsaveDb[i].IsReport;
-                    Objmedicines.IsPrescription = MedicineListsaveDb[i].IsPrescription;
-                    Objmedicines.IsMedicine = MedicineListsaveDb[i].IsMedicine;
-                    Objmedicines.MyRegSosId = MedicineListsaveDb[i].MyRegSosId;
-                    Objmedicines.MyRxSosId = MedicineListsaveDb[i].MyRxSosId;
-                    Objmedicines.CreatedBy = MedicineListsaveDb[i].CreatedBy;
-                    Objmedicines.UpdatedBy = MedicineListsaveDb[i].UpdatedBy;
-                    Objmedicines.UserId = MedicineListsaveDb[i].UserId;
-                    Objmedicines.ModeOfType = MedicineListsaveDb[i].ModeOfType;
-                    Objmedicines.RxTypeId = MedicineListsaveDb[i].RxTypeId;
-                    Objmedicines.MyMedicineId = MedicineListsaveDb[i].MyMedicineId;
-                    Objmedicines.MedicineProductId = MedicineListsaveDb[i].MedicineProductId;
-                    Objmedicines.PowerValue = MedicineListsaveDb[i].PowerValue;
-                    Objmedicines.PowerUomId = MedicineListsaveDb[i].PowerUomId;
-                    Objmedicines.PowerUomName = MedicineListsaveDb[i].PowerUomName;
-                    Objmedicines.Dosage = MedicineListsaveDb[i].Dosage.ToString();
-                    Objmedicines.DosageuomId = MedicineListsaveDb[i].DosageuomId;
-                    Objmedicines.Duration = MedicineListsaveDb[i].Duration;
-                    Objmedicines.DurationUomName = MedicineListsaveDb[i].DurationUomName;
-                    Objmedicines.DurationUomId = MedicineListsaveDb[i].DurationUomId;
-                    Objmedicines.SelectTop = MedicineListsaveDb[i].SelectTop;
-                    try
+                    for (int i = 0; i < ObjPatientProfile.Count; i++)
                     {
-                        if (MedicineListsaveDb[i].MedicineName != null && MedicineListsaveDb[i].RxTypeSymbol != null)
-                        {
-                            Objmedicines.MedicineName = MedicineListsaveDb[i].RxTypeSymbol + " ─ " + MedicineListsaveDb[i].MedicineName;
-                        }
-                        else
-                        {
-                            Objmedicines.MedicineName = MedicineListsaveDb[i].MedicineName;
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
-                    try
-                    {
-                        if (MedicineListsaveDb[i].LanguageType == null)
-                        {
-                            MedicineListsaveDb[i].LanguageType = "";
-                            Objmedicines.LanguageType = "";
-                        }
-                        else
-                        {
-                            Objmedicines.LanguageType = MedicineListsaveDb[i].LanguageType.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
+                        ObjProfile = new patientslist();
 
-                    }
-                    try
-                    {
-                        if (MedicineListsaveDb[i].ReasonName == null)
-                        {
-                            MedicineListsaveDb[i].ReasonName = "";
-                            Objmedicines.ReasonName = "";
-                        }
-                        else
-                        {
-                            Objmedicines.ReasonName = MedicineListsaveDb[i].ReasonName.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
+                        ObjProfile.DoctorID = ObjPatientProfile[i].DoctorID;
+                        ObjProfile.MyDoctorsID = ObjPatientProfile[i].MyDoctorsID;
+                        ObjProfile.UserID = ObjPatientProfile[i].UserID;
+                        ObjProfile.UserName = ObjPatientProfile[i].UserName;
+                        ObjProfile.IsHS = ObjPatientProfile[i].IsHS;
+                        ObjProfile.ConnectionStatusID = ObjPatientProfile[i].ConnectionStatusID;
+                        ObjProfile.CommunicationOfferingTypeID = ObjPatientProfile[i].CommunicationOfferingTypeID;
+                        ObjProfile.CommunicationTypeID = ObjPatientProfile[i].CommunicationTypeID;
+                        ObjProfile.FirstName = ObjPatientProfile[i].FirstName;
+                        ObjProfile.LastName = ObjPatientProfile[i].LastName;
+                        ObjProfile.GenderID = ObjPatientProfile[i].GenderID;
+                        ObjProfile.Locality = ObjPatientProfile[i].Locality;
+                        ObjProfile.PhotoPath = ObjPatientProfile[i].PhotoPath;
+                        ObjProfile.CountryId = ObjPatientProfile[i].CountryId;
+                        ObjProfile.ContactNumber = ObjPatientProfile[i].ContactNumber;
+                        ObjProfile.GenderName = ObjPatientProfile[i].GenderName;
+                        ObjProfile.TypeOfImage = ObjPatientProfile[i].TypeOfImage;
+                        ObjProfile.LargeImageFilePath = "";
+                        ObjProfile.OTP = ObjPatientProfile[i].OTP;
+                        ObjProfile.PatientStatus = ObjPatientProfile[i].PatientStatus;
+                        ObjProfile.ProfileStatus = 0;
 
-                    }
-                    try
-                    {
-                        if (MedicineListsaveDb[i].MedicineFrequencyName == null)
-                        {
-                            MedicineListsaveDb[i].MedicineFrequencyName = "";
-                            Objmedicines.MedicineFrequencyName = "";
-                        }
-                        else
-                        {
-                            Objmedicines.MedicineFrequencyName = MedicineListsaveDb[i].MedicineFrequencyName;
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-
-                    }
-                    Objmedicines.MedicineFrequencyId = MedicineListsaveDb[i].MedicineFrequencyId;
-                    Objmedicines.RefreshDateTime = MedicineListsaveDb[i].RefreshDateTime;
-                    Objmedicines.RxTypeName = MedicineListsaveDb[i].RxTypeName;
-                    Objmedicines.RxTypeSymbol = MedicineListsaveDb[i].RxTypeSymbol;
-                    Objmedicines.DosageUOMname = MedicineListsaveDb[i].DosageUOMname;
-                    Objmedicines.MedicineStartDate = MedicineListsaveDb[i].MedicineStartDate;
-                    Objmedicines.MedicineEndDate = MedicineListsaveDb[i].MedicineEndDate;
-                    Objmedicines.IsSos = MedicineListsaveDb[i].IsSos;
-                    Objmedicines.MyRxRegularId = MedicineListsaveDb[i].MyRxRegularId;
-                    Objmedicines.ScheduleId = MedicineListsaveDb[i].ScheduleId;
-                    Objmedicines.SosText = MedicineListsaveDb[i].SosText;
-                    Objmedicines.StatusID = MedicineListsaveDb[i].StatusID;
-                    Objmedicines.MedicineStatusname = MedicineListsaveDb[i].MedicineStatusname;
-                    Objmedicines.StatusDateTime = MedicineListsaveDb[i].StatusDateTime;
-                    Objmedicines.EntityTypeID = MedicineListsaveDb[i].EntityTypeID;
-                    Objmedicines.IsCustom = MedicineListsaveDb[i].IsCustom;
-                    Objmedicines.MedicineImageName = MedicineListsaveDb[i].MedicineImageName;
-                    Objmedicines.ReasonID = MedicineListsaveDb[i].ReasonID;
-                    try
-                    {
-                        var d = DateTime.ParseExact(MedicineListsaveDb[i].MedicineStartDate, "dd-MM-yyyy", null);
-                        Objmedicines.DateFormat = d.ToString("dd/MM/yyyy");
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                        Objmedicines.DateFormat = MedicineListsaveDb[i].MedicineStartDate;
-                    }
-                    try
-                    {
-                        if (MedicineListsaveDb[i].MedicinePhotoThumbnailBytes != null && MedicineListsaveDb[i].MedicinePhotoThumbnailBytes.Length > 0)
-                        {
-                            string ImagePath = await ZenbeNo.Utils.PCLImageFilePath.StoreThumbnailImagesWithPath(Folder, Convert.FromBase64String(MedicineListsaveDb[i].MedicinePhotoThumbnailBytes));
-                            Objmedicines.LocalFilePath = ImagePath.ToString();
-                        }
-                        else
-                        {
-                            Objmedicines.LocalFilePath = "";
-
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                        Objmedicines.LocalFilePath = "";
-                    }
-                    var power = "";
-                    var dosage = "";
-                    var durations = "";
-                    Objmedicines.Values = "";
-                    if (MedicineListsaveDb[i].PowerValue == "0.00" || MedicineListsaveDb[i].PowerValue == null)
-                    {
-                        power = "0";
-                    }
-                    else if (MedicineListsaveDb[i].PowerValue.Contains(".00"))
-                    {
-                        var Powerint = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].PowerValue)));
-                        power = Powerint.ToString() + " " + MedicineListsaveDb[i].PowerUomName;
-
-                    }
-                    else
-                    {
-                        power = MedicineListsaveDb[i].PowerValue + " " + MedicineListsaveDb[i].PowerUomName;
-                    }
-                    if (MedicineListsaveDb[i].Dosage.ToString() == "0.00" || MedicineListsaveDb[i].Dosage.ToString() == null)
-                    {
-                        dosage = "0";
-                    }
-                    else if (MedicineListsaveDb[i].Dosage.ToString().Contains(".00"))
-                    {
-                        var Powerint = Convert.ToInt32(Math.Round(Convert.ToDouble(MedicineListsaveDb[i].Dosage.ToString())));
-                        dosage = Powerint.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
-
-                    }
-                    else
-                    {
-                        dosage = MedicineListsaveDb[i].Dosage.ToString() + " " + MedicineListsaveDb[i].DosageUOMname;
-                    }
-
-                    if (MedicineListsaveDb[i].ModeOfType == "RxRegular")
-                    {
-                        durations = "REG";
-                    }
-                    else if (MedicineListsaveDb[i].ModeOfType == "RxSos")
-                    {
-                        durations = "SOS";
-                    }
-                    Objmedicines.Values = power + " | " + dosage + " | " + durations;
-                    try
-                    {
-                        if (MedicineListsaveDb[i].MedicineStartDate == null)
-                        {
-                            MedicineListsaveDb[i].MedicineStartDate = "";
-                            Objmedicines.MedicineStartDate = "";
-                        }
-                        else
-                        {
-                            Objmedicines.MedicineStartDate = MedicineListsaveDb[i].MedicineStartDate;
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
-                    try
-                    {
-                        if (MedicineListsaveDb[i].MedicineEndDate == null)
-                        {
-                            MedicineListsaveDb[i].MedicineEndDate = "";
-                            Objmedicines.MedicineEndDate = "";
-                        }
-                        else
-                        {
-                            Objmedicines.MedicineEndDate = MedicineListsaveDb[i].MedicineEndDate;
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-
-                    }
-                    Objmedicines.MedDates = Objmedicines.MedicineStartDate + " | " + Objmedicines.MedicineEndDate;
-                    try
-                    {
-                        await App.Database.DBConnection().InsertAsync(Objmedicines);
-                        IsInserts = true;
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
                         try
                         {
-                            await App.Database.DBConnection().UpdateAsync(Objmedicines);
-                            IsInserts = true;
-                        }
-                        catch (System.Exception Exs)
-                        {
-                            Exs.Message.ToString();
-                            IsInserts = false;
-
-                        }
-
-                    }
-                }
-            }
-            return IsInserts;
-        }
-        public static async Task<bool> InsertFAIMedTimings(IList<ObjFaIMedicineTimingsList> rxtimingssaveDb)
-        {
-            var IsInserts = false;
-            if (rxtimingssaveDb.Count > 0)
-            {
-
-                for (int i = 0; i < rxtimingssaveDb.Count; i++)
-                {
-                    pafaimedicinetimings Objmedtimings = new pafaimedicinetimings();
-                    Objmedtimings.UserId = rxtimingssaveDb[i].UserId;
-                    Objmedtimings.MyRxTimingsId = rxtimingssaveDb[i].MyRxTimingsId;
-                    Objmedtimings.RxTimingId = rxtimingssaveDb[i].RxTimingId;
-                    Objmedtimings.RxTimingName = rxtimingssaveDb[i].RxTimingName;
-                    Objmedtimings.MyMedicineId = rxtimingssaveDb[i].MyMedicineId;
-                    Objmedtimings.MyRxRegularId = rxtimingssaveDb[i].MyRxRegularId;
-                    Objmedtimings.RefreshDateTime = rxtimingssaveDb[i].RefreshDateTime;
-                    Objmedtimings.IsCustom = rxtimingssaveDb[i].IsCustom;
-                    Objmedtimings.UpdatedBy = rxtimingssaveDb[i].UpdatedBy;
-                    Objmedtimings.RxTime = rxtimingssaveDb[i].RxTime;
-                    Objmedtimings.CreatedBy = rxtimingssaveDb[i].CreatedBy;
-                    Objmedtimings.UpdatedBy = rxtimingssaveDb[i].UpdatedBy;
-                    Objmedtimings.ScheduleId = rxtimingssaveDb[i].ScheduleId;
-                    try
-                    {
-                        if (rxtimingssaveDb[i].RxTime != "" && rxtimingssaveDb[i].RxTime != null)
-                        {
-                            string timeString = "";
-                            var Timings = "";
-                            var ts = TimeSpan.Parse(rxtimingssaveDb[i].RxTime);
-                            int hours = ts.Hours;
-                            int minutes = ts.Minutes;
-
-                            string suffix = "AM";
-                            if (hours == 0)
+                            if ((ObjPatientProfile[i].ThumbnailBytes != null) && (ObjPatientProfile[i].ThumbnailBytes != "") && (ObjPatientProfile[i].ThumbnailBytes.Length > 0))
                             {
-                                hours = 12;
-                            }
-                            else if (hours == 12)
-                            {
-                                suffix = "PM";
-                            }
-                            else if (hours > 12)
-                            {
-                                hours -= 12;
-                                suffix = "PM";
+                                String thumbnailImagePath = await PCLImageFilePath.StoreThumbnailImagesWithPath(Folder, Convert.FromBase64String(ObjPatientProfile[i].ThumbnailBytes));
+
+                                ObjProfile.LocalFilePath = thumbnailImagePath.ToString();
                             }
 
-                            Timings = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), suffix);
-                            timeString += Timings;
-                            Objmedtimings.Timings = timeString;
-                        }
-                    }
+                            else
+                            {
+                                if ((Device.RuntimePlatform == "Android") || (Device.RuntimePlatform == "iOS"))
+                                {
+                                    String imagepath = "user.png";
 
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
-                    try
-                    {
-                        if (rxtimingssaveDb[i].TimingsName == null || rxtimingssaveDb[i].TimingsName.ToString() == "")
-                        {
-                            Objmedtimings.TimingsName = "";
-                            rxtimingssaveDb[i].TimingsName = "";
-                        }
-                        else
-                        {
-                            Objmedtimings.TimingsName = rxtimingssaveDb[i].TimingsName.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
+                                    ObjProfile.LocalFilePath = imagepath.ToString();
+                                }
 
-                    try
-                    {
-                        await App.Database.DBConnection().InsertAsync(Objmedtimings);
-                        IsInserts = true;
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                        try
-                        {
-                            await App.Database.DBConnection().UpdateAsync(Objmedtimings);
-                            IsInserts = true;
-                        }
-                        catch (System.Exception Exs)
-                        {
-                            Exs.Message.ToString();
-                            IsInserts = false;
+                                if ((Device.RuntimePlatform == "WPF") || (Device.RuntimePlatform == "UWP"))
+                                {
+                                    String imagepath = "Assets/user.png";
 
+                                    ObjProfile.LocalFilePath = imagepath.ToString();
+                                }
+                            }
                         }
 
-                    }
-                }
-            }
-            return IsInserts;
-        }
-        public static Task<List<pafaimedicinedetails>> GetFAIMedicineDB(int faiid)
-        {
-            Task<List<pafaimedicinedetails>> GetFAIMedicineDBs = null;
-            try
-            {
-                GetFAIMedicineDBs = App.Database.DBConnection().Table<pafaimedicinedetails>().Where(x => x.FAIID == faiid).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-
-            }
-            return GetFAIMedicineDBs;
-        }
-        public static Task<List<pafaimedicinedetails>> GetFAIMediBYID(int FAIRepPresMedId)
-        {
-            Task<List<pafaimedicinedetails>> GetFAIMedicineDBs = null;
-            try
-            {
-                GetFAIMedicineDBs = App.Database.DBConnection().Table<pafaimedicinedetails>().Where(x => x.FAIRepPresMedId == FAIRepPresMedId).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-
-            }
-            return GetFAIMedicineDBs;
-        }
-        public static Task<List<pafaimedicinedetails>> GetFAIMediRegBYID(int regid)
-        {
-            Task<List<pafaimedicinedetails>> GetFAIMedicineDBs = null;
-            try
-            {
-                GetFAIMedicineDBs = App.Database.DBConnection().Table<pafaimedicinedetails>().Where(x => x.MyRxRegularId == regid).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-
-            }
-            return GetFAIMedicineDBs;
-        }
-        public static Task<List<pafaimedicinedetails>> GetFAIMediSOSBYID(int sosid)
-        {
-            Task<List<pafaimedicinedetails>> GetFAIMedicineDBs = null;
-            try
-            {
-                GetFAIMedicineDBs = App.Database.DBConnection().Table<pafaimedicinedetails>().Where(x => x.MyRxSosId == sosid).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-
-            }
-            return GetFAIMedicineDBs;
-        }
-        public static Task<List<pafaimedicinetimings>> GetFAIMediTimeBYID(int rxregid)
-        {
-            Task<List<pafaimedicinetimings>> GetFAIMedicineDBs = null;
-            try
-            {
-                GetFAIMedicineDBs = App.Database.DBConnection().Table<pafaimedicinetimings>().Where(x => x.MyRxRegularId == rxregid).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-
-            }
-            return GetFAIMedicineDBs;
-        }
-
-        public static Task<List<patientfinindetails>> GetPatientTopFAI(int userid)
-        {
-            Task<List<patientfinindetails>> ObjPatientFullFAI = null;
-            try
-            {
-                ObjPatientFullFAI = App.Database.DBConnection().Table<patientfinindetails>().Where(x => x.UserId == userid && x.FAIStatusID == 1).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-            }
-            return ObjPatientFullFAI;
-        }
-
-        public static Task<List<patientfinindetails>> GetActiveFAI(int userid)
-        {
-            Task<List<patientfinindetails>> ObjPatientFullFAI = null;
-            try
-            {
-                ObjPatientFullFAI = App.Database.DBConnection().Table<patientfinindetails>().Where(x => x.UserId == userid && x.FAIStatusID == 1).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-            }
-            return ObjPatientFullFAI;
-        }
-
-
-
-        public static Task<List<patientfinindetails>> GetInActiveFAI(int userid)
-        {
-            Task<List<patientfinindetails>> ObjPatientFullFAI = null;
-            try
-            {
-                ObjPatientFullFAI = App.Database.DBConnection().Table<patientfinindetails>().Where(x => x.UserId == userid && x.FAIStatusID == 4).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-            }
-            return ObjPatientFullFAI;
-        }
-
-        public static Task<List<patientfinindetails>> GetFAIBYID(int faiid)
-        {
-            Task<List<patientfinindetails>> ObjPatientFullFAI = null;
-            try
-            {
-                ObjPatientFullFAI = App.Database.DBConnection().Table<patientfinindetails>().Where(x => x.FAIID == faiid).ToListAsync();
-            }
-            catch (System.Exception Ex)
-            {
-                Ex.Message.ToString();
-            }
-            return ObjPatientFullFAI;
-        }
-
-
-        public static async Task<bool> InsertPatientReportsAsync(IList<ObjDoctorPatientReportsList> ReportslistsaveDb)
-        {
-            var IsInserts = false;
-            if (ReportslistsaveDb.Count > 0)
-            {
-                for (int i = 0; i < ReportslistsaveDb.Count; i++)
-                {
-                    patientreportslist Objuserdoctorlist = new patientreportslist();
-                    Objuserdoctorlist.DoctorId = ReportslistsaveDb[i].DoctorId;
-                    Objuserdoctorlist.TestId = ReportslistsaveDb[i].TestId;
-                    Objuserdoctorlist.TestName = ReportslistsaveDb[i].TestName;
-                    Objuserdoctorlist.ReportId = ReportslistsaveDb[i].ReportId;
-                    if (ReportslistsaveDb[i].DoctorFullName.Contains("Dr."))
-                    {
-                        Objuserdoctorlist.DoctorFullName = ReportslistsaveDb[i].DoctorFullName;
-                    }
-                    else if(ReportslistsaveDb[i].DoctorFullName.Contains("Dr"))
-                    {
-                        Objuserdoctorlist.DoctorFullName = ReportslistsaveDb[i].DoctorFullName.Replace("Dr", "Dr.");
-                    }
-                    else
-                    {
-                        Objuserdoctorlist.DoctorFullName = "Dr."+ ReportslistsaveDb[i].DoctorFullName;
-                    }
-                    Objuserdoctorlist.DoctorName = ReportslistsaveDb[i].DoctorFullName;
-                    Objuserdoctorlist.DiagnosticCenterId = ReportslistsaveDb[i].DiagnosticCenterId;
-                    Objuserdoctorlist.ReportTypeId = ReportslistsaveDb[i].ReportTypeId;
-                    if (ReportslistsaveDb[i].TestName != "Others")
-                    {
-                        Objuserdoctorlist.TestName = ReportslistsaveDb[i].TestName;
-                    }
-                    else
-                    {
-                        Objuserdoctorlist.TestName = ReportslistsaveDb[i].UserDefinedReportName;
-                    }
-                    if (ReportslistsaveDb[i].DiagnosticMasterCentreName == null)
-                    {
-                        Objuserdoctorlist.DiagnosticCenterName = "";
-                    }
-                    else if (ReportslistsaveDb[i].DiagnosticMasterCentreName != "Others")
-                    {
-                        Objuserdoctorlist.DiagnosticCenterName = ReportslistsaveDb[i].DiagnosticMasterCentreName;
-                    }
-                    else
-                    {
-                        Objuserdoctorlist.DiagnosticCenterName = ReportslistsaveDb[i].DiagnosticUserDefinedName;
-                    }
-                    Objuserdoctorlist.TestOtherCode = ReportslistsaveDb[i].TestOtherCode;
-                    Objuserdoctorlist.DiagnosticOtherCode = ReportslistsaveDb[i].DiagnosticOtherCode;
-                    Objuserdoctorlist.UserId = int.Parse(ReportslistsaveDb[i].UserId);
-                    Objuserdoctorlist.RefreshDateTime = ReportslistsaveDb[i].RefreshDateTime;
-                    Objuserdoctorlist.DateOfReport = ReportslistsaveDb[i].DateOfReport;
-                    Objuserdoctorlist.DiagnosticUserDefinedName = ReportslistsaveDb[i].DiagnosticUserDefinedName;
-                    Objuserdoctorlist.UserDefinedReportName = ReportslistsaveDb[i].UserDefinedReportName;
-                    Objuserdoctorlist.ReportStatus = ReportslistsaveDb[i].ReportStatus;
-                    Objuserdoctorlist.UserName = ReportslistsaveDb[i].UserName;
-                    Objuserdoctorlist.UserPhoneNumber = ReportslistsaveDb[i].UserPhoneNumber;
-                    Objuserdoctorlist.ReportTypeName = ReportslistsaveDb[i].ReportTypeName;
-                    Objuserdoctorlist.CreatedBy = ReportslistsaveDb[i].CreatedBy;
-                    Objuserdoctorlist.UpdatedBy = ReportslistsaveDb[i].UpdatedBy;
-                    Objuserdoctorlist.Ischecked = false;
-                    Objuserdoctorlist.IsEnabled = true;
-                    Objuserdoctorlist.IsDeleted = ReportslistsaveDb[i].IsDeleted;
-                    Objuserdoctorlist.IsUpdated = ReportslistsaveDb[i].IsUpdated;
-                    try
-                    {
-                        var d = DateTime.ParseExact(ReportslistsaveDb[i].DateOfReport, "dd-MM-yyyy", null);
-                        Objuserdoctorlist.DateFormat = d.ToString("dd/MM/yyyy");
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                        Objuserdoctorlist.DateFormat = ReportslistsaveDb[i].DateOfReport;
-
-                    }
-                    Objuserdoctorlist.CountryID = ReportslistsaveDb[i].CountryID;
-                    try
-                    {
-                        if (ReportslistsaveDb[i].ReportIds == null || ReportslistsaveDb[i].ReportIds == "")
-                        {
-                            ReportslistsaveDb[i].ReportIds = "";
-                            Objuserdoctorlist.ReportIds = "";
-                        }
-                        else
-                        {
-                            Objuserdoctorlist.ReportIds = ReportslistsaveDb[i].ReportIds.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
-
-                    try
-                    {
-                        if (ReportslistsaveDb[i].LanguageType == null || ReportslistsaveDb[i].LanguageType == "")
-                        {
-                            ReportslistsaveDb[i].LanguageType = "";
-                            Objuserdoctorlist.LanguageType = "";
-                        }
-                        else
-                        {
-                            Objuserdoctorlist.LanguageType = ReportslistsaveDb[i].LanguageType.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
-                    try
-                    {
-                        if (ReportslistsaveDb[i].CountryCode == null || ReportslistsaveDb[i].CountryCode == "")
-                        {
-                            ReportslistsaveDb[i].CountryCode = "";
-                            Objuserdoctorlist.CountryCode = "";
-                        }
-                        else
-                        {
-                            Objuserdoctorlist.CountryCode = ReportslistsaveDb[i].CountryCode.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                    }
-
-                    try
-                    {
-                            await App.Database.DBConnection().InsertAsync(Objuserdoctorlist);
-                            IsInserts = true;
-                        }
-                        catch (System.Exception Ex)
+                        catch (Exception Ex)
                         {
                             Ex.Message.ToString();
-                            try
-                            {
-                                await App.Database.DBConnection().UpdateAsync(Objuserdoctorlist);
-                                IsInserts = true;
 
-                            }
-                            catch (System.Exception Exs)
-                            {
-                                IsInserts = false;
-
-                                Exs.Message.ToString();
-                            }
-
+                            ObjProfile.LocalFilePath = "";
                         }
-                    }
-            }
-            return IsInserts;
-        }
 
-        public static async Task<bool> InsertPatientReportsPhotos(IList<ObjPatientReportPhotosList> PhotoslistsaveDb, PCLStorage.IFolder Folder)
-        {
-            var IsInserts = false;
-            if (PhotoslistsaveDb.Count > 0)
-            {
-                for (int i = 0; i < PhotoslistsaveDb.Count; i++)
-                {
-                    patientreportphotos Objphotos = new patientreportphotos();
-                    Objphotos.ReportPhotoId = PhotoslistsaveDb[i].ReportPhotoId;
-                    Objphotos.ReportId = PhotoslistsaveDb[i].ReportId;
-                    Objphotos.UserId = PhotoslistsaveDb[i].UserId;
-                    Objphotos.RefreshDateTime = PhotoslistsaveDb[i].RefreshDateTime;
-                    Objphotos.Reportimagename = PhotoslistsaveDb[i].Reportimagename;
-                    Objphotos.ContentLength = PhotoslistsaveDb[i].ContentLength;
-                    Objphotos.TypeOfImage = PhotoslistsaveDb[i].TypeOfImage;
-                    Objphotos.Caption = PhotoslistsaveDb[i].Caption;
-                    Objphotos.CreatedBy = PhotoslistsaveDb[i].CreatedBy;
-                    Objphotos.UpdatedBy = PhotoslistsaveDb[i].UpdatedBy;
-                    Objphotos.ImagePosition = i;
-                    Objphotos.LargeImageFilePath = "";
-                    Objphotos.IsDeleted = PhotoslistsaveDb[i].IsDeleted;
-                    try
-                    {
-                        if (PhotoslistsaveDb[i].ReportImagethumbnail != "" && PhotoslistsaveDb[i].ReportImagethumbnail.Length > 0)
-                        {
-                            string ImagePath = await ZenbeNo.Utils.PCLImageFilePath.StoreThumbnailImagesWithPath(Folder, Convert.FromBase64String(PhotoslistsaveDb[i].ReportImagethumbnail));
-                            Objphotos.LocalFilePath = ImagePath.ToString();
-                        }
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
-                        Objphotos.LocalFilePath = "";
-                    }
-                    try
-                    {
-                            App.Database.DBConnection().InsertAsync(Objphotos).Wait();
-                            IsInserts = true;
-
-                    }
-                    catch (System.Exception Ex)
-                    {
-                        Ex.Message.ToString();
                         try
                         {
-                            App.Database.DBConnection().UpdateAsync(Objphotos).Wait();
-                            IsInserts = true;
+                            if (ObjPatientProfile[i].RefreshDateTime == null)
+                            {
+                                ObjPatientProfile[i].RefreshDateTime = "";
+                                ObjProfile.RefreshDateTime = "";
+                            }
 
+                            else
+                            {
+                                ObjProfile.RefreshDateTime = ObjPatientProfile[i].RefreshDateTime;
+                            }
                         }
-                        catch (System.Exception Exs)
+
+                        catch (Exception ex)
                         {
-                            IsInserts = false;
+                            ex.Message.ToString();
 
-                            Exs.Message.ToString();
+                            ObjProfile.RefreshDateTime = "";
                         }
 
+                        try
+                        {
+                            if (ObjPatientProfile[i].CountryCode != null)
+                            {
+                                ObjProfile.CountryCode = ObjPatientProfile[i].CountryCode;
+                            }
+                            else
+                            {
+                                ObjPatientProfile[i].CountryCode = "";
+
+                                ObjProfile.CountryCode = "";
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.CountryCode = "";
+                        }
+
+                        ObjProfile.MobileNumber = ObjPatientProfile[i].CountryCode + " " + ObjPatientProfile[i].ContactNumber;
+
+                        if (ObjPatientProfile[i].LanguageType != null)
+                        {
+                            ObjProfile.LanguageType = ObjPatientProfile[i].LanguageType;
+                        }
+
+                        else
+                        {
+                            ObjProfile.LanguageType = "";
+
+                            ObjPatientProfile[i].LanguageType = "";
+                        }
+
+                        try
+                        {
+                            Task AssociatedUsersTask = App.Database.DBConnection().InsertAsync(ObjProfile);
+                            AssociatedUsersTask.Wait();
+
+                            InsertStatus = true;
+                        }
+
+                        catch (Exception Ex)
+                        {
+                            try
+                            {
+                                Task UpdateDetails = App.Database.DBConnection().UpdateAsync(ObjProfile);
+                                UpdateDetails.Wait();
+
+                                InsertStatus = true;
+                            }
+
+                            catch (Exception ex)
+                            {
+                                ex.Message.ToString();
+                                InsertStatus = false;
+                            }
+
+                            Ex.Message.ToString();
+                        }
                     }
                 }
             }
-            return IsInserts;
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+                InsertStatus = false;
+            }
+
+            return InsertStatus;
+        }
+
+        public static async Task<Boolean> InsertPatientListtoDB(IList<ObjUsersProfileList> ObjPatientProfile, IFolder Folder)
+        {
+            Boolean InsertStatus = false;
+
+            try
+            {
+                patientslist ObjProfile = new patientslist();
+
+                if (ObjPatientProfile.Count > 0)
+                {
+                    for (int i = 0; i < ObjPatientProfile.Count; i++)
+                    {
+                        ObjProfile = new patientslist();
+
+                        ObjProfile.DoctorID = ObjPatientProfile[i].DoctorID;
+                        ObjProfile.MyDoctorsID = ObjPatientProfile[i].MyDoctorsID;
+                        ObjProfile.UserID = ObjPatientProfile[i].UserID;
+                        ObjProfile.UserName = ObjPatientProfile[i].UserName;
+                        ObjProfile.IsHS = ObjPatientProfile[i].IsHS;
+                        ObjProfile.ConnectionStatusID = ObjPatientProfile[i].ConnectionStatusID;
+                        ObjProfile.CommunicationOfferingTypeID = ObjPatientProfile[i].CommunicationOfferingTypeID;
+                        ObjProfile.CommunicationTypeID = ObjPatientProfile[i].CommunicationTypeID;
+                        ObjProfile.FirstName = ObjPatientProfile[i].FirstName;
+                        ObjProfile.LastName = ObjPatientProfile[i].LastName;
+                        ObjProfile.GenderID = ObjPatientProfile[i].GenderID;
+                        ObjProfile.Locality = ObjPatientProfile[i].Locality;
+                        ObjProfile.PhotoPath = ObjPatientProfile[i].PhotoPath;
+                        ObjProfile.CountryId = ObjPatientProfile[i].CountryId;
+                        ObjProfile.ContactNumber = ObjPatientProfile[i].ContactNumber;
+                        ObjProfile.GenderName = ObjPatientProfile[i].GenderName;
+                        ObjProfile.TypeOfImage = ObjPatientProfile[i].TypeOfImage;
+                        ObjProfile.LargeImageFilePath = "";
+                        ObjProfile.OTP = ObjPatientProfile[i].OTP;
+                        ObjProfile.PatientStatus = ObjPatientProfile[i].PatientStatus;
+                        ObjProfile.ProfileStatus = 0;
+
+                        try
+                        {
+                            if ((ObjPatientProfile[i].ThumbnailBytes != null) && (ObjPatientProfile[i].ThumbnailBytes != "") && (ObjPatientProfile[i].ThumbnailBytes.Length > 0))
+                            {
+                                String thumbnailImagePath = await PCLImageFilePath.StoreThumbnailImagesWithPath(Folder, Convert.FromBase64String(ObjPatientProfile[i].ThumbnailBytes));
+
+                                ObjProfile.LocalFilePath = thumbnailImagePath.ToString();
+                            }
+
+                            else
+                            {
+                                if ((Device.RuntimePlatform == "Android") || (Device.RuntimePlatform == "iOS"))
+                                {
+                                    String imagepath = "user.png";
+
+                                    ObjProfile.LocalFilePath = imagepath.ToString();
+                                }
+
+                                if ((Device.RuntimePlatform == "WPF") || (Device.RuntimePlatform == "UWP"))
+                                {
+                                    String imagepath = "Assets/user.png";
+
+                                    ObjProfile.LocalFilePath = imagepath.ToString();
+                                }
+                            }
+                        }
+
+                        catch (Exception Ex)
+                        {
+                            Ex.Message.ToString();
+
+                            ObjProfile.LocalFilePath = "";
+                        }
+
+                        try
+                        {
+                            if (ObjPatientProfile[i].RefreshDateTime == null)
+                            {
+                                ObjPatientProfile[i].RefreshDateTime = "";
+                                ObjProfile.RefreshDateTime = "";
+                            }
+
+                            else
+                            {
+                                ObjProfile.RefreshDateTime = ObjPatientProfile[i].RefreshDateTime;
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.RefreshDateTime = "";
+                        }
+
+                        try
+                        {
+                            if (ObjPatientProfile[i].CountryCode != null)
+                            {
+                                ObjProfile.CountryCode = ObjPatientProfile[i].CountryCode;
+                            }
+                            else
+                            {
+                                ObjPatientProfile[i].CountryCode = "";
+
+                                ObjProfile.CountryCode = "";
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.CountryCode = "";
+                        }
+
+                        ObjProfile.MobileNumber = ObjPatientProfile[i].CountryCode + " " + ObjPatientProfile[i].ContactNumber;
+
+                        if (ObjPatientProfile[i].LanguageType != null)
+                        {
+                            ObjProfile.LanguageType = ObjPatientProfile[i].LanguageType;
+                        }
+
+                        else
+                        {
+                            ObjProfile.LanguageType = "";
+
+                            ObjPatientProfile[i].LanguageType = "";
+                        }
+
+                        try
+                        {
+                            await App.Database.DBConnection().InsertAsync(ObjProfile);
+
+                            InsertStatus = true;
+                        }
+
+                        catch (Exception Ex)
+                        {
+                            try
+                            {
+                                await App.Database.DBConnection().UpdateAsync(ObjProfile);
+
+                                InsertStatus = true;
+                            }
+
+                            catch (Exception ex)
+                            {
+                                ex.Message.ToString();
+                                InsertStatus = false;
+                            }
+
+                            Ex.Message.ToString();
+                        }
+                    }
+                }
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+                InsertStatus = false;
+            }
+
+            return InsertStatus;
+        }
+
+        public static Task<List<patientslist>> GetPatientDetails(int doctorid)
+        {
+            Task<List<patientslist>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientslist>()
+                                                .Where(x => x.DoctorID == doctorid && x.PatientStatus == true)
+                                                    .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static Task<List<patientslist>> GetPatiDetails(int doctorid)
+        {
+            Task<List<patientslist>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientslist>()
+                                                .Where(x => x.DoctorID == doctorid && x.PatientStatus == true)
+                                                    .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static Task<List<patientslist>> GetPatientDetailsByID(int doctorid)
+        {
+            Task<List<patientslist>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientslist>().Where(x => x.DoctorID == doctorid && x.ConnectionStatusID == 1)
+                                                .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static Task<List<patientslist>> GetInActPatientDetailsByID(int doctorid)
+        {
+            Task<List<patientslist>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientslist>()
+                                                     .Where(x => x.DoctorID == doctorid && x.PatientStatus == false && x.ConnectionStatusID != 7)
+                                                        .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+
+        public static Task<List<patientslist>> GetPatientDetailsList()
+        {
+            Task<List<patientslist>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientslist>().ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static Task<List<patientslist>> GetPatientsByID(int userid)
+        {
+            Task<List<patientslist>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientslist>().Where(x => x.UserID == userid)
+                                                .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static async Task<Boolean> InsertPatientProfiletoDB(IList<ObjPatientProfieList> ObjPatientProfile)
+        {
+            Boolean InsertStatus = false;
+
+            try
+            {
+                patientprofiledetails ObjProfile = new patientprofiledetails();
+
+                if (ObjPatientProfile.Count > 0)
+                {
+                    for (int i = 0; i < ObjPatientProfile.Count; i++)
+                    {
+                        ObjProfile = new patientprofiledetails();
+
+                        ObjProfile.UserId = ObjPatientProfile[i].UserId;
+                        ObjProfile.PatientName = ObjPatientProfile[i].PatientName;
+                        ObjProfile.Height = ObjPatientProfile[i].Height;
+                        ObjProfile.weight = ObjPatientProfile[i].weight;
+                        ObjProfile.Age = ObjPatientProfile[i].Age;
+                        ObjProfile.BpInfo = ObjPatientProfile[i].BpInfo;
+                        ObjProfile.DiabetiesInfo = ObjPatientProfile[i].DiabetiesInfo;
+                        ObjProfile.CholestrolInfo = ObjPatientProfile[i].CholestrolInfo;
+                        ObjProfile.FirstName = ObjPatientProfile[i].FirstName;
+                        ObjProfile.LastName = ObjPatientProfile[i].LastName;
+                        ObjProfile.DOB = ObjPatientProfile[i].DOB;
+                        ObjProfile.HeightUomId = ObjPatientProfile[i].HeightUomId;
+                        ObjProfile.WeightUomId = ObjPatientProfile[i].WeightUomId;
+                        ObjProfile.HeightUomName = ObjPatientProfile[i].HeightUomName;
+                        ObjProfile.WeightUomName = ObjPatientProfile[i].WeightUomName;
+                        ObjProfile.WeightUomSymbol = ObjPatientProfile[i].WeightUomSymbol;
+                        ObjProfile.HeightUomSymbol = ObjPatientProfile[i].HeightUomSymbol;
+
+                        try
+                        {
+                            if (ObjPatientProfile[i].RefreshDateTime == null)
+                            {
+                                ObjPatientProfile[i].RefreshDateTime = "";
+                                ObjProfile.RefreshDateTime = "";
+                            }
+
+                            else
+                            {
+                                ObjProfile.RefreshDateTime = ObjPatientProfile[i].RefreshDateTime;
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.RefreshDateTime = "";
+                        }
+
+                        try
+                        {
+                            if (ObjPatientProfile[i].LanguageType != null)
+                            {
+                                ObjProfile.LanguageType = ObjPatientProfile[i].LanguageType;
+                            }
+                            else
+                            {
+                                ObjProfile.LanguageType = "";
+
+                                ObjPatientProfile[i].LanguageType = "";
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.LanguageType = "";
+                        }
+
+                        try
+                        {
+                            if (ObjPatientProfile[i].GenderID != 0)
+                            {
+                                ObjProfile.GenderID = ObjPatientProfile[i].GenderID;
+                            }
+                            else
+                            {
+                                ObjProfile.GenderID = 0;
+
+                                ObjPatientProfile[i].GenderID = 0;
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.GenderID = 0;
+                        }
+
+                        try
+                        {
+                            if ((ObjPatientProfile[i].GenderName != "") && (ObjPatientProfile[i].GenderName != null) && (ObjPatientProfile[i].GenderName != "null"))
+                            {
+                                ObjProfile.GenderName = ObjPatientProfile[i].GenderName;
+                            }
+                            else
+                            {
+                                ObjProfile.GenderName = "";
+
+                                ObjPatientProfile[i].GenderName = "";
+                            }
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            ObjProfile.GenderName = "";
+                        }
+
+                        try
+                        {
+                            await App.Database.DBConnection().InsertAsync(ObjProfile);
+
+                            InsertStatus = true;
+                        }
+
+                        catch (Exception Ex)
+                        {
+                            try
+                            {
+                                await App.Database.DBConnection().UpdateAsync(ObjProfile);
+
+                                InsertStatus = true;
+                            }
+
+                            catch (Exception ex)
+                            {
+                                ex.Message.ToString();
+                                InsertStatus = false;
+                            }
+
+                            Ex.Message.ToString();
+                        }
+                    }
+                }
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+                InsertStatus = false;
+            }
+
+            return InsertStatus;
+        }
+
+        public static Task<List<patientprofiledetails>> GetPatientProfile(int userid)
+        {
+            Task<List<patientprofiledetails>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patientprofiledetails>().Where(x => x.UserId == userid)
+                                                .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static async Task<Boolean> InsertBMIDetailsAsync(IList<ObjBMIINfoList> UserBMISavetoDB)
+
+        {
+            Boolean result = false;
+
+            if (UserBMISavetoDB.Count > 0)
+            {
+                patienthealthdetails ObjUserBMIDetails = new patienthealthdetails();
+
+                ObjUserBMIDetails.UserID = UserBMISavetoDB[0].UserID;
+                ObjUserBMIDetails.BMIInfoID = UserBMISavetoDB[0].BMIInfoID;
+                ObjUserBMIDetails.Height = UserBMISavetoDB[0].Height;
+                ObjUserBMIDetails.Weight = UserBMISavetoDB[0].Weight;
+                ObjUserBMIDetails.HeightUomId = UserBMISavetoDB[0].HeightUomId;
+                ObjUserBMIDetails.WeightUomId = UserBMISavetoDB[0].WeightUomId;
+                ObjUserBMIDetails.BMIValue = UserBMISavetoDB[0].BMIValue;
+                ObjUserBMIDetails.DateOfMeasurement = UserBMISavetoDB[0].DateOfMeasurement;
+                ObjUserBMIDetails.WeightCategory = UserBMISavetoDB[0].WeightCategory;
+                ObjUserBMIDetails.AssociatedHealthRisk = UserBMISavetoDB[0].AssociatedHealthRisk;
+                ObjUserBMIDetails.ColourCodes = UserBMISavetoDB[0].ColourCodes;
+                ObjUserBMIDetails.HeightUomSymbol = UserBMISavetoDB[0].HeightUomSymbol;
+                ObjUserBMIDetails.WeightUomSymbol = UserBMISavetoDB[0].WeightUomSymbol;
+                ObjUserBMIDetails.CreatedBy = UserBMISavetoDB[0].CreatedBy;
+                ObjUserBMIDetails.UpdatedBy = UserBMISavetoDB[0].UpdatedBy;
+                ObjUserBMIDetails.RefreshDateTime = UserBMISavetoDB[0].RefreshDateTime;
+                ObjUserBMIDetails.Comments = UserBMISavetoDB[0].Comments.ToString();
+
+                if (UserBMISavetoDB[0].Languagetype == null)
+                {
+                    ObjUserBMIDetails.Languagetype = "";
+                }
+
+                else
+                {
+                    ObjUserBMIDetails.Languagetype = UserBMISavetoDB[0].Languagetype;
+                }
+
+                try
+                {
+                    ObjUserBMIDetails.HeightUomName = UserBMISavetoDB[0].HeightUomName;
+                }
+
+                catch (Exception Ex)
+                {
+                    Ex.ToString();
+                }
+
+                try
+                {
+                    DateTime date = DateTime.ParseExact(UserBMISavetoDB[0].DateOfMeasurement, "dd-MM-yyyy", null);
+
+                    ObjUserBMIDetails.DateFormat = date.ToString("dd/MM/yyyy");
+                }
+
+                catch(Exception Ex)
+                {
+                    Ex.Message.ToString();
+
+                    ObjUserBMIDetails.DateFormat = UserBMISavetoDB[0].DateOfMeasurement;
+                }
+                try
+                {
+                    ObjUserBMIDetails.WeightUomName = UserBMISavetoDB[0].WeightUomName;
+                }
+
+                catch (Exception Ex)
+                {
+                    Ex.ToString();
+                }
+
+                try
+                {
+                    await App.Database.DBConnection().InsertAsync(ObjUserBMIDetails);
+
+                    result = true;
+                }
+
+                catch(Exception Ex)
+                {
+                    Ex.Message.ToString();
+
+                    try
+                    {
+                        await App.Database.DBConnection().UpdateAsync(ObjUserBMIDetails);
+
+                        result = true;
+                    }
+
+                    catch(Exception ex)
+                    {
+                        ex.Message.ToString();
+
+                        result = false;
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        public static Task<List<patienthealthdetails>> GetBMIDetailsByID(int userid)
+        {
+            Task<List<patienthealthdetails>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<patienthealthdetails>().Where(x => x.UserID == userid)
+                                                .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
+        }
+
+        public static async Task<Boolean> InsertBMIHistDetailsAsync(IList<ObjBMIHistoryInfoList> UserBMISavetoDB)
+
+        {
+            Boolean result = false;
+
+            if (UserBMISavetoDB.Count > 0)
+            {
+                for (int i = 0; i < UserBMISavetoDB.Count; i++)
+                {
+                    bmihistory ObjUserBMIDetails = new bmihistory();
+
+                    ObjUserBMIDetails.UserID = UserBMISavetoDB[i].UserID;
+                    ObjUserBMIDetails.BMIInfoID = UserBMISavetoDB[i].BMIInfoID;
+                    ObjUserBMIDetails.Height = UserBMISavetoDB[i].Height;
+                    ObjUserBMIDetails.Weight = UserBMISavetoDB[i].Weight;
+                    ObjUserBMIDetails.HeightUomId = UserBMISavetoDB[i].HeightUomId;
+                    ObjUserBMIDetails.WeightUomId = UserBMISavetoDB[i].WeightUomId;
+                    ObjUserBMIDetails.BMIValue = UserBMISavetoDB[i].BMIValue;
+                    ObjUserBMIDetails.DateOfMeasurement = UserBMISavetoDB[i].DateOfMeasurement;
+                    ObjUserBMIDetails.WeightCategory = UserBMISavetoDB[i].WeightCategory;
+                    ObjUserBMIDetails.AssociatedHealthRisk = UserBMISavetoDB[i].AssociatedHealthRisk;
+                    ObjUserBMIDetails.ColourCodes = UserBMISavetoDB[i].ColourCodes;
+                    ObjUserBMIDetails.HeightUomSymbol = UserBMISavetoDB[i].HeightUomSymbol;
+                    ObjUserBMIDetails.WeightUomSymbol = UserBMISavetoDB[i].WeightUomSymbol;
+                    ObjUserBMIDetails.CreatedBy = UserBMISavetoDB[i].CreatedBy;
+                    ObjUserBMIDetails.UpdatedBy = UserBMISavetoDB[i].UpdatedBy;
+                    ObjUserBMIDetails.RefreshDateTime = UserBMISavetoDB[i].RefreshDateTime;
+                    ObjUserBMIDetails.Comments = UserBMISavetoDB[i].Comments.ToString();
+
+                    if(UserBMISavetoDB[i].Languagetype == null)
+                    {
+                        ObjUserBMIDetails.Languagetype = "";
+                    }
+
+                    else
+                    {
+                        ObjUserBMIDetails.Languagetype = UserBMISavetoDB[i].Languagetype;
+                    }
+
+                    try
+                    {
+                        DateTime date = DateTime.ParseExact(UserBMISavetoDB[i].DateOfMeasurement, "dd-MM-yyyy", null);
+
+                        ObjUserBMIDetails.DateFormat = date.ToString("dd/MM/yyyy");
+                    }
+
+                    catch (Exception Ex)
+                    {
+                        Ex.Message.ToString();
+
+                        ObjUserBMIDetails.DateFormat = UserBMISavetoDB[i].DateOfMeasurement;
+                    }
+
+                    try
+                    {
+                        ObjUserBMIDetails.HeightUomName = UserBMISavetoDB[i].HeightUomName;
+                    }
+
+                    catch (Exception Ex)
+                    {
+                        Ex.ToString();
+                    }
+
+                    try
+                    {
+                        ObjUserBMIDetails.WeightUomName = UserBMISavetoDB[i].WeightUomName;
+                    }
+
+                    catch (Exception Ex)
+                    {
+                        Ex.ToString();
+                    }
+
+                    try
+                    {
+                        await App.Database.DBConnection().InsertAsync(ObjUserBMIDetails);
+
+                        result = true;
+                    }
+
+                    catch (Exception Ex)
+                    {
+                        Ex.Message.ToString();
+
+                        try
+                        {
+                            await App.Database.DBConnection().UpdateAsync(ObjUserBMIDetails);
+
+                            result = true;
+                        }
+
+                        catch (Exception ex)
+                        {
+                            ex.Message.ToString();
+
+                            result = false;
+                        }
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        public static Task<List<bmihistory>> GetBMIHistDetailsByID(int userid)
+        {
+            Task<List<bmihistory>> objusersprofile = null;
+
+            try
+            {
+                objusersprofile = App.Database.DBConnection().Table<bmihistory>().Where(x => x.UserID == userid)
+                                                .ToListAsync();
+            }
+
+            catch (Exception Ex)
+            {
+                Ex.Message.ToString();
+            }
+
+            return objusersprofile;
         }
     }
 }
