@@ -1314,7 +1314,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
         #region  INSERT_AND_READ_PLACEOF_PRACTICE_DETAILS
         public static async Task<bool> InsertDocPractDetailstoDB(IList<ObjDoctorPlaceOfPracticeList> ObjDocPractice)
         {
-            bool InserSttaus = false;
+            bool InsertStatus = false;
             try
             {
                 var ObjPlcOfPractice = new doctorplaceofpractice();
@@ -1354,8 +1354,8 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         ObjPlcOfPractice.CountryID = ObjDocPractice[i].CountryID;
                         try
                         {
-                            string arg343 = "";
-                            string arg344 = "";
+                            string fromTime = "";
+                            string formattedFromTime = "";
                             if (true)
                             {
                                 TimeSpan tspan = TimeSpan.Parse(ObjDocPractice[i].Fromtime);
@@ -1375,19 +1375,19 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                     hours -= 12;
                                     e = "PM";
                                 }
-                                arg344 = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
+                                formattedFromTime = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
 
                             }
-                            arg343 += arg344;
-                            ObjPlcOfPractice.Fromtime = arg343;
+                            fromTime += formattedFromTime;
+                            ObjPlcOfPractice.Fromtime = fromTime;
                         }
                         catch(Exception ex) {
                             ex.Message.ToString();
                         }
                         try
                         {
-                            string arg346 = "";
-                            string arg361 = "";
+                            string toTime = "";
+                            string formattedToTime = "";
                             if (true)
                             {
                                 TimeSpan tspan = TimeSpan.Parse(ObjDocPractice[i].Totime);
@@ -1408,10 +1408,10 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                     hours -= 12;
                                     e = "PM";
                                 }
-                                arg361 = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
+                                formattedToTime = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
                             }
-                            arg346 += arg361;
-                            ObjPlcOfPractice.Totime = arg346;
+                            toTime += formattedToTime;
+                            ObjPlcOfPractice.Totime = toTime;
                         }
                         catch(Exception ex) {
                             ex.Message.ToString();
@@ -1444,21 +1444,21 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         try
                         {
                             App.Database.DBConnection().InsertAsync(ObjPlcOfPractice).Wait();
-                            InserSttaus = true;
+                            InsertStatus = true;
                         }
                         catch (Exception Ex)
                         {
                             try
                             {
                                 App.Database.DBConnection().UpdateAsync(ObjPlcOfPractice).Wait();
-                                InserSttaus = true;
+                                InsertStatus = true;
 
                             }
 
                             catch (Exception ex)
                             {
                                 ex.Message.ToString();
-                                InserSttaus = false;
+                                InsertStatus = false;
                             }
                             Ex.Message.ToString();
                         }
@@ -1469,7 +1469,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
             {
                 ex.Message.ToString();
             }
-            return InserSttaus;
+            return InsertStatus;
         }
 
         public static async Task<bool> InsertDocPractDaystoDB(IList<ObjDoctorPlaceOfPracticeDaysList> ObjDocPracticeDays)
@@ -1490,8 +1490,8 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         ObjPlcOfPractice.DaySymbol = ObjDocPracticeDays[i].DaySymbol;
                         try
                         {
-                            string arg343 = "";
-                            string arg344 = "";
+                            string fromTime = "";
+                            string formattedFromTime = "";
                             if (true)
                             {
                                 TimeSpan tspan = TimeSpan.Parse(ObjDocPracticeDays[i].Fromtime);
@@ -1511,19 +1511,19 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                     hours -= 12;
                                     e = "PM";
                                 }
-                                arg344 = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
+                                formattedFromTime = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
 
                             }
-                            arg343 += arg344;
-                            ObjPlcOfPractice.Fromtime = arg343;
+                            fromTime += formattedFromTime;
+                            ObjPlcOfPractice.Fromtime = fromTime;
                         }
                         catch(Exception ex) {
                             ex.Message.ToString();
                         }
                         try
                         {
-                            string arg346 = "";
-                            string arg361 = "";
+                            string toTime = "";
+                            string formattedToTime = "";
                             if (true)
                             {
                                 TimeSpan tspan = TimeSpan.Parse(ObjDocPracticeDays[i].Totime);
@@ -1544,10 +1544,10 @@ namespace ZenbeNo.Services.DataBase.DBServices
                                     hours -= 12;
                                     e = "PM";
                                 }
-                                arg361 = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
+                                formattedToTime = string.Format("{0}:{1} {2}", hours.ToString().PadLeft(2, '0'), minutes.ToString().PadLeft(2, '0'), e);
                             }
-                            arg346 += arg361;
-                            ObjPlcOfPractice.Totime = arg346;
+                            toTime += formattedToTime;
+                            ObjPlcOfPractice.Totime = toTime;
                         }
                         catch(Exception ex) {
                             ex.Message.ToString();
