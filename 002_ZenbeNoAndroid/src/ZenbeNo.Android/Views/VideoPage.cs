@@ -66,16 +66,11 @@ namespace ZenbeNo.Droid.Views
             ll_delete = FindViewById<ImageView>(Resource.Id.ll_delete);
             ll_back = FindViewById<ImageView>(Resource.Id.ll_back);            
 
-            var n1 = Intent.Extras.GetString("currentposition");
-            currentposition = int.Parse(n1.ToString());
-            var n3 = Intent.Extras.GetString("userid");
-            UserID = int.Parse(n3.ToString());
-            var n4 = Intent.Extras.GetString("threadid");
-            ThreadID = int.Parse(n4.ToString());
-            var n5 = Intent.Extras.GetString("postid");
-            PostID = int.Parse(n5.ToString());
-            var n6 = Intent.Extras.GetString("name");
-            ViewName = n6.ToString();
+            currentposition = int.Parse(Intent.Extras.GetString("currentposition").ToString());
+            UserID = int.Parse(Intent.Extras.GetString("userid").ToString());
+            ThreadID = int.Parse(Intent.Extras.GetString("threadid").ToString());
+            PostID = int.Parse(Intent.Extras.GetString("postid").ToString());
+            ViewName = Intent.Extras.GetString("name").ToString();
 
             ll_delete.Visibility = ViewStates.Gone;
             lblprev.Visibility = ViewStates.Gone;
