@@ -4,7 +4,7 @@ using Xamarin.Forms.Internals;
 
 namespace ZenbeNo.XAML {
 	public partial class AddFinanInvePage : ContentPage {
-		private sealed partial class bw {
+		private sealed partial class MedicineItemTemplate {
 			internal object LoadDataTemplate ()
 			{
 				var nameLabel = new Label ();

@@ -19,7 +19,7 @@ namespace ZenbeNo.XAML
     {
         public static List<patientmedicineslist> ActiveMedicines = new List<patientmedicineslist>();
 
-        private sealed partial class bw
+        private sealed partial class MedicineItemTemplate
         {
             internal AddFinanInvePage root;
         }

@@ -6,7 +6,7 @@ namespace ZenbeNo.XAML {
     
     
     public partial class AddSpecializationDetails : ContentPage {
-        private sealed partial class ff {
+        private sealed partial class SpecializationItemTemplate {
             
             internal object LoadDataTemplate() {
                 Grid grid = new Grid {

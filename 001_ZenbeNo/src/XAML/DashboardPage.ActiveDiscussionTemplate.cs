@@ -5,7 +5,7 @@ namespace ZenbeNo.XAML {
 
 
     public partial class DashboardPage : global::Xamarin.Forms.ContentPage, global::System.ComponentModel.INotifyPropertyChanged {
-        private sealed partial class oq {
+        private sealed partial class ActiveDiscussionItemTemplate {
             internal object LoadDataTemplate() {
                 var cell = new ViewCell();
                 var nameScope = new NameScope();

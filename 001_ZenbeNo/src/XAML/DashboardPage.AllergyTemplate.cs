@@ -7,7 +7,7 @@ namespace ZenbeNo.XAML
 {
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
-        private sealed partial class pl
+        private sealed partial class AllergyItemTemplate
         {
             internal object LoadDataTemplate()
             {

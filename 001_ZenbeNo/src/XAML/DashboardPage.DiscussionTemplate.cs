@@ -4,7 +4,7 @@ namespace ZenbeNo.XAML
 {
 	public partial class DashboardPage : ContentPage
 	{
-		private sealed partial class pg
+		private sealed partial class DiscussionItemTemplate
 		{
 			internal object LoadDataTemplate()
 			{

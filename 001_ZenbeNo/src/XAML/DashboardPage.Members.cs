@@ -449,31 +449,31 @@ namespace ZenbeNo.XAML
             });
         }
 
-        private sealed partial class ot
+        private sealed partial class ReportItemTemplate
         {
             internal object[] parentValues;
             internal DashboardPage root;
         }
 
-        private sealed partial class oq
+        private sealed partial class ActiveDiscussionItemTemplate
         {
             internal object[] parentValues;
             internal DashboardPage root;
         }
 
-        private sealed partial class pb
+        private sealed partial class TestReportItemTemplate
         {
             internal object[] parentValues;
             internal DashboardPage root;
         }
 
-        private sealed partial class pl
+        private sealed partial class AllergyItemTemplate
         {
             internal object[] parentValues;
             internal DashboardPage root;
         }
 
-        private sealed partial class pg
+        private sealed partial class DiscussionItemTemplate
         {
             internal object[] parentValues;
             internal DashboardPage root;

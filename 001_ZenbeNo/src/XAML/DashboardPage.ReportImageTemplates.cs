@@ -8,7 +8,7 @@ namespace ZenbeNo.XAML
 {
 	public partial class DashboardPage : ContentPage, INotifyPropertyChanged
 	{
-		private sealed partial class pb
+		private sealed partial class TestReportItemTemplate
 		{
 			internal object LoadDataTemplate()
 			{
@@ -62,7 +62,7 @@ namespace ZenbeNo.XAML
 			}
 		}
 
-		private sealed class pc
+		private sealed class ReportImageItemTemplate
 		{
 			internal object[] parentValues;
 			internal DashboardPage root;
@@ -80,7 +80,7 @@ namespace ZenbeNo.XAML
 			}
 		}
 
-		private sealed partial class pd
+		private sealed partial class ReportImageTemplateScope
 		{
 			internal object[] parentValues;
 			internal DashboardPage root;

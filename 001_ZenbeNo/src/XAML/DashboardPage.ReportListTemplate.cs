@@ -7,7 +7,7 @@ namespace ZenbeNo.XAML
 {
 	public partial class DashboardPage : ContentPage, INotifyPropertyChanged
 	{
-		private sealed partial class ot
+		private sealed partial class ReportItemTemplate
 		{
 			internal object LoadDataTemplate()
 			{
@@ -87,7 +87,7 @@ namespace ZenbeNo.XAML
 			}
 		}
 
-		private sealed partial class ou
+		private sealed partial class ReportTemplateScope
 		{
 			internal object[] parentValues;
 			internal DashboardPage root;

@@ -8,7 +8,7 @@ namespace ZenbeNo.XAML
     
     public partial class DashboardPage : Xamarin.Forms.ContentPage, System.ComponentModel.INotifyPropertyChanged
     {
-        private sealed partial class ph
+        private sealed partial class TemplateScope
         {
             internal object[] parentValues;
 

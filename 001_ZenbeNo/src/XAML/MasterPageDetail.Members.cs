@@ -80,7 +80,7 @@ namespace ZenbeNo.XAML
             ((MasterPageMaster)((MasterDetailPage)Parent.Parent).Master).GoToDashboard();
         }
 
-        private sealed partial class ws
+        private sealed partial class SearchPatientItemTemplate
         {
             internal MasterPageDetail root;
         }

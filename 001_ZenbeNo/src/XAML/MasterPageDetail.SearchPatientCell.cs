@@ -10,7 +10,7 @@ namespace ZenbeNo.XAML
 {
     public partial class MasterPageDetail : ContentPage,INotifyPropertyChanged
     {
-        private sealed partial class ws
+        private sealed partial class SearchPatientItemTemplate
         {
             internal object LoadDataTemplate()
             {

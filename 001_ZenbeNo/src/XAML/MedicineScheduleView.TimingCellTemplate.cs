@@ -6,7 +6,7 @@ namespace ZenbeNo.XAML
 {
     public partial class MedicineScheduleView
     {
-        private sealed partial class yb
+        private sealed partial class TimingItemTemplate
         {
             internal object[] parentValues;
 
