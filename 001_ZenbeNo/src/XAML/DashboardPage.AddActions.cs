@@ -376,12 +376,11 @@ namespace ZenbeNo.XAML
         public void AddMedicine()
         {
             imv_addmedi.IsEnabled = false;
-            var UserIDe = this.UserID;
             NavigationName = "AddMedTabMedicine";
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 6;
             ApiConstants.ScheduleNavig = string.Empty;
-            this.Navigation.PushModalAsync(new NavigationPage(new AddNewSchedulePage(UserIDe)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new AddNewSchedulePage(UserID)), false);
         }
 
         /// <summary>
@@ -391,11 +390,10 @@ namespace ZenbeNo.XAML
         {
             imv_mainaddmedi.IsEnabled = false;
             NavigationName = "AddHTabMedicine";
-            var UserIDe = this.UserID;
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 5;
             ApiConstants.ScheduleNavig = string.Empty;
-            this.Navigation.PushModalAsync(new NavigationPage(new AddNewSchedulePage(UserIDe)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new AddNewSchedulePage(UserID)), false);
         }
 
         /// <summary>
@@ -406,7 +404,6 @@ namespace ZenbeNo.XAML
             imv_mainaddfininv.IsEnabled = false;
             var submitname = "AddFinandInv";
             NavigationName = string.Empty;
-            var UserIDEE = this.UserID;
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 16;
             ApiConstants.FAIMedCheckList.Clear();
@@ -417,7 +414,7 @@ namespace ZenbeNo.XAML
             ApiConstants.FAIRepCheckList.Clear();
             ApiConstants.FAIRepID = 0;
             ApiConstants.FIANINID = 0;
-            this.Navigation.PushModalAsync(new NavigationPage(new AddFinanInvePage(UserIDEE, submitname)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new AddFinanInvePage(UserID, submitname)), false);
         }
 
         /// <summary>
@@ -428,7 +425,6 @@ namespace ZenbeNo.XAML
             imv_addfiain.IsEnabled = false;
             var submitname = "AddFinandInv";
             NavigationName = string.Empty;
-            var UserIDEE = this.UserID;
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 17;
             ApiConstants.FAIMedCheckList.Clear();
@@ -439,7 +435,7 @@ namespace ZenbeNo.XAML
             ApiConstants.FAIRepCheckList.Clear();
             ApiConstants.FAIRepID = 0;
             ApiConstants.FIANINID = 0;
-            this.Navigation.PushModalAsync(new NavigationPage(new AddFinanInvePage(UserIDEE, submitname)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new AddFinanInvePage(UserID, submitname)), false);
         }
 
         /// <summary>
@@ -450,7 +446,6 @@ namespace ZenbeNo.XAML
             imv_addprescri.IsEnabled = false;
             var presscriptionid = 0;
             var submitname = "AddPrescription";
-            var UserIDE = this.UserID;
             ApiConstants.DateofPrescription = string.Empty;
             ApiConstants.HospitalNameID = 0;
             ApiConstants.HospitalName = string.Empty;
@@ -463,7 +458,7 @@ namespace ZenbeNo.XAML
             NavigationName = "AddPrTabPresc";
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 4;
-            this.Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(presscriptionid, UserIDE, submitname)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(presscriptionid, UserID, submitname)), false);
         }
 
         /// <summary>
@@ -474,7 +469,6 @@ namespace ZenbeNo.XAML
             imv_addrert.IsEnabled = false;
             var reportid = 0;
             var submitname = "AddReport";
-            var UserIDE = this.UserID;
             ApiConstants.DateofReport = string.Empty;
             ApiConstants.ReportTypeID = 0;
             ApiConstants.ReportType = string.Empty;
@@ -490,7 +484,7 @@ namespace ZenbeNo.XAML
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 2;
             NavigationName = string.Empty;
-            this.Navigation.PushModalAsync(new NavigationPage(new PatientReportDetails(reportid, UserIDE, submitname)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new PatientReportDetails(reportid, UserID, submitname)), false);
         }
 
         /// <summary>
@@ -501,7 +495,6 @@ namespace ZenbeNo.XAML
             imv_mainaddprescri.IsEnabled = false;
             var presscriptionid = 0;
             var submitname = "AddPrescription";
-            var UserIDE = this.UserID;
             ApiConstants.DateofPrescription = string.Empty;
             ApiConstants.HospitalNameID = 0;
             ApiConstants.HospitalName = string.Empty;
@@ -514,7 +507,7 @@ namespace ZenbeNo.XAML
             NavigationName = "AddHTabPres";
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 3;
-            this.Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(presscriptionid, UserIDE, submitname)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new PatientPrescriptionDetails(presscriptionid, UserID, submitname)), false);
         }
 
         /// <summary>
@@ -525,7 +518,6 @@ namespace ZenbeNo.XAML
             imv_mainaddrert.IsEnabled = false;
             var reportid = 0;
             var submitname = "AddReport";
-            var UserIDE = this.UserID;
             ApiConstants.DateofReport = string.Empty;
             ApiConstants.ReportTypeID = 0;
             ApiConstants.ReportType = string.Empty;
@@ -541,7 +533,7 @@ namespace ZenbeNo.XAML
             NavigationName = "AddHTabRep";
             ApiConstants.PatiDBRefName = string.Empty;
             ApiConstants.PatientDBRefresh = 1;
-            this.Navigation.PushModalAsync(new NavigationPage(new PatientReportDetails(reportid, UserIDE, submitname)), false);
+            this.Navigation.PushModalAsync(new NavigationPage(new PatientReportDetails(reportid, UserID, submitname)), false);
         }
 
         /// <summary>
