@@ -310,7 +310,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception ex)
                         {
-                            var error1 = ex.Message.ToString();
+                            var message = ex.Message.ToString();
                             ai_indicator.IsRunning = false;
                             ai_indicator.IsEnabled = false;
                             ai_indicator.IsVisible = false;
@@ -324,7 +324,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception ex)
                         {
-                            var error1 = ex.Message.ToString();
+                            var message = ex.Message.ToString();
                         }
                     }
                 }
@@ -336,7 +336,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception ex)
                     {
-                        var error1 = ex.Message.ToString();
+                        var message = ex.Message.ToString();
                     }
 
                     await DisplayAlert(AppResources.alert, AppResources.patcondealert, AppResources.ok);
@@ -349,7 +349,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception ex)
                     {
-                        var error1 = ex.Message.ToString();
+                        var message = ex.Message.ToString();
                     }
 
                     await DisplayAlert(AppResources.alert, AppResources.parrejealert, AppResources.ok);
@@ -362,7 +362,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception ex)
                     {
-                        var error1 = ex.Message.ToString();
+                        var message = ex.Message.ToString();
                     }
 
                     await DisplayAlert(AppResources.alert, AppResources.patcondealert, AppResources.ok);

@@ -83,7 +83,7 @@ namespace ZenbeNo.XAML
                             }
                             catch (Exception e)
                             {
-                                string se = e.Message.ToString();
+                                string message = e.Message.ToString();
                                 InActiveThreadList = InActiveThreadList.OrderByDescending(x => x.ThreadID == ThreadID).ToList();
                             }
                         }
@@ -105,7 +105,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception ex)
                         {
-                            string s = ex.Message.ToString();
+                            string message = ex.Message.ToString();
                             lists = InActiveThreadList;
                         }
                         ApiConstants.DisCount = 1;
@@ -134,7 +134,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception x)
                 {
-                    string s = x.Message.ToString();
+                    string message = x.Message.ToString();
                     isBusy_v = false;
                     OnPropertyChanged("IsBusy_v");
                 }
@@ -207,7 +207,7 @@ namespace ZenbeNo.XAML
                             }
                             catch (Exception e)
                             {
-                                string se = e.Message.ToString();
+                                string message = e.Message.ToString();
                                 InActiveThreadList = InActiveThreadList.OrderByDescending(x => x.ThreadID == ThreadID).ToList();
                             }
                         }
@@ -229,7 +229,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception ex)
                         {
-                            string s = ex.Message.ToString();
+                            string message = ex.Message.ToString();
                             lists = InActiveThreadList;
                         }
                         ApiConstants.DisCount = 1;
@@ -258,7 +258,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception x)
                 {
-                    string s = x.Message.ToString();
+                    string message = x.Message.ToString();
                     isBusy_v = false;
                     OnPropertyChanged("IsBusy_v");
                 }
@@ -313,7 +313,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception ex)
                 {
-                    string xs = ex.Message.ToString();
+                    string message = ex.Message.ToString();
                 } 
                 Navigation.PushModalAsync(new NavigationPage(new ThreadPostView(thread)), false);
             }

@@ -75,7 +75,7 @@ namespace ZenbeNo.XAML
 							}
 							catch (Exception ex)
 							{
-								var xx = ex.Message.ToString();
+								var message = ex.Message.ToString();
 							}
 
 							try
@@ -87,7 +87,7 @@ namespace ZenbeNo.XAML
 							}
 							catch (Exception exc)
 							{
-								var xef = exc.Message.ToString();
+								var message = exc.Message.ToString();
 							}
 
 
@@ -119,7 +119,7 @@ namespace ZenbeNo.XAML
 					}
 					catch (Exception ess)
 					{
-						var ess1 = ess.Message.ToString();
+						var message = ess.Message.ToString();
 					}
 				}
 				else
@@ -421,7 +421,7 @@ namespace ZenbeNo.XAML
 					}
 					catch (Exception ess)
 					{
-						var ess1 = ess.Message.ToString();
+						var message = ess.Message.ToString();
 					}
 				}
 				else

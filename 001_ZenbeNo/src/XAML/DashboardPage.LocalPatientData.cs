@@ -267,7 +267,7 @@ namespace ZenbeNo.XAML
 									}
 									catch (Exception E)
 									{
-										var a = E.Message.ToString();
+										var message = E.Message.ToString();
 									}
 									ai_indicator.IsVisible = false;
 									ai_indicator.IsRunning = false;
@@ -537,7 +537,7 @@ namespace ZenbeNo.XAML
 									}
 									catch (Exception E)
 									{
-										var a = E.Message.ToString();
+										var message = E.Message.ToString();
 									}
 
 									ai_indicator.IsVisible = false;
@@ -603,7 +603,7 @@ namespace ZenbeNo.XAML
 			}
 			catch (Exception e)
 			{
-				var a = e.Message.ToString();
+				var message = e.Message.ToString();
 				ai_indicator.IsRunning = false;
 				ai_indicator.IsEnabled = false;
 				ai_indicator.IsVisible = false;

@@ -371,7 +371,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                var mess2 = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_indicator.IsRunning = false;
                 ai_indicator.IsVisible = false;
                 ai_indicator.IsEnabled = false;
@@ -476,7 +476,7 @@ namespace ZenbeNo.XAML
             catch (Exception ex)
             {
                 
-                var mess2 = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_indicator.IsRunning = false;
                 ai_indicator.IsVisible = false;
                 ai_indicator.IsEnabled = false;
@@ -580,7 +580,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                var mess2 = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_indicator.IsRunning = false;
                 ai_indicator.IsVisible = false;
                 ai_indicator.IsEnabled = false;

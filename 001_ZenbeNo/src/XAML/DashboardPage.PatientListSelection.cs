@@ -379,7 +379,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception ex)
                         {
-                            string msgex = ex.Message.ToString();
+                            string message = ex.Message.ToString();
                             ai_indicator.IsRunning = false;
                             ai_indicator.IsVisible = false;
                             ai_indicator.IsEnabled = false;

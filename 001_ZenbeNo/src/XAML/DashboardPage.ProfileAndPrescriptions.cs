@@ -317,7 +317,7 @@ namespace ZenbeNo.XAML
             }
             catch(Exception ex)
             {
-                string errpr = ex.Message.ToString();
+                string message = ex.Message.ToString();
             }
             return Age;
         }

@@ -37,7 +37,7 @@ namespace ZenbeNo.XAML
             }
             catch(Exception er)
             {
-             string sd   = er.Message;
+             string message   = er.Message;
                 ActivePrescriptions = ActivePrescriptions.OrderByDescending(x => x.MyMedicineId).ToList();
             }
             lv_prescrList.ItemsSource = ActivePrescriptions;
@@ -65,7 +65,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception er)
             {
-                string sd = er.Message;
+                string message = er.Message;
                 ActivePrescriptions = ActivePrescriptions.OrderByDescending(x => x.MyMedicineId).ToList();
             }
             lv_prescrList.ItemsSource = ActivePrescriptions;
@@ -181,7 +181,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception er)
             {
-                string sd = er.Message;
+                string message = er.Message;
             }
 
         }
@@ -249,7 +249,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception er)
             {
-                string sd = er.Message;
+                string message = er.Message;
             }
 
         }

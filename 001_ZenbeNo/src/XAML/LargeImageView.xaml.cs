@@ -278,7 +278,7 @@ namespace ZenbeNo.XAML
 
             catch (Exception ex)
             {
-                var ff = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 return null;
 
             }
@@ -326,7 +326,7 @@ namespace ZenbeNo.XAML
 
             catch (Exception ex)
             {
-                var ff = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 return null;
 
             }
@@ -461,7 +461,7 @@ namespace ZenbeNo.XAML
             catch (Exception ex)
             {
                 IsInserted = false;
-                var ff = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_loader.IsEnabled = false;
                 ai_loader.IsRunning = false;
                 ai_loader.IsVisible = false;
@@ -539,7 +539,7 @@ namespace ZenbeNo.XAML
             catch (Exception ex)
             {
                 IsInserted = false;
-                var ff = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_loader.IsEnabled = false;
                 ai_loader.IsRunning = false;
                 ai_loader.IsVisible = false;
@@ -616,7 +616,7 @@ namespace ZenbeNo.XAML
             catch (Exception ex)
             {
                 IsInserted = false;
-                var ff = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_loader.IsEnabled = false;
                 ai_loader.IsRunning = false;
                 ai_loader.IsVisible = false;
@@ -693,7 +693,7 @@ namespace ZenbeNo.XAML
             catch (Exception ex)
             {
                 IsInserted = false;
-                var ff = ex.Message.ToString();
+                var message = ex.Message.ToString();
                 ai_loader.IsEnabled = false;
                 ai_loader.IsRunning = false;
                 ai_loader.IsVisible = false;

@@ -338,7 +338,7 @@ namespace ZenbeNo.XAML
                                     }
                                     catch (Exception ex)
                                     {
-                                        var Exeptn = ex.Message.ToString();
+                                        var message = ex.Message.ToString();
                                     }
                                     LoginDetails = await DoctorinfoDBServices.GetDoctorLoginDetails();
                                     if (LoginDetails.Count > 0)
@@ -368,7 +368,7 @@ namespace ZenbeNo.XAML
                                 }
                                 catch (Exception ex)
                                 {
-                                    var Exeptn = ex.Message.ToString();
+                                    var message = ex.Message.ToString();
                                 }
                                 LoginDetails = await DoctorinfoDBServices.GetDoctorLoginDetails();
                                 if (LoginDetails.Count > 0)
@@ -386,7 +386,7 @@ namespace ZenbeNo.XAML
                             }
                             catch (Exception ex)
                             {
-                                var Exeptn = ex.Message.ToString();
+                                var message = ex.Message.ToString();
                             }
                             LoginDetails = await DoctorinfoDBServices.GetDoctorLoginDetails();
                             if (LoginDetails.Count > 0)

@@ -162,7 +162,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                string m = ex.Message.ToString();
+                string message = ex.Message.ToString();
                 isBusy = false;
                 OnPropertyChanged("IsBusy");
                 isStatus = false;
@@ -313,7 +313,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                string m = ex.Message.ToString();
+                string message = ex.Message.ToString();
                 isBusy = false;
                 OnPropertyChanged("IsBusy");
                 isStatus = false;
@@ -360,7 +360,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception ex)
                         {
-                            string m = ex.Message.ToString();
+                            string message = ex.Message.ToString();
                         }
                         GetPatientListfromDB();
                         ai_patloader.IsRunning = false; ai_patloader.IsEnabled = false; ai_patloader.IsVisible = false;
@@ -383,7 +383,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                string m = ex.Message.ToString();
+                string message = ex.Message.ToString();
                 InsertStatus = false;
             }
             return InsertStatus;

@@ -173,7 +173,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                string mgj = ex.Message.ToString();
+                string message = ex.Message.ToString();
                 return null;
             }
             finally

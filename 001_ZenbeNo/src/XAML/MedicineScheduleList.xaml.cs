@@ -38,7 +38,7 @@ namespace ZenbeNo.XAML
             }
             catch(Exception ex)
             {
-                string es = ex.Message.ToString();
+                string message = ex.Message.ToString();
                 this.Title = pagetitle;
             }
             UserID = userid;
@@ -174,7 +174,7 @@ namespace ZenbeNo.XAML
                     }
                     catch(Exception ex)
                     {
-                        string es = ex.Message.ToString();
+                        string message = ex.Message.ToString();
                     }
                     try
                     {
@@ -296,7 +296,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception ex)
                     {
-                        string es = ex.Message.ToString();
+                        string message = ex.Message.ToString();
                     }
                     try
                     {
@@ -383,7 +383,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception ex)
                     {
-                        string ss = ex.Message.ToString();
+                        string message = ex.Message.ToString();
                     }
                 }
                 objschdlistbydate = await MedScheduleinfoDBServices.GetSchedulemedicinedataListbydatetime(Datetime);

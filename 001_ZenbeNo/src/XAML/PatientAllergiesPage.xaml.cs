@@ -231,7 +231,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception ex)
             {
-                var exec = ex.Message.ToString();
+                var message = ex.Message.ToString();
             }
         }
 
@@ -393,7 +393,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception e)
                 {
-                    var exec = e.Message.ToString();
+                    var message = e.Message.ToString();
 
                     Title = titlename;
                 }
@@ -408,7 +408,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception e)
                 {
-                    var exec = e.Message.ToString();
+                    var message = e.Message.ToString();
 
                     Title = titlename;
                 }
@@ -475,7 +475,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception e)
                     {
-                        var exec = e.Message.ToString();
+                        var message = e.Message.ToString();
                     }
                 }
                 else
@@ -485,7 +485,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception e)
             {
-                var exec = e.Message.ToString();
+                var message = e.Message.ToString();
             }
         }
 
@@ -579,7 +579,7 @@ namespace ZenbeNo.XAML
                     }
                     catch (Exception e)
                     {
-                        var exec = e.Message.ToString();
+                        var message = e.Message.ToString();
                     }
                 }
                 else
@@ -589,7 +589,7 @@ namespace ZenbeNo.XAML
             }
             catch (Exception e)
             {
-                var exec = e.Message.ToString();
+                var message = e.Message.ToString();
             }
         }
     }

@@ -30,7 +30,7 @@ namespace ZenbeNo.XAML
                     }
                     catch(Exception ex)
                     {
-var c=ex.Message.ToString();
+var message=ex.Message.ToString();
                         try
                         {
                             UserBMIHistoryListDB = (UserBMIHistoryListDB.OrderByDescending(x => DateTime.ParseExact(x.DateOfMeasurement, "dd/MM/yyyy", null)).ThenByDescending(x => x.BMIInfoID)).ToList();
@@ -49,7 +49,7 @@ var c1=ex1.Message.ToString();
                     }
                     catch (Exception ex)
                     {
-var c=ex.Message.ToString();
+var message=ex.Message.ToString();
                         LOUserBMIHistoryListDB = UserBMIHistoryListDB;
                     }
                     ApiConstants.LObmiCount = LOUserBMIHistoryListDB.Count;
@@ -74,7 +74,7 @@ var c=ex.Message.ToString();
             }
             catch (Exception ex)
             {
-var c=ex.Message.ToString();
+var message=ex.Message.ToString();
             }
         }
     }

@@ -116,7 +116,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception ex)
                 {
-                    string se = ex.Message.ToString();
+                    string message = ex.Message.ToString();
                 }
             }
             else
@@ -209,7 +209,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception ex)
                 {
-                    String se = ex.Message.ToString();
+                    String message = ex.Message.ToString();
                     Title = strname;
                 }
 
@@ -225,7 +225,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception ex)
                 {
-                    String se = ex.Message.ToString();
+                    String message = ex.Message.ToString();
                     Title = strname;
                 }
             }
@@ -322,7 +322,7 @@ namespace ZenbeNo.XAML
                 }
                 catch (Exception ex)
                 {
-                    String se = ex.Message.ToString();
+                    String message = ex.Message.ToString();
                 }
                 json.Add("BMIInfoID", 0);
                 json.Add("UserID", UserID);
@@ -364,7 +364,7 @@ namespace ZenbeNo.XAML
                     catch (Exception ex)
                     {
                         respose = false;
-                        String se = ex.Message.ToString();
+                        String message = ex.Message.ToString();
                         btn_save.IsEnabled = true; lbl_cancel.IsEnabled = true;
                         ai_indicator.IsVisible = false;
                         ai_indicator.IsEnabled = false;
@@ -387,7 +387,7 @@ namespace ZenbeNo.XAML
             {
                 btn_save.IsEnabled = true; lbl_cancel.IsEnabled = true;
                 respose = false;
-                String se = ex.Message.ToString();
+                String message = ex.Message.ToString();
                 ai_indicator.IsVisible = false;
                 ai_indicator.IsEnabled = false;
                 ai_indicator.IsRunning = false;
@@ -450,7 +450,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception yytEx)
                         {
-                            string s =  yytEx.Message.ToString();
+                            string message =  yytEx.Message.ToString();
                             UserBMIHistoryListDB = UserBMIHistoryListDB.OrderByDescending(x => x.BMIInfoID).ToList();
                         }
                     }
@@ -495,7 +495,7 @@ namespace ZenbeNo.XAML
             catch (Exception ex)
             {
 
-                String se = ex.Message.ToString();
+                String message = ex.Message.ToString();
             }
 
         }

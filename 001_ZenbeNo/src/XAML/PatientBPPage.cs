@@ -354,7 +354,7 @@ namespace ZenbeNo.XAML
                         }
                         catch (Exception bex)
                         {
-                            var xx = bex.Message.ToString();
+                            var message = bex.Message.ToString();
 
                             UserBPHistoryListDB = UserBPHistoryListDB.OrderByDescending(x => x.BloodPressureInfoID).ToList();
                         }

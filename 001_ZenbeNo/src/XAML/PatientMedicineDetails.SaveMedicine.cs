@@ -189,7 +189,7 @@ namespace ZenbeNo.XAML
             }
             catch(Exception ex)
             {
-                string msgexcp = ex.Message.ToString();
+                string message = ex.Message.ToString();
                 btn_add.IsEnabled = true;
                 imv_addmedimage.IsEnabled = true;
                 SavemedResult = false;

@@ -286,7 +286,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                             }
                             catch (Exception es2)
                             {
-                                string excepstring2 = es2.Message.ToString();
+                                string message = es2.Message.ToString();
 
                                 InsertStatus = false;
                             }
@@ -335,7 +335,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                             }
                             catch (Exception elx)
                             {
-                                string excepstring2 = elx.Message.ToString();
+                                string message = elx.Message.ToString();
 
                                 InsertStatus = false;
                             }
@@ -385,7 +385,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         }
                         catch (Exception Ex)
                         {
-                            string excepstring2 = Ex.Message.ToString();
+                            string message = Ex.Message.ToString();
 
                             InsertStatus = false;
                         }
@@ -546,7 +546,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                             }
                             catch (Exception es2)
                             {
-                                string excepstring2 = es2.Message.ToString();
+                                string message = es2.Message.ToString();
 
                                 InsertStatus = false;
                             }
@@ -599,7 +599,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
 
                                 InsertStatus = false;
                             }
-                            string excepstring2 = Ex.Message.ToString();
+                            string message = Ex.Message.ToString();
 
                         }
                     }
@@ -637,7 +637,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                         }
                         catch (Exception Ex)
                         {
-                            string excepstring2 = Ex.Message.ToString();
+                            string message = Ex.Message.ToString();
 
                             InsertStatus = false;
                         }
@@ -682,7 +682,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
 
                                 InsertStatus = false;
                             }
-                            string excepstring2 = Ex.Message.ToString();
+                            string message = Ex.Message.ToString();
 
                         }
                     }
@@ -728,7 +728,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
 
                                 InsertStatus = false;
                             }
-                            string excepstring2 = Ex.Message.ToString();
+                            string message = Ex.Message.ToString();
 
                         }
                     }
