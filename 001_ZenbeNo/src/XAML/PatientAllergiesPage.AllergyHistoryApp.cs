@@ -655,7 +655,7 @@ namespace ZenbeNo.XAML
                     {
                         using (var client = new HttpClient())
                         {
-                            string URIstring = Config.pcicApiUrl + "/api/allergy/getallergy/" + username + "/" + password + "/" + dbId;
+                            string URIstring = Config.pcicApiUrl + "/api/allergy/getallergy/" + Uri.EscapeDataString(username) + "/" + Uri.EscapeDataString(password) + "/" + Uri.EscapeDataString(dbId);
                             var uri = new Uri(URIstring);
                             var response = await client.GetAsync(uri);
                             var result = await response.Content.ReadAsStringAsync();
