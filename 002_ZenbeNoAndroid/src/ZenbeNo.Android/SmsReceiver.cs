@@ -60,44 +60,44 @@ namespace ZenbeNo.Droid
                     {
                         str.Append(":" + messageObj[i].MessageBody);
                     }
+                }
 
 
-                    string smsText = str.ToString();
-                    string smsCheck = str.ToString();
-                    smsText = smsText.Replace("SMS From: AB - ABSMSC\nBody: You have been registered as an IOU user, Credentials are...", "");
-                    smsText = smsText.Replace("\n", "");
-                    smsText = smsText.Replace(" ", "");
+                string smsText = str.ToString();
+                string smsCheck = str.ToString();
+                smsText = smsText.Replace("SMS From: AB - ABSMSC\nBody: You have been registered as an IOU user, Credentials are...", "");
+                smsText = smsText.Replace("\n", "");
+                smsText = smsText.Replace(" ", "");
 
-                    string numbersOnly = "";
-                    for (int k = 0; k < smsText.Length; k++)
+                string numbersOnly = "";
+                for (int k = 0; k < smsText.Length; k++)
+                {
+                    if (Char.IsDigit(smsText[k]))
                     {
-                        if (Char.IsDigit(smsText[k]))
-                        {
-                            numbersOnly = numbersOnly + smsText[k];
-                        }
+                        numbersOnly = numbersOnly + smsText[k];
                     }
-                    if (numbersOnly.Length > 0)
-                    {
-                        ApiConstants.verificationCode = StringExtension.GetLast(numbersOnly, 4);
-                    }
-                    try
-                    {
-                        ApiConstants.LoginUserIDinSignIn = new String(Enumerable.ToArray(Enumerable.Take(numbersOnly, 10)));
-                    }
-                    catch(Exception ex)
-                    {
-                        ex.Message.ToString();
-                    }
+                }
+                if (numbersOnly.Length > 0)
+                {
+                    ApiConstants.verificationCode = StringExtension.GetLast(numbersOnly, 4);
+                }
+                try
+                {
+                    ApiConstants.LoginUserIDinSignIn = new String(Enumerable.ToArray(Enumerable.Take(numbersOnly, 10)));
+                }
+                catch(Exception ex)
+                {
+                    ex.Message.ToString();
+                }
 
 
-                    if (smsCheck.Contains("You have been registered as an IOU user, Credentials are..."))
-                    {
-                        ZenbeNo.XAML.LoginPage.GetSMS();
-                    }
-                    else if (smsCheck.Contains("Credentials are..."))
-                    {
-                        ZenbeNo.XAML.LoginPage.GetSMS();
-                    }
+                if (phoneNumber != null && phoneNumber.EndsWith("ABSMSC") && smsCheck.Contains("You have been registered as an IOU user, Credentials are..."))
+                {
+                    ZenbeNo.XAML.LoginPage.GetSMS();
+                }
+                else if (phoneNumber != null && phoneNumber.EndsWith("ABSMSC") && smsCheck.Contains("Credentials are..."))
+                {
+                    ZenbeNo.XAML.LoginPage.GetSMS();
                 }
             }
             catch (Exception ex)
