@@ -23,7 +23,6 @@ using ZenbeNo.Services.DataBase.DBInterfaces;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DoctorProfile : ContentPage
 	{
 		public async Task<bool> GetDoctorAssitantDetails()
@@ -326,7 +325,7 @@ namespace ZenbeNo.XAML
                     imagedetail.Scale = true;
                     ApiConstants.ImageDetailList.Add(imagedetail);
                     DependencyService.Get<IAndroidToast>().StartCropActivity();
-                    ProfileBytes = ApiConstants.ImageDetailList[0].Bytes;
+                    ProfileBytes = imagedetail.Bytes;
                 }
                 else {
                     ProfileBytes = await PCLImageFilePath.GetBytesFromImagePath(imagepath);
@@ -378,7 +377,7 @@ namespace ZenbeNo.XAML
                     imagedetail.Scale = true;
                     ApiConstants.ImageDetailList.Add(imagedetail);
                     DependencyService.Get<IAndroidToast>().StartCropActivity();
-                    ProfileBytes = ApiConstants.ImageDetailList[0].Bytes;
+                    ProfileBytes = imagedetail.Bytes;
                 }
                 else {
                     ProfileBytes =await PCLImageFilePath.GetBytesFromImagePath(imagepath);
