@@ -133,7 +133,9 @@ namespace ZenbeNo.Tests
 
             output = Phone.Run(phone, "menu", "tap lbl_profile", "tap lv_practiceList 0", "tap btn_edit", "type cent_mobile 9123400000", "tap btn_addnew");
             Assert.Contains("ALERT: Success | Place of practice updated successfully", output);
-            Assert.Contains("Lakeview Clinic | Mon | +91\t9123400000", LastScreen(output));
+            //an edit that saves returns to the view of that place, showing what was saved
+            Assert.StartsWith("== AddPlaceofPracticeDetails", LastScreen(output));
+            Assert.Contains("view_mobnumber [Label] +91 9123400000", LastScreen(output));
 
             output = Phone.Run(phone, "menu", "tap lbl_profile", "tap lv_practiceList 0", "tap btn_delte", "wait 2000");
             Assert.Contains("ALERT: Success | Place of practice deleted successfully", output);

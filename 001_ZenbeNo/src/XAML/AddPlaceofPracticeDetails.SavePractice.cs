@@ -315,7 +315,6 @@ namespace ZenbeNo.XAML
                                 ai_loader.IsVisible = false;
                                 ai_loader.IsEnabled = false;
                                 btn_addnew.IsEnabled = true;
-                                IsNavigation = "";
                                 if (Response.NewID == 0)
                                 {
                                     await DisplayAlert(AppResources.success, AppResources.plcprctupdsucalert, AppResources.ok);
@@ -330,6 +329,7 @@ namespace ZenbeNo.XAML
                                 }
                                 else
                                 {
+                                    IsNavigation = "";
                                     GotoDoctorProfile();
                                 }
                             }
