@@ -186,12 +186,12 @@ namespace ZenbeNo.XAML
 					{
 						Bloodgroupage.Text += ", " + LanguageClass.Resource.BloodGroup + ": " + _dashboarddata.Bloodgroup;
 						var count = Bloodgroupage.Text.Length;
-						Bloodgroupage.Text = Bloodgroupage.Text.Substring(0, count - 2);
+						Bloodgroupage.Text = Bloodgroupage.Text.Substring(0, count);
 					}
 					else if (Bloodgroupage.Text != "" && _dashboarddata.Bloodgroup == "")//no blood group exists
 					{
 						var count = Bloodgroupage.Text.Length;
-						Bloodgroupage.Text = Bloodgroupage.Text.Substring(0, count - 2);
+						Bloodgroupage.Text = Bloodgroupage.Text.Substring(0, count);
 					}
 					else if (Bloodgroupage.Text == "" && _dashboarddata.Bloodgroup != "") //Show if blood group exists
 					{
@@ -448,7 +448,7 @@ namespace ZenbeNo.XAML
 			
 			cholestrolbtn.Clicked += async (sender, args) =>
 			{
-				var TestName = "Glucose";
+				var TestName = "Cholestrol";
 
 				try
 				{
@@ -464,7 +464,7 @@ namespace ZenbeNo.XAML
 			};
 			glucosebtn.Clicked += async (sender, args) =>
 			{
-				var TestName = "Cholestrol";
+				var TestName = "Glucose";
 				try
 				{
 
