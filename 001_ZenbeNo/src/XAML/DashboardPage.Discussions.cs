@@ -49,17 +49,17 @@ namespace ZenbeNo.XAML
                                 if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0 || PatientDiscussionDetailsApi.objReportNowThreadDelete.Count > 0 || PatientDiscussionDetailsApi.objThreadUpdateList.Count > 0)
                             {
                                     var objApi = new patientlastrefreshapi() { ID = ObjLastRefresh.ID, ApiName = ObjLastRefresh.ApiName, UserID = id};
-                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
-                                {
-                                    objApi.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
-                                    await LastRefreshDBServices.UpdatePatientLastRefreshApi(objApi);
-                                }
                                 
 
                                 if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
                                 {
                                     var myfolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                         insertresult = await PatientsinfoDBServices.InsertPatientThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, myfolder);
+                                }
+                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
+                                {
+                                    objApi.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
+                                    await LastRefreshDBServices.UpdatePatientLastRefreshApi(objApi);
                                 }
 
                                     try
