@@ -136,7 +136,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[k].MyRxSosId > 0)
                     {
-                        string id = "0" + MedicineListsaveDb[k].MyRxSosId;
+                        string id = "2" + MedicineListsaveDb[k].MyRxSosId;
                         objMedicines.Id = int.Parse(id);
 
                     }
@@ -407,7 +407,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[k].MyRxSosId > 0)
                     {
-                        string id = "0" + MedicineListsaveDb[k].MyRxSosId;
+                        string id = "2" + MedicineListsaveDb[k].MyRxSosId;
                         objMedicines.Id = int.Parse(id);
 
                     }

@@ -339,7 +339,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[i].MyRxSosId > 0)
                     {
-                        id = int.Parse("0" + MedicineListsaveDb[i].MyRxSosId);
+                        id = int.Parse("2" + MedicineListsaveDb[i].MyRxSosId);
                         Objmedicines.Id = id;
                     }
 
@@ -606,7 +606,7 @@ namespace ZenbeNo.Services.DataBase.DBServices
                     }
                     else if (MedicineListsaveDb[i].MyRxSosId > 0)
                     {
-                        id = int.Parse("0" + MedicineListsaveDb[i].MyRxSosId);
+                        id = int.Parse("2" + MedicineListsaveDb[i].MyRxSosId);
                         Objmedicines.Id = id;
                     }
 
