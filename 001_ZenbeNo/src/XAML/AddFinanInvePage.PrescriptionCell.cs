@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AddFinanInvePage : ContentPage
 	{
 		public AddFinanInvePage()

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AddQualificationDetails : ContentPage
 	{
 		public AddQualificationDetails ()

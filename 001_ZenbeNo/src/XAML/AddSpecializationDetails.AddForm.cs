@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddSpecializationDetails : ContentPage
     {
         public static int SpecID = 0;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
         public int ThreadID = 0;

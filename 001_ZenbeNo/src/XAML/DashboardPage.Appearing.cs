@@ -20,7 +20,6 @@ using Newtonsoft.Json;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
         protected override async void OnAppearing()

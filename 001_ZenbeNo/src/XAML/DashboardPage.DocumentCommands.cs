@@ -15,7 +15,6 @@ using Xamarin.Forms.Xaml;
 namespace ZenbeNo.XAML
 
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
 

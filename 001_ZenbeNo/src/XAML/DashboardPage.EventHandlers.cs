@@ -15,7 +15,6 @@ using System.ComponentModel;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
         private bool isSearchTextHooked;

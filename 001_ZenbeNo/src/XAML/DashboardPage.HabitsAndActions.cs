@@ -26,7 +26,6 @@ using Plugin.Messaging;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
         public async Task<bool> GetUserHabitsDetailsAsync(int id)

@@ -17,7 +17,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DashboardPage : ContentPage
 	{
 

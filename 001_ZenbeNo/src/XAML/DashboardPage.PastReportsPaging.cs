@@ -15,7 +15,6 @@ using Plugin.Media;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
         public async void GotoPastRepleft()

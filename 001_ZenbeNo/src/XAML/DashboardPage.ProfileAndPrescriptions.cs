@@ -22,7 +22,6 @@ using ZenbeNo.Resx;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
         public async void SendOTPPatient(patientslist objpatient)

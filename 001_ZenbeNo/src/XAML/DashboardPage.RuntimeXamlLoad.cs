@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using ZenbeNo.XAML;
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage, INotifyPropertyChanged
     {
 		private void __InitComponentRuntime()

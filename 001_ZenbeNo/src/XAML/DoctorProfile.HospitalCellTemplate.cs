@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DoctorProfile : ContentPage, INotifyPropertyChanged
     {
         private DataTemplate LoadDataTemplate()

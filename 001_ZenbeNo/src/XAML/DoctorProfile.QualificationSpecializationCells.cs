@@ -5,8 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-    [XamlFilePath("XAML\\DoctorProfile.xaml")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DoctorProfile : ContentPage, INotifyPropertyChanged
     {
         private ViewCell CreateQualificationCell()

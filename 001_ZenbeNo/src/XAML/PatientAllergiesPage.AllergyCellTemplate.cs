@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PatientAllergiesPage : ContentPage
 	{
 		public PatientAllergiesPage()

@@ -14,7 +14,6 @@ using ZenbeNo.TranslateLanguage;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PatientBPPage : ContentPage
 	{
 		private StackLayout st_bplayout;

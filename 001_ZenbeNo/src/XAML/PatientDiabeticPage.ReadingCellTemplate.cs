@@ -5,7 +5,6 @@ using ZenbeNo.TranslateLanguage;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PatientDiabeticPage : ContentPage
     {
         private static readonly Color ValueColor = Color.FromHex("#5780D1");

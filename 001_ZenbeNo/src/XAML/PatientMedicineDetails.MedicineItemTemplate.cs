@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("XAML\\PatientMedicineDetails.xaml")]
 	public partial class PatientMedicineDetails : ContentPage, INotifyPropertyChanged
 	{
 		public PatientMedicineDetails ()

@@ -9,7 +9,6 @@ using Plugin.Connectivity;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThreadPostReplyView : ContentPage, INotifyPropertyChanged
     {
         void OnBackClicked(object s, EventArgs e)

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThreadPostReplyView : ContentPage, INotifyPropertyChanged
     {
         private void InitializeComponent()

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenbeNo.XAML
 {
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class ThreadPostView : ContentPage, INotifyPropertyChanged
 	{
 		public static List<Services.DataBase.Tables.threaddetails> ThreadDetailsDB = new List<Services.DataBase.Tables.threaddetails>();

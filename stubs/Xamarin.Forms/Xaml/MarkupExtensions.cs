@@ -12,14 +12,14 @@ namespace Xamarin.Forms.Xaml
 {
 	[Flags] public enum XamlCompilationOptions { Skip = 1 << 0, Compile = 1 << 1 }
 
-	[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class, Inherited = false, AllowMultiple = true)]
+	[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class, Inherited = false)]
 	public sealed class XamlCompilationAttribute : Attribute
 	{
 		public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { XamlCompilationOptions = xamlCompilationOptions; }
 		public XamlCompilationOptions XamlCompilationOptions { get; set; }
 	}
 
-	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = true)]
+	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
 	public sealed class XamlFilePathAttribute : Attribute
 	{
 		public XamlFilePathAttribute(string filePath = "") { FilePath = filePath; }
