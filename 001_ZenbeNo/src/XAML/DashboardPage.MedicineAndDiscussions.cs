@@ -316,14 +316,14 @@ namespace ZenbeNo.XAML
                                 lastrefreshobj.UserID = id;
                                 if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
                                 {
-                                    lastrefreshobj.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
-                                    await LastRefreshDBServices.UpdatePatientLastRefreshApi(lastrefreshobj);
-                                }
-                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
-                                {
                                     IFolder ObjThreadAFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                     insertresult = await PatientsinfoDBServices.InsertThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, ObjThreadAFolder);
                                     bool lastThread = await PatientsinfoDBServices.InsertLastThreadstoDb(PatientDiscussionDetailsApi.objLastThreadNumberList);
+                                }
+                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
+                                {
+                                    lastrefreshobj.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
+                                    await LastRefreshDBServices.UpdatePatientLastRefreshApi(lastrefreshobj);
                                 }
                                 try
                                 {
@@ -425,14 +425,14 @@ namespace ZenbeNo.XAML
                                 lastrefreshobj.UserID = id;
                                 if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
                                 {
-                                    lastrefreshobj.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
-                                    await LastRefreshDBServices.UpdatePatientLastRefreshApi(lastrefreshobj);
-                                }
-                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
-                                {
                                     IFolder ObjThreadAFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                     insertresult = await PatientsinfoDBServices.InsertThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, ObjThreadAFolder);
                                     bool lastThread = await PatientsinfoDBServices.InsertLastThreadstoDb(PatientDiscussionDetailsApi.objLastThreadNumberList);
+                                }
+                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
+                                {
+                                    lastrefreshobj.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
+                                    await LastRefreshDBServices.UpdatePatientLastRefreshApi(lastrefreshobj);
                                 }
                                 try
                                 {

@@ -61,14 +61,14 @@ namespace ZenbeNo.XAML
 
                             if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
-                                objref.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(objref);
-                            }
-                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
-                            {
                                 IFolder RootFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                 InsertStatus = await ThreadinfoDBServices.InsertThreadDetailstoDB(ThreadDetails.objReportNowThreadDetailsList, RootFolder);
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                            {
+                                objref.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(objref);
                             }
                             try
                             {
@@ -197,11 +197,6 @@ namespace ZenbeNo.XAML
 
                             if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
-                                objref.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(objref);
-                            }
-                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
-                            {
                                 IFolder RootFolder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                 if(Device.Idiom==TargetIdiom.Phone)
                                 {
@@ -213,6 +208,11 @@ namespace ZenbeNo.XAML
                                 }
 
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                            {
+                                objref.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(objref);
                             }
                             try
                             {

@@ -311,11 +311,6 @@ namespace ZenbeNo.XAML
                             ApiDetails.ID = ObjLastRefresh.ID;
                             ApiDetails.ApiName = ObjLastRefresh.ApiName;
 
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
-                            {
-                                ApiDetails.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(ApiDetails);
-                            }
 
 
                             if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
@@ -323,6 +318,11 @@ namespace ZenbeNo.XAML
                                 var GetFolderName = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadIAPhotos");
                                 InsertStatus = await ThreadinfoDBServices.InsertThreadDetailstoDB(ThreadDetails.objReportNowThreadDetailsList, GetFolderName);
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            {
+                                ApiDetails.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(ApiDetails);
                             }
                             try
                             {

@@ -461,11 +461,6 @@ namespace ZenbeNo.XAML
                             lastrefreshapi objApi = new lastrefreshapi();
                             objApi.ID = ObjLastRefresh.ID;
                             objApi.ApiName = ObjLastRefresh.ApiName;
-                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
-                            {
-                                objApi.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(objApi);
-                            }
 
                             if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
                             {
@@ -473,6 +468,11 @@ namespace ZenbeNo.XAML
                                 InsertStatus = await ThreadinfoDBServices.InsertThreadDetailstoDB(ThreadDetails.objReportNowThreadDetailsList, rootFolder1);
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
 
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList.Count > 0 && ThreadDetails.objReportNowThreadDetailsList != null)
+                            {
+                                objApi.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(objApi);
                             }
                             try
                             {

@@ -53,11 +53,6 @@ namespace ZenbeNo.XAML
                             lastrefreshapi LastRefresh = new lastrefreshapi();
                             LastRefresh.ID = ObjLastRefresh[0].ID;
                             LastRefresh.ApiName = ObjLastRefresh[0].ApiName;
-                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
-                            {
-                                LastRefresh.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
-                            }
 
                             if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
@@ -73,6 +68,11 @@ namespace ZenbeNo.XAML
                                 }
 
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                            {
+                                LastRefresh.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
                             }
 
                             #region Delete
@@ -209,11 +209,6 @@ namespace ZenbeNo.XAML
                             lastrefreshapi LastRefresh = new lastrefreshapi();
                             LastRefresh.ID = ObjLastRefresh[0].ID;
                             LastRefresh.ApiName = ObjLastRefresh[0].ApiName;
-                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
-                            {
-                                LastRefresh.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
-                            }
 
                             if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
@@ -222,6 +217,11 @@ namespace ZenbeNo.XAML
                                 InsertStatus = await ThreadinfoDBServices.InsertThreadDetailstoDB(ThreadDetails.objReportNowThreadDetailsList, folderBitMap);
 
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                            {
+                                LastRefresh.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(LastRefresh);
                             }
 
                             #region Delete

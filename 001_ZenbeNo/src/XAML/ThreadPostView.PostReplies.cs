@@ -257,13 +257,13 @@ namespace ZenbeNo.XAML
                                 UpdLastRefresh.UserID = id;
                                 if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
                                 {
-                                    UpdLastRefresh.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
-                                    await ZenbeNo.Services.DataBase.DBServices.LastRefreshDBServices.UpdatePatientLastRefreshApi(UpdLastRefresh);
+                                    IFolder NewfolderDB = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadASPhotos");
+                                    insertresult = await ZenbeNo.Services.DataBase.DBServices.PatientsinfoDBServices.InsertPatientThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, NewfolderDB);
                                 }
                                 if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
                                 {
-                                    IFolder NewfolderDB = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadASPhotos");
-                                    insertresult = await ZenbeNo.Services.DataBase.DBServices.PatientsinfoDBServices.InsertPatientThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, NewfolderDB);
+                                    UpdLastRefresh.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
+                                    await ZenbeNo.Services.DataBase.DBServices.LastRefreshDBServices.UpdatePatientLastRefreshApi(UpdLastRefresh);
                                 }
                                 try
                                 {

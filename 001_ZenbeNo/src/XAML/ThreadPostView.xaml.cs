@@ -132,14 +132,14 @@ namespace ZenbeNo.XAML
                             LR.ApiName = ObjLastRefresh[0].ApiName;
                             if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
                             {
-                                LR.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime; ;
-                                await LastRefreshDBServices.UpdateLastRefreshapi(LR);
-                            }
-                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
-                            {
                                 IFolder FolderPath = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
                                 InsertStatus = await ThreadinfoDBServices.InsertThreadDetailstoDB(ThreadDetails.objReportNowThreadDetailsList, FolderPath);
                                 await ThreadinfoDBServices.InsertLastThreadstoDb(ThreadDetails.objLastThreadNumberList);
+                            }
+                            if (ThreadDetails.objReportNowThreadDetailsList != null && ThreadDetails.objReportNowThreadDetailsList.Count > 0)
+                            {
+                                LR.RefreshDateTime = ThreadDetails.objReportNowThreadDetailsList[0].RefershDateTime; ;
+                                await LastRefreshDBServices.UpdateLastRefreshapi(LR);
                             }
                             try
                             {
