@@ -193,6 +193,13 @@ namespace ZenbeNo.XAML
                             PatientDiscussionDetailsApi = await PatientsinfoApiServices.GetUserDiscussionListStatic(Jobj, patientlsturl);
                             if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0 || PatientDiscussionDetailsApi.objReportNowThreadDelete.Count > 0 || PatientDiscussionDetailsApi.objThreadUpdateList.Count > 0)
                             {
+
+                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
+                                {
+                                    var folder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
+                                    insertresult = await PatientsinfoDBServices.InsertThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, folder);
+                                    await PatientsinfoDBServices.InsertLastThreadstoDb(PatientDiscussionDetailsApi.objLastThreadNumberList);
+                                }
                                  {
                                     patientlastrefreshapi objLastRefresh = new patientlastrefreshapi();
                                     objLastRefresh.ID = ObjLastRefresh[0].ID;
@@ -204,13 +211,6 @@ namespace ZenbeNo.XAML
                                         objLastRefresh.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
                                         await LastRefreshDBServices.UpdatePatientLastRefreshApi(objLastRefresh);
                                     }
-                                }
-
-                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
-                                {
-                                    var folder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
-                                    insertresult = await PatientsinfoDBServices.InsertThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, folder);
-                                    await PatientsinfoDBServices.InsertLastThreadstoDb(PatientDiscussionDetailsApi.objLastThreadNumberList);
                                 }
 
                                 try
@@ -313,6 +313,13 @@ namespace ZenbeNo.XAML
                             PatientDiscussionDetailsApi = await PatientsinfoApiServices.GetUserDiscussionListStatic(Jobj, patientlsturl);
                             if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0 || PatientDiscussionDetailsApi.objReportNowThreadDelete.Count > 0 || PatientDiscussionDetailsApi.objThreadUpdateList.Count > 0)
                             {
+
+                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
+                                {
+                                    var folder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
+                                    insertresult = await PatientsinfoDBServices.InsertThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, folder);
+                                    await PatientsinfoDBServices.InsertLastThreadstoDb(PatientDiscussionDetailsApi.objLastThreadNumberList);
+                                }
                                 {
                                     patientlastrefreshapi objLastRefresh = new patientlastrefreshapi();
                                     objLastRefresh.ID = ObjLastRefresh[0].ID;
@@ -324,13 +331,6 @@ namespace ZenbeNo.XAML
                                         objLastRefresh.RefreshDateTime = PatientDiscussionDetailsApi.objReportNowThreadDetailsList[0].RefershDateTime;
                                         await LastRefreshDBServices.UpdatePatientLastRefreshApi(objLastRefresh);
                                     }
-                                }
-
-                                if (PatientDiscussionDetailsApi.objReportNowThreadDetailsList.Count > 0)
-                                {
-                                    var folder = await PCLImageFilePath.CreateThumbnailBytesImagesFolder("ThreadAPhotos");
-                                    insertresult = await PatientsinfoDBServices.InsertThreadDetailstoDB(PatientDiscussionDetailsApi.objReportNowThreadDetailsList, folder);
-                                    await PatientsinfoDBServices.InsertLastThreadstoDb(PatientDiscussionDetailsApi.objLastThreadNumberList);
                                 }
 
                                 try
